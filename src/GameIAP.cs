@@ -1,0 +1,74 @@
+using UnityEngine;
+using System;
+using GameStateNamespace;
+
+public class GameIAP : IAP {
+
+  public const string IAP_VALIDATION_API_KEY = "YOUR_IAP_VALIDATION_API_KEY";
+
+  public const string NAMESPACE_PREFIX = "com.zaltarex.hopeless.";
+
+  public static Action OnDoubleCoinsPurchased;
+  public static Action<uint> OnCoinsPurchased;
+
+  /// <summary>
+  /// Rebuilds owned purchases from the store, for example on restore. Only ownership is reapplied
+  /// here; the starter pack coins and blobs are not granted again.
+  /// </summary>
+  public override void UpdatePurchasesInState() {
+    GameState.instance.DoubleCoins = IsOwned(PrependGameNamespace("doublecoins"));
+    if (IsOwned(PrependGameNamespace("starterpack"))) {
+      GameState.WeaponStatus[GameState.Weapon.Shotgun] = GameState.ItemStatus.Equipped;
+      GameState.CustomizationStatus[GameState.Customization.Blood] = GameState.ItemStatus.Equipped;
+      GameState.instance.StarterPackTimeout = -1;
+    }
+  }
+
+  /// <summary>
+  /// Handles a single completed purchase. Saving comes before the Engine check, so a purchase
+  /// finished before the engine exists is still persisted, just without its sound or callbacks.
+  /// </summary>
+  public static void GrantProduct(string id) {
+    if (id == PrependGameNamespace("doublecoins")) {
+      GameState.instance.DoubleCoins = true;
+      GameStateManager.Save();
+      if (Engine.instance == null) return;
+      AudioManager.PlayClip(Engine.instance.purchaseCoinsSound);
+      if (OnDoubleCoinsPurchased != null) OnDoubleCoinsPurchased();
+    } else if (id == PrependGameNamespace("starterpack")) {
+      GameState.instance.StarterPackTimeout = -1;
+      // If an item is already owned, its shop price is paid out as coins so the pack keeps its
+      // value. For example, an owned shotgun priced at 2000 brings the total to 12000.
+      uint coins = 10000;
+      if (GameState.WeaponStatus[GameState.Weapon.Shotgun] == GameState.ItemStatus.Locked) {
+        GameState.WeaponStatus[GameState.Weapon.Shotgun] = GameState.ItemStatus.Equipped;
+      } else {
+        coins += Shop.weaponsConfig[GameState.Weapon.Shotgun].price;
+      }
+      if (GameState.CustomizationStatus[GameState.Customization.Blood] == GameState.ItemStatus.Locked) {
+        GameState.CustomizationStatus[GameState.Customization.Blood] = GameState.ItemStatus.Equipped;
+      } else {
+        coins += Shop.customizationsConfig[GameState.Customization.Blood].price;
+      }
+      // Blobs are added without a save of their own. They get persisted by the save inside
+      // GrantCoins.
+      GameState.instance.Blobs += 15;
+      GrantCoins(coins);
+      StarterPackButton b = FindObjectOfType<StarterPackButton>();
+      if (b) b.OnTimeout();
+    } else if (Shop.coinPacksConfig.ContainsKey(id)) {
+      GrantCoins(Shop.coinPacksConfig[id].coins);
+    } else {
+      BI.Error("ProductNotFound", id);
+    }
+  }
+
+  static void GrantCoins(uint amount) {
+    GameState.instance.Coins += amount;
+    GameStateManager.Save();
+    if (Engine.instance == null) return;
+    AudioManager.PlayClip(Engine.instance.purchaseCoinsSound);
+    if (OnCoinsPurchased != null) OnCoinsPurchased(amount);
+  }
+
+}

@@ -1,0 +1,120 @@
+using System;
+using Zaltarex;
+using Zaltarex.Advertising;
+using UnityEngine;
+using Zaltarex.Config;
+using Zaltarex.InAppPurchase;
+using Zaltarex.Messages;
+using IAP = Zaltarex.InAppPurchase.IAP;
+
+namespace Product.Advertising
+{
+	[CreateAssetMenu(menuName = "Hopeless/Setup/Ads")]
+	public class GameAds : Zaltarex.Advertising.Ads, IMessageHandler
+	{
+		[SerializeField] private ContinueModel continueModel;
+		[SerializeField] private IAPModel noAdsIAPModel;
+
+		[SerializeField] private int gamesBeforeShowingStaticAds = 2;
+
+		public ConfigurableFloat removeAdsPopupChance;
+
+		public static new GameAds Instance => Zaltarex.Advertising.Ads.Instance as GameAds;
+		
+		public override void OnGameAwake()
+		{
+			base.OnGameAwake();
+
+			OnRewardedVideoFinishedEvent += () => 
+			{
+				GlobalMessagesHub.Instance.Dispatch(RewardedVideoSuccessfulMessage.instance);
+			};
+			
+			OnRewardedVideoSkippedEvent += () =>
+			{
+				GlobalMessagesHub.Instance.Dispatch(RewardedVideoFailedMessage.instance);
+			};
+
+			GlobalMessagesHub.Instance.Subscribe<RequestShowBannerMessage>(this);
+			GlobalMessagesHub.Instance.Subscribe<RequestShowStaticAdMessage>(this);
+			GlobalMessagesHub.Instance.Subscribe<GameOverMessage>(this);
+		}
+
+		public void OnMessage<T>(T message) where T : class
+		{
+			Type type = message.GetType();
+			if (type == typeof(RequestShowBannerMessage))
+			{
+				RequestShowBannerMessage rssm = message as RequestShowBannerMessage;
+				if (ShouldShowBanner(rssm.placement))
+				{
+					Zaltarex.Advertising.Ads.ShowBanner(rssm.placement, rssm.atTopOfScreen);	
+				}
+			}
+			else if (type == typeof(RequestShowStaticAdMessage))
+			{
+				RequestShowStaticAdMessage placementMessage = message as RequestShowStaticAdMessage;
+				string placementType = placementMessage.Placement;
+				if (ShouldShowStaticAd(placementType, true))
+				{
+					Zaltarex.Advertising.Ads.ShowStaticAd(placementType);
+				}
+			}
+			else if (type == typeof(GameOverMessage))
+			{
+				OnGameOver();
+			}
+		}
+
+		private void OnGameOver()
+		{
+			string placementString = AdsConfig.Placement.GameOver.ToString();
+			
+			// At game over the full check runs, not just availability.
+			if (ShouldShowStaticAd(placementString, false))
+			{
+				Zaltarex.Advertising.Ads.ShowStaticAd(placementString);
+			}
+		}
+
+		public override bool ShouldShowBanner(string placement)
+		{
+			if (IsNoAdsOwned())
+			{
+				return false;
+			}
+
+			return base.ShouldShowBanner(placement);
+		}
+		
+		public override bool ShouldShowStaticAd(string placement, bool onlyCheckAvailability = false)
+		{
+			if (IsNoAdsOwned())
+			{
+				return false;
+			}
+
+			// Static ads need no continue used this run and at least gamesBeforeShowingStaticAds
+			// games played, e.g. the third game with the default of 2.
+			return !continueModel.ContinueUsed && GameState.Games >= gamesBeforeShowingStaticAds && base.ShouldShowStaticAd(placement, onlyCheckAvailability);
+		}
+
+		public bool IsNoAdsOwned()
+		{
+			// When the store is connected, ownership is stored in game state as a fallback for
+			// when it is not connected.
+			if (IAP.IsConnectionInitialized)
+			{
+				var owned = noAdsIAPModel.IsOwned();
+				
+				GameState.Instance.IsNoAdsOwned = owned;
+				
+				return owned;
+			}
+			else
+			{
+				return GameState.Instance.IsNoAdsOwned;
+			}
+		}
+	}
+}

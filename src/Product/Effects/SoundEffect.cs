@@ -1,0 +1,16 @@
+using UnityEngine;
+using Zaltarex.Audio;
+using Zaltarex.Sounds;
+
+namespace Product.Effects
+{
+	public class SoundEffect : Effect
+	{
+		[SerializeField] private AudioEvent audioEvent;
+
+		public override void Play()
+		{
+			audioEvent.Play();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Product.Gameplay{
+	public interface ITargetModel {
+		Vector2 GetTargetPosition ();
+	}
+}

@@ -1,0 +1,7 @@
+using Event = Spine.Event;
+
+namespace Spine {
+	public enum MixPose {
+		Setup, Current, CurrentLayered
+	}
+}

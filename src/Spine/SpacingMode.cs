@@ -1,0 +1,8 @@
+namespace Spine {
+	public enum SpacingMode {
+		/// <summary>
+		/// Binary skeleton data stores this by index, so keep the order.
+		/// </summary>
+		Length, Fixed, Percent
+	}
+}

@@ -1,0 +1,5 @@
+namespace Zaltarex.Actions {
+	public interface IZaltarexAction {
+		void ActivateAction ();
+	}
+}

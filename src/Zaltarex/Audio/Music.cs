@@ -1,0 +1,6 @@
+namespace Zaltarex.Audio {
+	public enum Music {
+		Normal,
+		Menu
+	}
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+namespace Zaltarex.Config
+{
+    //! Групировка игровой логики, описывающей открытие игровых фич (систем)
+    [UnityEngine.CreateAssetMenu(menuName = "Setup/Game Features Unlock Model")]
+    public class GameFeaturesUnlockModel : ScriptableSingleton<GameFeaturesUnlockModel>
+    {
+        [UnityEngine.SerializeField]
+        ConfigurableInt[] _gameEvents;
+
+
+        readonly System.Collections.Generic.Dictionary<IntParam, ConfigurableInt> gameEvents =
+            new System.Collections.Generic.Dictionary<IntParam, ConfigurableInt>();
+
+        public override void OnGameAwake()
+        {
+            base.OnGameAwake();
+            // Each stage entry is keyed by its param; a later entry with the same param replaces
+            // an earlier one. A null _gameEvents array throws here.
+            foreach (ConfigurableInt param in _gameEvents)
+            {
+                gameEvents[param.param] = param;
+            }
+        }
+
+        public bool IsUnlockFeatureParam(IntParam param)
+        {
+            return gameEvents.ContainsKey(param);
+        }
+
+        public int GetMaxStageToUnlock(IntParam featureUnlockParam)
+        {
+            // Throws KeyNotFoundException for a param not listed in _gameEvents; check
+            // IsUnlockFeatureParam first.
+            var featureUnlock = gameEvents[featureUnlockParam];
+            return featureUnlock.Value;
+        }
+
+        public int GetMaxStageToUnlock(ConfigurableInt featureUnlock)
+        {
+            var configurableInt = gameEvents[featureUnlock.param];
+            // When the caller passes the very instance registered here, its static value is used
+            // instead of the remotely tuned one; any other instance with the same param gets the
+            // tuned Value.
+            if (ReferenceEquals(configurableInt, featureUnlock))
+                return configurableInt.staticValue;
+            return configurableInt.Value;
+        }
+    }
+}

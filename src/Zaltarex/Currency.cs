@@ -1,0 +1,5 @@
+namespace Zaltarex {
+	public enum Currency {
+		Coins
+	}
+}

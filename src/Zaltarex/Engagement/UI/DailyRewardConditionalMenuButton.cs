@@ -1,0 +1,17 @@
+using Zaltarex.UI;
+using Zaltarex.Engagement;
+
+namespace Zaltarex.Engagement.UI
+{
+    /// <summary>
+    /// Shows the menu entry only on the first visit of the day.
+    /// </summary>
+    public class DailyRewardConditionalMenuButton : ConditionalMenuButton
+    {
+        protected override bool Condition()
+        {
+            var available = GameState.Instance.FirstVisitToday;
+            return available;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Zaltarex.Gameplay {
+	public interface ICameraFollow {
+
+		void SetTarget (Transform newTarget);
+		void JumpToTarget (Transform newTarget);
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Zaltarex.Gameplay {
+	public static class XpConfig {
+		public enum RewardType {
+			Coins
+		}
+	}
+}

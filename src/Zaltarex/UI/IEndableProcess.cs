@@ -1,0 +1,7 @@
+using System;
+
+namespace Zaltarex.UI {
+    public interface IEndableProcess {
+        event Action OnReachedTarget;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zaltarex.UI {
+	public interface IProgressModel : IModel {
+
+		float GetProgress (int index = 0);
+
+	} // interface IProgressModel
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zaltarex.UI {
+	public interface ISpriteModel : IModel {
+
+		Sprite GetSprite (int index = 0);
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Zaltarex.UI {
+	public interface ITextModel : IModel {
+
+		string GetText (int index = 0);
+
+	}
+}

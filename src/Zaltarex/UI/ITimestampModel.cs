@@ -1,0 +1,7 @@
+namespace Zaltarex.UI {
+	public interface ITimestampModel {
+
+		double GetTimestamp (int index = 0);
+
+	}
+}

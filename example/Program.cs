@@ -1,0 +1,115 @@
+// The start: does the engine's part for the game. It builds the loading scene, registers the game scene,
+// runs the player loop and feeds the player's input from stdin, one line each:
+//   tap X Y        a touch at a screen point
+//   MessageName    a message class, dispatched as a button would
+//   wait SECONDS   let the game run
+//   quit
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Zaltarex;
+using Zaltarex.Messages;
+
+static class Program
+{
+	const string GameScene = "Game";
+
+	static int Main()
+	{
+		var failures = 0;
+		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) failures++; };
+		BuildLoadingScene();
+		PlayerLoop.AddScene(GameScene, BuildGameScene);
+
+		for (var i = 0; i < 600 && !GameController.Instance.IsGameLoaded; i++) PlayerLoop.Step();
+		if (!GameController.Instance.IsGameLoaded)
+		{
+			Console.WriteLine("The game did not load.");
+			return 1;
+		}
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			Console.WriteLine("> " + line);
+			if (words[0] == "quit") break;
+			if (words[0] == "wait") PlayerLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+			else if (words[0] == "tap") Console.WriteLine("Nothing on screen takes touches yet.");
+			else Dispatch(words[0]);
+			PlayerLoop.Step();
+		}
+		PlayerLoop.Quit();
+		Console.WriteLine("Bye.");
+		return failures == 0 ? 0 : 1;
+	}
+
+	static void BuildLoadingScene()
+	{
+		var serviceLocator = ScriptableObject.CreateInstance<ServiceLocator>();
+		PlayerLoop.SetField(serviceLocator, "services", new ServiceLocator.Service[0]);
+
+		var root = new GameObject("Loading");
+		root.SetActive(false);
+		var tip = new GameObject("Tip").AddComponent<Text>();
+		tip.transform.SetParent(root.transform);
+		var loading = root.AddComponent<ConsoleLoading>();
+		PlayerLoop.SetField(loading, "loadedScene", GameScene);
+		PlayerLoop.SetField(loading, "loadingTipTextBox", tip);
+		PlayerLoop.SetField(loading, "minLoadingTime", 1f);
+		PlayerLoop.SetField(loading, "loadingTips", new[] { "Tap to shoot the monsters.", "Don't shoot the blobs!", "Beat the boss to win its gun." });
+		var controller = root.AddComponent<GameController>();
+		PlayerLoop.SetField(controller, "loadingScript", loading);
+		PlayerLoop.SetField(controller, "serviceLocator", serviceLocator);
+		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
+		{
+			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
+		});
+		root.SetActive(true);
+		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());
+	}
+
+	static void BuildGameScene()
+	{
+		Console.WriteLine("Game scene loaded.");
+		new GameObject("GameController", typeof(GameController));
+	}
+
+	static void Dispatch(string messageName)
+	{
+		var type = typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == messageName && t.IsClass && !t.IsAbstract);
+		if (type == null)
+		{
+			Console.WriteLine("No message called " + messageName + ".");
+			return;
+		}
+		var shared = type.GetField("instance", BindingFlags.Public | BindingFlags.Static);
+		var message = shared != null ? shared.GetValue(null) : Activator.CreateInstance(type);
+		GlobalMessagesHub.Instance.Dispatch(message);
+	}
+
+	class ConsoleLoading : Loading
+	{
+		protected override void Start()
+		{
+			base.Start();
+			Console.WriteLine("Tip: " + GetComponentInChildren<Text>().text);
+		}
+
+		protected override void OnProgress(float progress)
+		{
+			Console.WriteLine("Loading " + Mathf.RoundToInt(progress * 100) + "%");
+		}
+	}
+
+	class MessagePrinter : IMessageHandler
+	{
+		public void OnMessage<T>(T message) where T : class
+		{
+			Console.WriteLine("Message: " + message.GetType().Name);
+		}
+	}
+}

@@ -29,7 +29,7 @@ namespace Zaltarex {
 			}
 			if (state == null) {
 				state = new GameState();
-				state.Udid = Guid.NewGuid().ToString("N");
+				state.Udid = SystemInfo.deviceUniqueIdentifier;
 				state.UserId = state.Udid;
 				state.InstallTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			}

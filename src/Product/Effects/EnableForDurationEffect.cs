@@ -1,3 +1,4 @@
+using Zaltarex.UI;
 using Zaltarex.Utils;
 using UnityEngine;
 

@@ -1,9 +1,5 @@
-using MilkShake;
 using Product.Gameplay;
-using Product.Gameplay.Upgrading;
 using Product.Skeletal.SkeletalExtensions;
-using Product.Sounds;
-using Product.Utils;
 using UnityEngine;
 using Zaltarex;
 using Zaltarex.Collections;

@@ -4,7 +4,6 @@ using Zaltarex;
 using Zaltarex.Locale;
 using Zaltarex.UI;
 using Zaltarex.Utils;
-using Zaltarex.Utils.UnityObjects;
 using Product.Gameplay.Stages;
 
 namespace Product.Gameplay.Entities {

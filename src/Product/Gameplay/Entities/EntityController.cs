@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Serialization;
+using Zaltarex;
 using Zaltarex.Animation;
 using Product.Effects;
 using Zaltarex.Collections;

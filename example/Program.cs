@@ -14,14 +14,20 @@ using Zaltarex.Messages;
 
 static class Program
 {
-	const string GameScene = "Game";
+	const string GameSceneName = "Game";
 
 	static int Main()
 	{
 		var failures = 0;
 		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) failures++; };
-		BuildLoadingScene();
-		PlayerLoop.AddScene(GameScene, BuildGameScene);
+		var scene = new GameScene();
+		BuildLoadingScene(scene);
+		PlayerLoop.AddScene(GameSceneName, () =>
+		{
+			Console.WriteLine("Game scene loaded.");
+			new GameObject("GameController", typeof(GameController));
+			scene.Build();
+		});
 
 		for (var i = 0; i < 600 && !GameController.Instance.IsGameLoaded; i++) PlayerLoop.Step();
 		if (!GameController.Instance.IsGameLoaded)
@@ -38,7 +44,7 @@ static class Program
 			Console.WriteLine("> " + line);
 			if (words[0] == "quit") break;
 			if (words[0] == "wait") PlayerLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
-			else if (words[0] == "tap") Console.WriteLine("Nothing on screen takes touches yet.");
+			else if (words[0] == "tap") Tap(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
 			else Dispatch(words[0]);
 			PlayerLoop.Step();
 		}
@@ -47,17 +53,17 @@ static class Program
 		return failures == 0 ? 0 : 1;
 	}
 
-	static void BuildLoadingScene()
+	static void BuildLoadingScene(GameScene scene)
 	{
 		var serviceLocator = ScriptableObject.CreateInstance<ServiceLocator>();
-		PlayerLoop.SetField(serviceLocator, "services", new ServiceLocator.Service[0]);
+		PlayerLoop.SetField(serviceLocator, "services", scene.Services());
 
 		var root = new GameObject("Loading");
 		root.SetActive(false);
 		var tip = new GameObject("Tip").AddComponent<Text>();
 		tip.transform.SetParent(root.transform);
 		var loading = root.AddComponent<ConsoleLoading>();
-		PlayerLoop.SetField(loading, "loadedScene", GameScene);
+		PlayerLoop.SetField(loading, "loadedScene", GameSceneName);
 		PlayerLoop.SetField(loading, "loadingTipTextBox", tip);
 		PlayerLoop.SetField(loading, "minLoadingTime", 1f);
 		PlayerLoop.SetField(loading, "loadingTips", new[] { "Tap to shoot the monsters.", "Don't shoot the blobs!", "Beat the boss to win its gun." });
@@ -67,15 +73,15 @@ static class Program
 		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
 		{
 			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
-		});
+		}.Concat(scene.Assets()).ToArray());
 		root.SetActive(true);
 		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());
 	}
 
-	static void BuildGameScene()
+	static void Tap(float x, float y)
 	{
-		Console.WriteLine("Game scene loaded.");
-		new GameObject("GameController", typeof(GameController));
+		var hit = PlayerLoop.Touch(x, y);
+		Console.WriteLine(hit == null ? "Nothing there to touch." : "Touched " + hit.name + ".");
 	}
 
 	static void Dispatch(string messageName)

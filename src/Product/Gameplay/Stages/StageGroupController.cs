@@ -96,6 +96,7 @@ namespace Product.Gameplay.Stages
 
                     currentStageModel.StageNumber = 1;
                     SetupAndStartStage();
+                    return;
                 }
             }
             else if (IsBossStage)

@@ -11,6 +11,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zaltarex;
 using Zaltarex.Messages;
+using Zaltarex.UI;
+using Zaltarex.UI.Messages;
 
 static class Program
 {
@@ -22,6 +24,7 @@ static class Program
 		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) failures++; };
 		BuildLoadingScene();
 		PlayerLoop.AddScene(GameScene, BuildGameScene);
+		RegisterMenus();
 
 		for (var i = 0; i < 600 && !GameController.Instance.IsGameLoaded; i++) PlayerLoop.Step();
 		if (!GameController.Instance.IsGameLoaded)
@@ -76,6 +79,28 @@ static class Program
 	{
 		Console.WriteLine("Game scene loaded.");
 		new GameObject("GameController", typeof(GameController));
+		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+		((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
+		var ui = new GameObject("UI");
+		ui.SetActive(false);
+		PlayerLoop.SetField(ui.AddComponent<MVCUIManager>(), "canvas", canvas.GetComponent<Canvas>());
+		ui.AddComponent<UIManager>().canvas = canvas.GetComponent<Canvas>();
+		ui.SetActive(true);
+	}
+
+	/// <summary>Every menu and popup is a bare root under Resources "Menus/", with the components the managers look up.
+	/// The prefabs sit under an inactive holder, so they never wake; their copies do.</summary>
+	static void RegisterMenus()
+	{
+		var prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(prefabs);
+		foreach (var menu in Enum.GetNames(typeof(Zaltarex.UI.Menu)).Skip(1))
+		{
+			var root = new GameObject(menu, typeof(RectTransform), typeof(MessagesHub), typeof(MenuController), typeof(UIController), typeof(ZaltarexMenu));
+			root.transform.SetParent(prefabs.transform);
+			PlayerLoop.AddResource("Menus/" + menu, root);
+		}
 	}
 
 	static void Dispatch(string messageName)
@@ -109,7 +134,9 @@ static class Program
 	{
 		public void OnMessage<T>(T message) where T : class
 		{
-			Console.WriteLine("Message: " + message.GetType().Name);
+			if (message is RootUIShownMessage) Console.WriteLine("Shown: " + ((RootUIShownMessage)(object)message).UIName);
+			else if (message is RootUIHiddenMessage) Console.WriteLine("Hidden: " + ((RootUIHiddenMessage)(object)message).UIName);
+			else Console.WriteLine("Message: " + message.GetType().Name);
 		}
 	}
 }

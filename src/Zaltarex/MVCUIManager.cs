@@ -188,6 +188,7 @@ namespace Zaltarex {
         // Static Utilities
         private static RootUIController LoadUIItem(string uiName, Transform parentTransform) {
             var obj = ComponentUtils.InstantiatePrefabFromPath(UI_RESOURCES_FOLDER + uiName, parentTransform);
+            obj.name = uiName;
             return obj.GetComponent<RootUIController>();
         }
 

@@ -64,6 +64,7 @@ namespace UnityEngine
 		{
 			if (type == typeof(RectTransform) && !(transform is RectTransform)) return ReplaceTransform();
 			var component = (Component)Activator.CreateInstance(type, true);
+			Cloner.FillEmptyCollections(component);
 			Attach(component);
 			if (activeInHierarchy) Wake(component);
 			return component;

@@ -146,6 +146,20 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Serialized arrays and lists start empty, never null, as the engine's serializer leaves them.</summary>
+		internal static void FillEmptyCollections(object target)
+		{
+			for (var type = target.GetType(); type != null && type != typeof(Object); type = type.BaseType)
+			{
+				foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(field) || field.GetValue(target) != null) continue;
+					if (field.FieldType.IsArray) field.SetValue(target, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(target, Activator.CreateInstance(field.FieldType));
+				}
+			}
+		}
+
 		static bool IsSerialized(FieldInfo field)
 		{
 			if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(field.FieldType)) return false;
@@ -195,6 +209,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Cloner.FillEmptyCollections(so);
 			so.name = type.Name;
 			return so;
 		}

@@ -7,8 +7,7 @@ namespace Zaltarex.Reporting {
 
 	/// <summary>
 	/// Analytics events, written to the log. Event data goes in dictionaries taken from a pool
-	/// with GetDataObject; Event hands the dictionary back to the pool once logged, so a caller
-	/// must not keep it after sending.
+	/// with GetDataObject; a sender may keep its dictionary and send it again.
 	/// </summary>
 	public static class BI {
 
@@ -33,7 +32,6 @@ namespace Zaltarex.Reporting {
 			} else {
 				Debug.Log("BI " + eventName + " " + string.Join(", ", data.Select(pair => pair.Key + "=" + pair.Value)));
 			}
-			ReturnDataObject(data);
 		}
 
 		/// <summary>Sent as the event "ERROR" + name with the message under "error".</summary>

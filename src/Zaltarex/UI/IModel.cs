@@ -1,0 +1,6 @@
+namespace Zaltarex.UI {
+
+	/// <summary>Marks the assets and objects that views may be given as models.</summary>
+	public interface IModel {
+	}
+}

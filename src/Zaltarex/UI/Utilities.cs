@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Zaltarex.UI {
+
+	public static class Utilities {
+
+		/// <summary>False for a reference that was never set and for an object that has been destroyed.</summary>
+		public static bool IsAlive (this Object obj) {
+			return obj != null;
+		}
+
+		public static bool IsGameObjectAlive (GameObject gameObject) {
+			return gameObject != null;
+		}
+	}
+}

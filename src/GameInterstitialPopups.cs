@@ -1,7 +1,12 @@
 using UnityEngine;
-using GameStateNamespace;
+using Zaltarex;
+using Zaltarex.UI;
 
 public class GameInterstitialPopups : InterstitialPopups {
+
+  protected override int GetTriggersCount() {
+    return GameState.Games;
+  }
 
   void Start() {
     // Popups that share a menu type are numbered in list order. A GetBlobsPopup or GoToShopPopup
@@ -11,40 +16,40 @@ public class GameInterstitialPopups : InterstitialPopups {
       switch (popup.popup) {
         default:
           break;
-        case Engine.Menu.FacebookLoginGiftPopup:
+        case nameof(Menu.FacebookLoginGiftPopup):
           popup.additionalConditions =
-            () => { return !FacebookManager.instance.isLoggedIn && !GameState.instance.LoggedInToFacebook; };
+            _ => { return !GameState.Instance.LoggedInToFacebook; };
           break;
-        case Engine.Menu.RateUsPopup:
+        case nameof(Menu.RateUsPopup):
           // Only the first Rate Us popup is tied to RatedGame. Any later Rate Us popups are left
           // with their existing conditions, and the Like Us case below follows the same rule.
-          if (rateAppPriority == 0) popup.additionalConditions = () => { return !GameState.instance.RatedGame; };
+          if (rateAppPriority == 0) popup.additionalConditions = _ => { return !GameState.Instance.RatedGame; };
           rateAppPriority++;
           break;
-        case Engine.Menu.FacebookLikeUsPopup:
-          if (facebookLikePriority == 0) popup.additionalConditions = () => { return !GameState.instance.OpenedFacebook; };
+        case nameof(Menu.FacebookLikeUsPopup):
+          if (facebookLikePriority == 0) popup.additionalConditions = _ => { return !GameState.Instance.OpenedFacebook; };
           facebookLikePriority++;
           break;
-        case Engine.Menu.GetBlobsPopup:
+        case "GetBlobsPopup":
           switch (blobsPopupPriority) {
             case 0: popup.additionalConditions =
-              () => { return GameState.instance.ShopEngagement == GameState.ShopEngagementType.Visitor || GameState.instance.ShopEngagement == GameState.ShopEngagementType.Sharer; };
+              _ => { return GameState.Instance.ShopEngagement == GameState.ShopEngagementType.Visitor || GameState.Instance.ShopEngagement == GameState.ShopEngagementType.Sharer; };
               break;
             // The second blobs popup targets buyers who are running low, meaning fewer than 4
             // blobs.
             case 1: popup.additionalConditions =
-              () => { return GameState.instance.ShopEngagement == GameState.ShopEngagementType.Buyer && GameState.instance.Blobs < 4; };
+              _ => { return GameState.Instance.ShopEngagement == GameState.ShopEngagementType.Buyer && GameState.Instance.Blobs < 4; };
               break;
           }
           blobsPopupPriority++;
           break;
-        case Engine.Menu.GoToShopPopup:
+        case "GoToShopPopup":
           switch (goToShopPriority) {
             case 0: popup.additionalConditions = 
-              () => { return GameState.instance.ShopEngagement == GameState.ShopEngagementType.Stranger; };
+              _ => { return GameState.Instance.ShopEngagement == GameState.ShopEngagementType.Stranger; };
               break;
             case 1: popup.additionalConditions = 
-              () => { return GameState.instance.ShopEngagement == GameState.ShopEngagementType.Visitor || GameState.instance.ShopEngagement == GameState.ShopEngagementType.Sharer; };
+              _ => { return GameState.Instance.ShopEngagement == GameState.ShopEngagementType.Visitor || GameState.Instance.ShopEngagement == GameState.ShopEngagementType.Sharer; };
               break;
           }
           goToShopPriority++;

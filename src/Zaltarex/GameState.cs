@@ -201,7 +201,10 @@ namespace Zaltarex {
 		public bool RatedGame;
 		public bool SentFeedback;
 		public bool OpenedFacebook;
+		public bool LoggedInToFacebook;
 		public bool GiveRewardToFacebookLogin;
+		/// <summary>Tutorial hints the player has seen, by tutorial id.</summary>
+		public List<string> ShownTutorials = new List<string>();
 		/// <summary>Notifications stay off until the player allows them from the permission request.</summary>
 		public bool IsNotificationsDisabled = true;
 		public List<GameState.NotificationsRequestPlacement> NotificationsPermissionRequests = new List<GameState.NotificationsRequestPlacement>();

@@ -117,6 +117,7 @@ namespace UnityEngine
 			clone.activeSelf = source.activeSelf;
 			clone.tag = source.tag;
 			clone.layer = source.layer;
+			if (source.transform is RectTransform) clone.AddComponent<RectTransform>();
 			map[source] = clone;
 			map[source.transform] = clone.transform;
 			clone.transform.CopyPlacement(source.transform);

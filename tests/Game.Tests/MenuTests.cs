@@ -85,12 +85,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>Boots to the game scene with the main menu registered; the inbox hears every global message.</summary>
-		public static Inbox Boot(ZaltarexScriptableObject[] assets = null)
+		public static Inbox Boot(ZaltarexScriptableObject[] assets = null, Action buildScene = null)
 		{
 			var inbox = new Inbox();
 			GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(inbox);
 			if (Resources.Load("Menus/MainMenu") == null) Menu("MainMenu");
-			World.Boot(assets ?? new ZaltarexScriptableObject[0], buildGameScene: Scene);
+			World.Boot(assets ?? new ZaltarexScriptableObject[0], buildGameScene: () => { Scene(); if (buildScene != null) buildScene(); });
 			World.RunUntil(() => GameController.Instance.IsGameLoaded);
 			return inbox;
 		}
@@ -235,6 +235,141 @@ namespace Game.Tests
 			Assert.Equal(new[] { (int)Vibration.SHARP_CLICK_100, (int)Vibration.SHARP_CLICK_100 }, NativeHaptics.Played);
 			Assert.Equal("GunsMenu.Buy", Fabric.Crashlytics.Crashlytics.Keys["last_click"]);
 			Assert.Equal(new object[] { Ping.instance, Pong.instance, Ping.instance, Pong.instance }, inbox.Messages);
+		}
+	
+		[Fact]
+		public void An_interstitial_popup_waits_for_its_trigger_count_then_shows_between_menus()
+		{
+			var main = UIKit.Menu("MainMenu", typeof(ZaltarexMenu), typeof(InterstitialPopupChooser));
+			foreach (var name in new[] { "GunsMenu", "InterstitialPopupMenu", "RateUsPopup" }) UIKit.Menu(name);
+			var inbox = UIKit.Boot(buildScene: () =>
+			{
+				var popups = new GameObject("Interstitials").AddComponent<GameInterstitialPopups>();
+				popups.popups = new[] { new InterstitialPopups.Popup { popup = "RateUsPopup", triggersForFirstTime = 2, triggersBetweenOccurrences = 3,
+					menuList = new[] { "MainMenu" }, showAfterMenuInList = true, _parameters = new InterstitialPopups.StringKeyValuePair[0] } };
+			});
+			var ui = UIManager.instance;
+			ui.ToggleMenu("GunsMenu");
+			Assert.Equal("GunsMenu", ui.currentMenu);
+
+			GameState.Games = 2;
+			ui.ToggleMenu("MainMenu");
+			ui.ToggleMenu("GunsMenu");
+			Assert.Equal("InterstitialPopupMenu", ui.currentMenu);
+			Assert.Equal(new[] { "RateUsPopup" }, ui.popups);
+			ui.HideLastPopup();
+			Assert.Equal("GunsMenu", ui.currentMenu);
+
+			GameState.Games = 3;
+			ui.ToggleMenu("MainMenu");
+			ui.ToggleMenu("GunsMenu");
+			Assert.Equal("GunsMenu", ui.currentMenu);
+			Assert.Equal(new[] { "+MainMenu", "-MainMenu", "+GunsMenu", "-GunsMenu", "+MainMenu", "-MainMenu", "+InterstitialPopupMenu", "+RateUsPopup",
+				"-RateUsPopup", "-InterstitialPopupMenu", "+GunsMenu" }, inbox.Screens().Take(11));
+		}
+
+		[Fact]
+		public void The_having_fun_popup_shows_after_its_menu_closes_once_enough_items_are_unlocked_and_then_waits_its_interval()
+		{
+			foreach (var name in new[] { "GameOverMenu", "HavingFunPopup" }) UIKit.Menu(name);
+			var controller = World.Asset<Product.UI.InterstitialPopupsController>("ShowHavingFunAfterMenu", "GameOverMenu", "unlockedItemsToFirstHavingFun", 1);
+			UIKit.Boot(new ZaltarexScriptableObject[] { controller });
+			var ui = UIManager.instance;
+			GameState.Games = 5;
+			ui.ToggleMenu("GameOverMenu");
+			ui.ToggleMenu("MainMenu");
+			Assert.Empty(ui.popups);
+
+			GameState.Instance.UnlockedItems.Add("pistol");
+			ui.ToggleMenu("GameOverMenu");
+			ui.ToggleMenu("MainMenu");
+			Assert.Equal(new[] { "HavingFunPopup" }, ui.popups);
+			Assert.Equal(5u, GameState.Instance.LastGameHavingFunShown);
+
+			GameState.Games = 24;
+			ui.ToggleMenu("GameOverMenu");
+			ui.ToggleMenu("MainMenu");
+			Assert.Empty(ui.popups);
+		}
+
+		[Fact]
+		public void ShowInfo_opens_the_information_popup_and_its_answer_reaches_the_caller_and_closes_it()
+		{
+			var popup = UIKit.Menu("InformationPopup", typeof(InformationPopup));
+			var yes = UIKit.Child(popup, "Yes", typeof(Button), typeof(ButtonClickOrderHandler), typeof(DismissPopupButton));
+			var no = UIKit.Child(popup, "No", typeof(Button));
+			popup.GetComponent<InformationPopup>().yesButton = yes.GetComponent<Button>();
+			popup.GetComponent<InformationPopup>().noButton = no.GetComponent<Button>();
+			UIKit.Boot();
+			var answers = new List<InformationPopup.DialogResponse>();
+
+			UIManager.instance.ShowInfo("Failed to connect.", callback: answers.Add);
+			Assert.Equal(new[] { "InformationPopup" }, UIManager.instance.popups);
+			PointerInput.Click(UIKit.Root("InformationPopup").transform.Find("Yes").gameObject);
+
+			Assert.Equal(new[] { InformationPopup.DialogResponse.Yes }, answers);
+			Assert.Empty(UIManager.instance.popups);
+		}
+
+		[Fact]
+		public void A_tutorial_hint_shows_until_it_was_seen_and_not_again_even_after_a_restart()
+		{
+			var main = UIKit.Menu("MainMenu");
+			var hint = UIKit.Child(main, "Hint", typeof(UIController), typeof(DrawIfTutorialShown));
+			hint.GetComponent<DrawIfTutorialShown>().tutorialIds = new[] { "aim" };
+			hint.GetComponent<DrawIfTutorialShown>().showIfTutorialShown = false;
+			var inbox = UIKit.Boot(new ZaltarexScriptableObject[] { World.Asset<MVCTutorialManager>() });
+			Func<bool> hintShown = () => UIKit.Root("MainMenu").transform.Find("Hint").gameObject.activeSelf;
+			Assert.True(hintShown());
+
+			GlobalMessagesHub.Instance.Dispatch(new RequestShowTutorialUIMessage("aim"));
+			Assert.Equal("aim", MVCTutorialManager.Instance.ShownTutorial);
+			GlobalMessagesHub.Instance.Dispatch(new TutorialOverMessage("aim"));
+			UIManager.instance.ToggleMenu("MainMenu");
+			Assert.False(hintShown());
+
+			World.Fresh(Application.persistentDataPath);
+			main = UIKit.Menu("MainMenu");
+			var again = UIKit.Child(main, "Hint", typeof(UIController), typeof(DrawIfTutorialShown)).GetComponent<DrawIfTutorialShown>();
+			again.tutorialIds = new[] { "aim" };
+			again.showIfTutorialShown = false;
+			inbox = UIKit.Boot(new ZaltarexScriptableObject[] { World.Asset<MVCTutorialManager>() });
+			GlobalMessagesHub.Instance.Dispatch(new RequestShowTutorialUIMessage("aim"));
+			Assert.False(hintShown());
+			Assert.Empty(inbox.Messages.OfType<TutorialStartedMessage>());
+		}
+
+		[Fact]
+		public void A_snapping_scroll_view_settles_on_the_nearest_page_after_a_drag()
+		{
+			var menu = UIKit.Menu("GunsMenu");
+			var scroll = UIKit.Child(menu, "Pages", typeof(RectTransform), typeof(UIController), typeof(SnappingScrollView));
+			var content = UIKit.Child(scroll, "Content", typeof(RectTransform));
+			var center = UIKit.Child(scroll, "Center", typeof(RectTransform));
+			foreach (var page in new[] { "pistol", "shotgun", "laser" })
+			{
+				var anchor = UIKit.Child(content, page, typeof(RectTransform), typeof(ScrollViewAnchor));
+				anchor.GetComponent<ScrollViewAnchor>().anchor = page;
+				((RectTransform)anchor.transform).anchoredPosition = new Vector2(500 * content.transform.childCount - 500, 0);
+			}
+			var view = scroll.GetComponent<SnappingScrollView>();
+			PlayerLoop.SetField(view, "content", content.transform);
+			PlayerLoop.SetField(view, "center", center.transform);
+			PlayerLoop.SetField(view, "isHorizontal", true);
+			PlayerLoop.SetField(view, "scrollRange", new Zaltarex.Utils.MathsUtils.FloatRange { min = -1000, max = 0 });
+			var inbox = UIKit.Boot();
+			UIManager.instance.ToggleMenu("GunsMenu");
+			var pages = UIKit.Root("GunsMenu").transform.Find("Pages");
+			var dragged = (RectTransform)pages.Find("Content");
+			PlayerLoop.Step();
+
+			dragged.anchoredPosition = new Vector2(-450, 0);
+			PointerInput.Drag(pages.gameObject, Vector2.zero, new Vector2(-10, 0));
+			Assert.Single(inbox.Messages.OfType<AnchorChangedMessage>());
+			PlayerLoop.Run(1f);
+
+			Assert.Equal("shotgun", pages.GetComponent<SnappingScrollView>().CurrentAnchor);
+			Assert.Equal(-500f, dragged.anchoredPosition.x, 3);
 		}
 	}
 }

@@ -9,6 +9,10 @@ namespace Zaltarex.UI {
 			return obj != null;
 		}
 
+		public static void Destroy (GameObject gameObject) {
+			Object.Destroy(gameObject);
+		}
+
 		public static bool IsGameObjectAlive (GameObject gameObject) {
 			return gameObject != null;
 		}

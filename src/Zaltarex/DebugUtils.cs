@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Text;
 using Zaltarex.Utils;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Zaltarex
 {

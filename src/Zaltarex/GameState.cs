@@ -205,6 +205,8 @@ namespace Zaltarex {
 		/// <summary>Notifications stay off until the player allows them from the permission request.</summary>
 		public bool IsNotificationsDisabled = true;
 		public List<GameState.NotificationsRequestPlacement> NotificationsPermissionRequests = new List<GameState.NotificationsRequestPlacement>();
+		/// <summary>Ids of the comics that have started playing.</summary>
+		public List<string> ShownComics = new List<string>();
 
 		// Remote config.
 		public string SavedJsonConfig;

@@ -169,6 +169,17 @@ namespace UnityEngine
 
 		public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
 
+		/// <summary>The downloaded image: a PNG keeps its size, other data gives the engine's 8x8 placeholder.</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				var b = bytes;
+				if (b == null || b.Length < 24 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G') return new Texture2D(8, 8);
+				return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);
+			}
+		}
+
 		public void Dispose() {}
 	}
 

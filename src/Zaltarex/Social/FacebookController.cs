@@ -190,7 +190,7 @@ namespace Zaltarex.Social
                 if (!isSuccess)
                 {
                     BI.Error("FBLogin", result.Error);
-                    UI.UIManager.instance.ShowInfo("Failed to connect to Facebook.\nPlease try again later", true, false, null);
+                    Zaltarex.UI.UIManager.instance.ShowInfo("Failed to connect to Facebook.\nPlease try again later", true, false, null);
                 }
 
                 // Checked separately from the error, so a login that reports an error but still

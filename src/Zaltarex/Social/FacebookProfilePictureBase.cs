@@ -1,7 +1,7 @@
 namespace Zaltarex.Social
 {
     using Reporting;
-    using UI;
+    using Zaltarex.UI;
     using UnityEngine;
     using Utils;
 

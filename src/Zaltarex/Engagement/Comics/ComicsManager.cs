@@ -123,13 +123,39 @@ namespace Zaltarex.Engagement.Comics {
     }
 
     public bool WasComicsShown(string id) {
-      return false;
+      return GameState.Instance.ShownComics.Contains(id);
     }
 
+    /// <summary>
+    /// Answers through OnComicsLoaded or OnComicsFailedToLoad: at once for an unknown id (failed)
+    /// or a comics already loaded, otherwise when its images are in.
+    /// </summary>
     public void LoadComics(string id) {
+      if (!IsComicsExists(id)) {
+        OnComicsFailedToLoadRelayer(id);
+        return;
+      }
+      if (IsComicsLoaded(id)) {
+        OnComicsLoadedRelayer(id);
+        return;
+      }
+      comicses[id].Load(this);
     }
 
+    /// <summary>
+    /// Shows the player with a loaded comics and marks it shown; does nothing for a comics that
+    /// isn't loaded.
+    /// </summary>
     public void Play(string id) {
+      if (!IsComicsLoaded(id)) {
+        return;
+      }
+      Player.gameObject.SetActive(true);
+      Player.ShowComics(comicses[id]);
+      if (!WasComicsShown(id)) {
+        GameState.Instance.ShownComics.Add(id);
+        GameStateManager.Save();
+      }
     }
 
     public void HideComics() {

@@ -1,5 +1,4 @@
 using Zaltarex.Messages;
-using Zaltarex.Services;
 using Zaltarex.UI;
 using UnityEngine;
 using UnityEngine.UI;

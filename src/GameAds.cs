@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameStateNamespace;
+using Zaltarex;
+using Zaltarex.Reporting;
+using Zaltarex.UI;
 
-public class GameAds : Ads {
+namespace Product.Advertising {
+
+public partial class GameAds {
 
   public const string SUPERSONIC_APPLICATION_KEY = "YOUR_SUPERSONIC_APP_KEY";
   public const string PUBLISHER_IQ_ACCOUNT_ID = "YOUR_PUBLISHER_IQ_ACCOUNT_ID";
@@ -53,4 +57,5 @@ public class GameAds : Ads {
     UIManager.instance.ShowInfo("Great!\nHave " + amount + " coins", true, false);
   }
 
+}
 }

@@ -10,7 +10,7 @@ using IAP = Zaltarex.InAppPurchase.IAP;
 namespace Product.Advertising
 {
 	[CreateAssetMenu(menuName = "Hopeless/Setup/Ads")]
-	public class GameAds : Zaltarex.Advertising.Ads, IMessageHandler
+	public partial class GameAds : Zaltarex.Advertising.Ads, IMessageHandler
 	{
 		[SerializeField] private ContinueModel continueModel;
 		[SerializeField] private IAPModel noAdsIAPModel;

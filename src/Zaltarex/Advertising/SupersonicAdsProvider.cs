@@ -471,6 +471,6 @@ namespace Zaltarex.Advertising
 
 		static bool registered;
 
-		float lastStaticAdLoadTime;
+		float lastStaticAdLoadTime = -1f;
 	}
 }

@@ -25,6 +25,17 @@ namespace Game.Tests
 			SetStatic(typeof(GameState), "<Instance>k__BackingField", null);
 			Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			UnityEngine.Random.InitState(1);
+			foreach (var type in new[] { typeof(IronSourceEvents), typeof(Zaltarex.Advertising.Ads), typeof(Zaltarex.Advertising.SupersonicAdsProvider) }) ClearStatics(type);
+			IronSource.Reset();
+		}
+
+		/// <summary>Static state the engine would lose with the process: handlers, flags, singletons.</summary>
+		static void ClearStatics(Type type)
+		{
+			foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+			{
+				if (!field.IsInitOnly && !field.IsLiteral) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			}
 		}
 
 		static void SetStatic(Type type, string field, object value)

@@ -43,6 +43,14 @@ namespace Product
             {
                 UnlockRandomItem();
             }
+            else if (msgType == typeof(CoinsRewardedVideoSuccessMessage))
+            {
+                var coins = (message as CoinsRewardedVideoSuccessMessage).CoinsAmount;
+                GlobalMessagesHub.Instance.Dispatch(new RequestPlayRVCoinsEffectMessage(coins));
+                CurrencyManager.EarnAmount(Currency.Coins, coins);
+                GameStateManager.Save();
+                GlobalMessagesHub.Instance.Dispatch(GotCoinsFromRVMessage.instance);
+            }
         }
 
         static bool CanUnlock(int price)

@@ -1,6 +1,10 @@
 using UnityEngine;
 using System;
-using GameStateNamespace;
+using Zaltarex;
+using Zaltarex.InAppPurchase;
+using Zaltarex.Reporting;
+
+namespace Product.InAppPurchase {
 
 public class GameIAP : IAP {
 
@@ -32,8 +36,6 @@ public class GameIAP : IAP {
     if (id == PrependGameNamespace("doublecoins")) {
       GameState.instance.DoubleCoins = true;
       GameStateManager.Save();
-      if (Engine.instance == null) return;
-      AudioManager.PlayClip(Engine.instance.purchaseCoinsSound);
       if (OnDoubleCoinsPurchased != null) OnDoubleCoinsPurchased();
     } else if (id == PrependGameNamespace("starterpack")) {
       GameState.instance.StarterPackTimeout = -1;
@@ -54,8 +56,6 @@ public class GameIAP : IAP {
       // GrantCoins.
       GameState.instance.Blobs += 15;
       GrantCoins(coins);
-      StarterPackButton b = FindObjectOfType<StarterPackButton>();
-      if (b) b.OnTimeout();
     } else if (Shop.coinPacksConfig.ContainsKey(id)) {
       GrantCoins(Shop.coinPacksConfig[id].coins);
     } else {
@@ -64,11 +64,11 @@ public class GameIAP : IAP {
   }
 
   static void GrantCoins(uint amount) {
-    GameState.instance.Coins += amount;
+    CurrencyManager.EarnAmount(Currency.Coins, (int)amount, false);
     GameStateManager.Save();
-    if (Engine.instance == null) return;
-    AudioManager.PlayClip(Engine.instance.purchaseCoinsSound);
     if (OnCoinsPurchased != null) OnCoinsPurchased(amount);
   }
+
+}
 
 }

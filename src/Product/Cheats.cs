@@ -37,9 +37,9 @@ namespace Product
                     clearPurchases = 0;
                     Unibiller.clearTransactions();
                     GameState.instance.ShopEngagement = GameState.ShopEngagementType.Stranger;
-                    var data = Reporting.BI.GetDataObject();
+                    var data = Zaltarex.Reporting.BI.GetDataObject();
                     data["type"] = "ClearTransactions";
-                    Reporting.BI.Event("CHEAT", data);
+                    Zaltarex.Reporting.BI.Event("CHEAT", data);
                 }
                 else
                     clearPurchases = 0;
@@ -71,9 +71,9 @@ namespace Product
                     coins = 0;
                     // Each completed sequence adds 50000 coins; nothing caps repeated use.
                     GameState.instance.Coins += 50000;
-                    var data = Reporting.BI.GetDataObject();
+                    var data = Zaltarex.Reporting.BI.GetDataObject();
                     data["type"] = "Coins";
-                    Reporting.BI.Event("CHEAT", data);
+                    Zaltarex.Reporting.BI.Event("CHEAT", data);
                 }
                 else
                     coins = 0;

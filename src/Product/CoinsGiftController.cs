@@ -76,7 +76,7 @@ namespace Product
             // Delay currency transaction to allow the effect to start
             CoroutineUtils.DelaySeconds(GameController.Instance, () =>
             {
-                InAppPurchase.CurrencyManager.EarnAmount(Currency.Coins, coins, true);
+                Zaltarex.InAppPurchase.CurrencyManager.EarnAmount(Currency.Coins, coins, true);
                 GameStateManager.Save();
             }, coinsGiftModel.ActualEarnCoinsDelay);
 

@@ -179,6 +179,9 @@ namespace Zaltarex {
 		public bool IsNoAdsOwned;
 		public bool IsFreeContinueOwned;
 		public int StarterPackTimeout;
+		public uint TotalCoinsSpent;
+		/// <summary>End times of the TimeoutInState timers by key.</summary>
+		public Dictionary<string, double> Timeouts = new Dictionary<string, double>();
 		/// <summary>ShopEngagementType level.</summary>
 		public int ShopEngagement = GameState.ShopEngagementType.Stranger;
 

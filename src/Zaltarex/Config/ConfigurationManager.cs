@@ -215,7 +215,7 @@ namespace Zaltarex.Config
         /// </summary>
         public static bool GetBool(ConfigurableBool boolParam)
         {
-            if (boolParam.param == BoolParam.DEFAULT)
+            if (boolParam.param == BoolParam.StaticValue)
             {
                 return boolParam.staticValue;
             }
@@ -231,7 +231,7 @@ namespace Zaltarex.Config
 
         public static int GetInt(ConfigurableInt intParam)
         {
-            if (intParam.param == IntParam.DEFAULT)
+            if (intParam.param == IntParam.StaticValue)
             {
                 return intParam.staticValue;
             }
@@ -247,7 +247,7 @@ namespace Zaltarex.Config
 
         public static float GetFloat(ConfigurableFloat floatParam)
         {
-            if (floatParam.param == FloatParam.DEFAULT)
+            if (floatParam.param == FloatParam.StaticValue)
             {
                 return floatParam.staticValue;
             }
@@ -263,7 +263,7 @@ namespace Zaltarex.Config
 
         public static string GetString(ConfigurableString stringParam)
         {
-            if (stringParam.param == StringParam.DEFAULT)
+            if (stringParam.param == StringParam.StaticValue)
             {
                 return stringParam.staticValue;
             }

@@ -7,9 +7,7 @@ using Zaltarex.Messages;
 using Zaltarex.Reporting;
 using Zaltarex.Social;
 using Zaltarex.UI;
-using Zaltarex.UI.Menu;
 using Zaltarex.Utils;
-using Zaltarex.Utils.WWWUtils;
 
 namespace Zaltarex.Config
 {
@@ -47,6 +45,11 @@ namespace Zaltarex.Config
             // download while it is null.
             instance = this;
             DontDestroyOnLoad(this);
+        }
+
+        protected void Start()
+        {
+            LoadConfig();
         }
 
         public void OnMessage<T>(T message) where T : class

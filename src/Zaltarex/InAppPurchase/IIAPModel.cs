@@ -1,3 +1,5 @@
+using Zaltarex.UI;
+
 namespace Zaltarex.InAppPurchase {
 	/// <summary>This is a model interface which defines the contract for an IAP.</summary>
 	public interface IIAPModel : IModel {

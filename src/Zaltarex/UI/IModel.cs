@@ -1,6 +1,6 @@
 namespace Zaltarex.UI {
 
-	/// <summary>Marks an object the UI views read their values from (text, progress, time ...).</summary>
+	/// <summary>Marks the assets and objects that views may be given as models.</summary>
 	public interface IModel {
 	}
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Zaltarex.Collections;
 using Zaltarex.Engagement.Comics.UI;
 
 namespace Zaltarex.Engagement.Comics {

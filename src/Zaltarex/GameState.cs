@@ -179,6 +179,9 @@ namespace Zaltarex {
 		public bool IsNoAdsOwned;
 		public bool IsFreeContinueOwned;
 		public int StarterPackTimeout;
+		public uint TotalCoinsSpent;
+		/// <summary>End times of the TimeoutInState timers by key.</summary>
+		public Dictionary<string, double> Timeouts = new Dictionary<string, double>();
 		/// <summary>ShopEngagementType level.</summary>
 		public int ShopEngagement = GameState.ShopEngagementType.Stranger;
 
@@ -208,6 +211,8 @@ namespace Zaltarex {
 		/// <summary>Notifications stay off until the player allows them from the permission request.</summary>
 		public bool IsNotificationsDisabled = true;
 		public List<GameState.NotificationsRequestPlacement> NotificationsPermissionRequests = new List<GameState.NotificationsRequestPlacement>();
+		/// <summary>Ids of the comics that have started playing.</summary>
+		public List<string> ShownComics = new List<string>();
 
 		// Remote config.
 		public string SavedJsonConfig;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Zaltarex.UI {
+namespace Zaltarex.Utils {
 
 	public static class Utilities {
 

@@ -32,6 +32,8 @@ public class GameScene
 	public readonly BossMonsterModel Boss;
 	public readonly EntityTypeModel MonsterType = Type(1), BlobType = Type(1), CoinMonsterType = Type(1), BossType = Type(3);
 	public readonly SkeletonDataAsset Art = Asset<SkeletonDataAsset>();
+	public readonly GameRunController RunController = Asset<GameRunController>();
+	public readonly GamePauseController Pause = Asset<GamePauseController>();
 
 	readonly GameObject prefabs = new GameObject("Prefabs");
 
@@ -71,12 +73,13 @@ public class GameScene
 	/// <summary>The assets GameController runs through the game's lifecycle.</summary>
 	public ZaltarexScriptableObject[] Assets()
 	{
-		return new ZaltarexScriptableObject[] { Targeting, Gun, Boss, Asset<StageGroupController>("model", Group) };
+		return new ZaltarexScriptableObject[] { Targeting, Gun, Boss, Asset<StageGroupController>("model", Group), RunController, Pause };
 	}
 
-	/// <summary>The objects of the game scene: camera, hero, stage, spawner, entities and the touch surface.</summary>
+	/// <summary>The objects of the game scene: time, camera, hero, stage, spawner, entities and the touch surface.</summary>
 	public void Build()
 	{
+		new GameObject("Time", typeof(TimeManager));
 		var camera = new GameObject("Main Camera", typeof(Camera), typeof(LayeredShaker));
 		camera.tag = "MainCamera";
 		camera.AddComponent<GameReferences>().mainCamera = camera.GetComponent<Camera>();

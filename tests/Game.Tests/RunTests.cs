@@ -1,10 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Product;
+using Product.Gameplay;
 using Product.Gameplay.Entities;
+using Product.Gameplay.Stages;
 using UnityEngine;
 using Xunit;
 using Zaltarex;
 using Zaltarex.Messages;
+using Zaltarex.UI;
 
 namespace Game.Tests
 {
@@ -21,22 +26,35 @@ namespace Game.Tests
 				var info = typeof(BossMonsterModel).GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
 				info.FieldType.GetMethod("Clear").Invoke(info.GetValue(null), null);
 			}
+			foreach (var menu in new[] { "MainMenu", "GameGuiMenu", "GameOverMenu", "PausePopup" }) UIKit.Menu(menu);
 			scene = new GameScene();
-			World.Boot(scene.Assets(), scene.Services(), buildGameScene: scene.Build);
+			World.Boot(scene.Assets(), scene.Services(), buildGameScene: () => { UIKit.Scene(); scene.Build(); });
 			World.RunUntil(() => GameController.Instance.IsGameLoaded);
 			GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(inbox);
 		}
 
 		List<EntityController> Active()
 		{
-			return Object.FindObjectsOfType<EntityController>().ToList();
+			return UnityEngine.Object.FindObjectsOfType<EntityController>().ToList();
 		}
 
 		void StartStage()
 		{
-			scene.Run.IsGameRunning = true;
-			GlobalMessagesHub.Instance.Dispatch(Product.Gameplay.Stages.RequestStartStageGroupMessage.instance);
+			GlobalMessagesHub.Instance.Dispatch(RequestStartGameMessage.instance);
 		}
+
+		/// <summary>Taps whenever a monster is the target, until the condition holds.</summary>
+		void Play(Func<bool> until, float seconds = 60f)
+		{
+			World.RunUntil(() =>
+			{
+				var target = scene.Targeting.CurrentTarget;
+				if (target != null && !target.Model.IsFriendly) PlayerLoop.Touch(540, 960);
+				return until();
+			}, seconds);
+		}
+
+		bool Heard<T>() { return inbox.Messages.OfType<T>().Any(); }
 
 		[Fact]
 		public void A_stage_spawns_its_sequence_from_the_pools_and_entities_walk_to_the_hero()
@@ -73,6 +91,77 @@ namespace Game.Tests
 			PlayerLoop.Touch(540, 960);
 			Assert.Equal(3, scene.Stage.EntitiesLeftInStage);
 			Assert.True(scene.Stage.SpawningSequence[next.SpawningSequenceIndex].IsDone);
+		}
+	
+		[Fact]
+		public void Starting_a_run_resets_it_starts_the_first_stage_shows_the_game_menu_and_counts_the_game()
+		{
+			scene.Run.EntitiesHandled = 7;
+			StartStage();
+			Assert.Equal(0, scene.Run.EntitiesHandled);
+			Assert.Equal(1, scene.Stage.StageNumber);
+			Assert.Equal(0, scene.Group.Index);
+			Assert.True(scene.Run.IsGameRunning);
+			Assert.Equal("GameGuiMenu", UIManager.instance.currentMenu);
+			Assert.Equal(1, GameState.Games);
+			Assert.True(Heard<GameStartedMessage>());
+		}
+
+		[Fact]
+		public void Clearing_stages_advances_and_beating_the_boss_starts_the_next_group()
+		{
+			StartStage();
+			Play(() => scene.Stage.StageNumber == 2);
+			Assert.True(Heard<StageClearedMessage>());
+			Play(Heard<BossDefeatedMessage>);
+			Assert.Equal(3, inbox.Messages.OfType<StageClearedMessage>().Count());
+			Assert.Equal(4, scene.Stage.StageNumber);
+			Assert.Equal(1, scene.Group.Index);
+		}
+
+		[Fact]
+		public void A_monster_reaching_the_hero_loses_the_run_and_game_over_keeps_the_best_stage()
+		{
+			uint posted = 0;
+			GameEngine.OnScorePosted += score => posted = score;
+			StartStage();
+			Play(() => scene.Stage.StageNumber == 2);
+			World.RunUntil(Heard<PlayerLostMessage>, 30f);
+			Assert.True(Heard<MainBlobEatenByMonsterMessage>());
+			Assert.False(scene.Run.IsGameRunning);
+
+			GlobalMessagesHub.Instance.Dispatch(RequestGameOverMessage.instance);
+			Assert.Equal("GameOverMenu", UIManager.instance.currentMenu);
+			Assert.True(Heard<GameOverMessage>());
+			Assert.True(scene.Run.HighScoreUpdated);
+			Assert.Equal(2u, posted);
+			GameStateManager.Load();
+			Assert.Equal(2u, GameState.Instance.MaxStage);
+		}
+
+		[Fact]
+		public void Pause_stops_time_during_a_run_only_and_unpause_resumes_it()
+		{
+			GlobalMessagesHub.Instance.Dispatch(RequestPauseGameMessage.instance);
+			Assert.Empty(UIManager.instance.popups);
+			StartStage();
+			GlobalMessagesHub.Instance.Dispatch(RequestPauseGameMessage.instance);
+			Assert.Equal(new[] { "PausePopup" }, UIManager.instance.popups);
+			Assert.Equal(0f, Time.timeScale);
+			GlobalMessagesHub.Instance.Dispatch(RequestUnpauseGameMessage.instance);
+			Assert.Empty(UIManager.instance.popups);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void Back_to_the_menu_clears_the_field()
+		{
+			StartStage();
+			World.RunUntil(() => Active().Count > 0, 3f);
+			UIManager.instance.ToggleMenu("MainMenu");
+			World.RunUntil(Heard<EnteredMenuMessage>, 3f);
+			Assert.Empty(Active());
+			Assert.False(scene.EntitiesController.enabled);
 		}
 	}
 }

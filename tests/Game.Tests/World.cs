@@ -23,6 +23,8 @@ namespace Game.Tests
 			SetStatic(typeof(ServiceLocator), "initialized", false);
 			SetStatic(typeof(ServiceLocator), "instance", null);
 			SetStatic(typeof(GameState), "<Instance>k__BackingField", null);
+			SetStatic(typeof(Zaltarex.UI.UIManager), "OnBackButton", null);
+			SetStatic(typeof(Product.Gameplay.Entities.EntitiesController), "OnDoneWithEntity", null);
 			Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			UnityEngine.Random.InitState(1);
 		}

@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 using Zaltarex;
 using Zaltarex.Advertising;
+using Zaltarex.Advertising.UI;
 
 namespace Game.Tests
 {
@@ -61,6 +64,19 @@ namespace Game.Tests
 			provider.ShowRewardedVideo("Coins");
 			PlayerLoop.Step();
 			Assert.Contains(log, l => l.StartsWith("BI ERRORRewardedInit") && l.Contains("size=1"));
+		}
+	
+		[Fact]
+		public void Cross_promotion_button_opens_its_target_address()
+		{
+			var button = new GameObject("CrossPromo");
+			button.SetActive(false);
+			button.AddComponent<Button>();
+			button.AddComponent<CrossPromoButton>().type = CrossPromoConfig.Type.Popup;
+			button.SetActive(true);
+			PlayerLoop.Step();
+			PointerInput.Click(button);
+			Assert.Equal(CrossPromoConfig.CROSS_PROMO_TARGET_URLS[CrossPromoConfig.Type.Popup], Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
 		}
 	}
 }

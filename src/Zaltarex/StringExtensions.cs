@@ -1,4 +1,4 @@
-namespace Zaltarex.Utils {
+namespace Zaltarex {
 
 	public static class StringExtensions {
 

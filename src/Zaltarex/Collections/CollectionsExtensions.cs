@@ -642,7 +642,7 @@ public static class CollectionsExtensions
 		return strings;
 	}
 
-	public static Dictionary<string,int> GetCSVEnumAttributeMap<T>(CSVContainer csv) where T : struct, IConvertible
+	public static Dictionary<string,int> GetCSVEnumAttributeMap<T>(this CSVContainer csv) where T : struct, IConvertible
 	{
 		if (!typeof(T).IsEnum) {
             throw new ArgumentException("T must be an enumerated type");

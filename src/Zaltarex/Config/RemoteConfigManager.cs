@@ -384,7 +384,7 @@ namespace Zaltarex.Config
             {
                 if (ShouldNotifyAboutUpdate())
                 {
-                    UIManager.instance.ShowPopup(UIDefs.POPUPS.UpdateGamePopup.ToString(), hideCurrentPopup: false,
+                    UIManager.instance.ShowPopup(Menu.UpdateGamePopup.ToString(), hideCurrentPopup: false,
                         hideOverlay: false);
                 }
 

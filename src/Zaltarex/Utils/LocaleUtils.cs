@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace Zaltarex.Locale
+namespace Zaltarex.Utils
 {
     public static class LocaleUtils
     {

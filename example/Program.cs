@@ -70,7 +70,8 @@ static class Program
 		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
 		{
 			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
-		});
+		}.Concat(Economy.Assets()).ToArray());
+		Economy.BuildLoadingScene();
 		root.SetActive(true);
 		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());
 	}

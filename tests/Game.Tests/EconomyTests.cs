@@ -7,10 +7,18 @@ using Xunit;
 using Zaltarex;
 using Zaltarex.Config;
 using Zaltarex.InAppPurchase;
+using Zaltarex.Engagement;
 using Zaltarex.Messages;
+using Zaltarex.UI;
+using Zaltarex.Utils;
 
 namespace Game.Tests
 {
+	public class GiftText : ScriptableObject, ITextModel
+	{
+		public string GetText(int index = 0) { return "Your gift is ready"; }
+	}
+
 	/// <summary>Coins, remote config and in-app purchases, booted the way the game ships them.</summary>
 	public class EconomyTests
 	{
@@ -116,14 +124,59 @@ namespace Game.Tests
 		public void Offline_the_config_download_fails_and_the_bundled_values_stand()
 		{
 			var log = new List<string>();
-			Application.logMessageReceived += (text, stack, type) => log.Add(text);
+			Application.LogCallback record = (text, stack, type) => log.Add(text);
+			Application.logMessageReceived += record;
 			Boot(Config(), Wallet(0, 1f, FloatParam.CoinsMultiplier));
 			PlayerLoop.Run(1f);
+			Application.logMessageReceived -= record;
 
 			CurrencyManager.EarnAmount(Currency.Coins, 10);
 			Assert.Equal(10, CurrencyManager.GetBalance(Currency.Coins));
 			Assert.Contains(log, line => line.StartsWith("BI ERRORWWWLoad"));
 			Assert.Null(GameState.Instance.SavedJsonConfig);
+		}
+
+		[Fact]
+		public void The_ready_coins_gift_grants_coins_after_its_effect_and_then_waits_for_its_timeout()
+		{
+			var gift = World.Asset<CoinsGiftModel>("giftCoinsRange", new MathsUtils.IntRange { min = 10, max = 20 }, "giftSecondsInterval", 3600, "actualEarnCoinsDelay", 1f);
+			Boot(Config(), Wallet(0), World.Asset<NotificationsManager>("hourRanges", new List<NotificationsManager.Range>()),
+				World.Asset<CoinsGiftController>("coinsGiftModel", gift, "newGiftNotificationText", World.Asset<GiftText>()));
+			var inbox = new Inbox();
+			GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(inbox);
+
+			GlobalMessagesHub.Instance.Dispatch(RequestCollectCoinsGiftMessage.instance);
+			Assert.Equal(0, CurrencyManager.GetBalance(Currency.Coins));
+			PlayerLoop.Run(1.1f);
+			var coins = CurrencyManager.GetBalance(Currency.Coins);
+			Assert.InRange(coins, 10, 20);
+			Assert.Equal(coins, ((RequestPlayCoinsGiftEffectMessage)inbox.Messages[0]).coins);
+			Assert.Same(CoinsGiftStateChangedMessage.instance, inbox.Messages[1]);
+			Assert.InRange(gift.GetTimeInSeconds(), 3590, 3600);
+
+			GlobalMessagesHub.Instance.Dispatch(RequestCollectCoinsGiftMessage.instance);
+			PlayerLoop.Run(1.1f);
+			Assert.Equal(coins, CurrencyManager.GetBalance(Currency.Coins));
+		}
+
+		[Fact]
+		public void The_store_answers_unpaid_and_only_a_product_marked_bought_is_purchased_and_owned()
+		{
+			var noAds = World.Asset<IAPModel>("iapId", "noads");
+			IAP.RegisterIAP(noAds);
+			new GameObject("IAP").AddComponent<Product.InAppPurchase.GameIAP>();
+			Boot(Config(), Wallet(0));
+			var inbox = new Inbox();
+			GlobalMessagesHub.Instance.Subscribe<IAPPurchasedMessage>(inbox);
+
+			IAP.Purchase("noads");
+			Assert.Empty(inbox.Messages);
+			Assert.False(noAds.IsOwned());
+
+			Store.MarkBought(IAP.PrependGameNamespace("noads"));
+			IAP.Purchase("noads");
+			Assert.Equal("noads", ((IAPPurchasedMessage)Assert.Single(inbox.Messages)).Id);
+			Assert.True(noAds.IsOwned());
 		}
 	}
 }

@@ -16,14 +16,21 @@ using Zaltarex.UI.Messages;
 
 static class Program
 {
-	const string GameScene = "Game";
+	const string GameSceneName = "Game";
 
 	static int Main()
 	{
 		var failures = 0;
 		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) failures++; };
-		BuildLoadingScene();
-		PlayerLoop.AddScene(GameScene, BuildGameScene);
+		var scene = new GameScene();
+		BuildLoadingScene(scene);
+		PlayerLoop.AddScene(GameSceneName, () =>
+		{
+			Console.WriteLine("Game scene loaded.");
+			new GameObject("GameController", typeof(GameController));
+			BuildMenusManagers();
+			scene.Build();
+		});
 		RegisterMenus();
 
 		for (var i = 0; i < 600 && !GameController.Instance.IsGameLoaded; i++) PlayerLoop.Step();
@@ -41,7 +48,7 @@ static class Program
 			Console.WriteLine("> " + line);
 			if (words[0] == "quit") break;
 			if (words[0] == "wait") PlayerLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
-			else if (words[0] == "tap") Console.WriteLine("Nothing on screen takes touches yet.");
+			else if (words[0] == "tap") Tap(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
 			else Dispatch(words[0]);
 			PlayerLoop.Step();
 		}
@@ -50,17 +57,17 @@ static class Program
 		return failures == 0 ? 0 : 1;
 	}
 
-	static void BuildLoadingScene()
+	static void BuildLoadingScene(GameScene scene)
 	{
 		var serviceLocator = ScriptableObject.CreateInstance<ServiceLocator>();
-		PlayerLoop.SetField(serviceLocator, "services", new ServiceLocator.Service[0]);
+		PlayerLoop.SetField(serviceLocator, "services", scene.Services());
 
 		var root = new GameObject("Loading");
 		root.SetActive(false);
 		var tip = new GameObject("Tip").AddComponent<Text>();
 		tip.transform.SetParent(root.transform);
 		var loading = root.AddComponent<ConsoleLoading>();
-		PlayerLoop.SetField(loading, "loadedScene", GameScene);
+		PlayerLoop.SetField(loading, "loadedScene", GameSceneName);
 		PlayerLoop.SetField(loading, "loadingTipTextBox", tip);
 		PlayerLoop.SetField(loading, "minLoadingTime", 1f);
 		PlayerLoop.SetField(loading, "loadingTips", new[] { "Tap to shoot the monsters.", "Don't shoot the blobs!", "Beat the boss to win its gun." });
@@ -70,16 +77,20 @@ static class Program
 		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
 		{
 			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
-		}.Concat(Economy.Assets()).ToArray());
+		}.Concat(scene.Assets()).Concat(Economy.Assets()).ToArray());
 		Economy.BuildLoadingScene();
 		root.SetActive(true);
 		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());
 	}
 
-	static void BuildGameScene()
+	static void Tap(float x, float y)
 	{
-		Console.WriteLine("Game scene loaded.");
-		new GameObject("GameController", typeof(GameController));
+		var hit = PlayerLoop.Touch(x, y);
+		Console.WriteLine(hit == null ? "Nothing there to touch." : "Touched " + hit.name + ".");
+	}
+
+	static void BuildMenusManagers()
+	{
 		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
 		((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
 		var ui = new GameObject("UI");

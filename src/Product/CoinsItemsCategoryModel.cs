@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Zaltarex;
-using Zaltarex.Balance;
 using Zaltarex.Utils;
 
 namespace Product

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Product.Gameplay.Stages;
 using Zaltarex;
+using Zaltarex.InAppPurchase;
+using Zaltarex.InAppPurchase.UI;
 using Zaltarex.Reporting;
 
 namespace Product
@@ -20,6 +22,12 @@ namespace Product
 			data["handledInStage"] = stage.SpawningSequence != null ? stage.EntitiesHandledInStage : 0;
 			data["games"] = GameState.Games;
 			BI.Event(eventName, data);
+		}
+
+		/// <summary>An item bought from the catalogue, once paid: logged as every purchase with currency is.</summary>
+		public static void ReportBoughtItem(string itemType, string itemName, int price, Currency currency)
+		{
+			PurchaseWithCurrencyButton.LogPurchaseEvents(itemName, itemType, currency, price, CurrencyManager.GetBalance(currency) + price);
 		}
 	}
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Zaltarex.Messages;
 using Zaltarex.Reporting;
+using Zaltarex.UI;
 
 namespace Zaltarex.InAppPurchase {
 	/// <summary>
@@ -21,6 +22,7 @@ namespace Zaltarex.InAppPurchase {
 		private static readonly Dictionary<string, IAPModel> registeredIAPs = new Dictionary<string, IAPModel>();
 		private static IAP instance;
 		private static IStoreController controller;
+		private static KeyValuePair<string, KeyValuePair<string, UIManager.MenuAction>> afterPurchase;
 
 		public static bool IsConnectionInitialized {
 			get { return controller != null; }
@@ -59,6 +61,12 @@ namespace Zaltarex.InAppPurchase {
 			}
 			BI.Event("PurchaseStarted", new Dictionary<string, object> { { "id", id } });
 			controller.InitiatePurchase(PrependGameNamespace(id));
+		}
+
+		/// <summary>Once this purchase completes, the menu action is done with the menu (e.g. a thank-you popup).</summary>
+		public static void Purchase(string id, string afterPurchaseMenu, UIManager.MenuAction afterPurchaseMenuAction) {
+			afterPurchase = new KeyValuePair<string, KeyValuePair<string, UIManager.MenuAction>>(id, new KeyValuePair<string, UIManager.MenuAction>(afterPurchaseMenu, afterPurchaseMenuAction));
+			Purchase(id);
 		}
 
 		public static float GetLocalizedPrice(string id) {
@@ -113,6 +121,10 @@ namespace Zaltarex.InAppPurchase {
 				OnItemPurchased(id);
 			}
 			GlobalMessagesHub.Instance.Dispatch(new IAPPurchasedMessage(id));
+			if (afterPurchase.Key == id) {
+				UIManager.instance.DoMenuAction(afterPurchase.Value.Value, afterPurchase.Value.Key);
+			}
+			afterPurchase = default(KeyValuePair<string, KeyValuePair<string, UIManager.MenuAction>>);
 			if (OnPurchaseApprovedPopupHiddenEvent != null) {
 				OnPurchaseApprovedPopupHiddenEvent();
 			}

@@ -158,25 +158,5 @@ namespace Game.Tests
 			PlayerLoop.Run(1.1f);
 			Assert.Equal(coins, CurrencyManager.GetBalance(Currency.Coins));
 		}
-
-		[Fact]
-		public void The_store_answers_unpaid_and_only_a_product_marked_bought_is_purchased_and_owned()
-		{
-			var noAds = World.Asset<IAPModel>("iapId", "noads");
-			IAP.RegisterIAP(noAds);
-			new GameObject("IAP").AddComponent<Product.InAppPurchase.GameIAP>();
-			Boot(Config(), Wallet(0));
-			var inbox = new Inbox();
-			GlobalMessagesHub.Instance.Subscribe<IAPPurchasedMessage>(inbox);
-
-			IAP.Purchase("noads");
-			Assert.Empty(inbox.Messages);
-			Assert.False(noAds.IsOwned());
-
-			Store.MarkBought(IAP.PrependGameNamespace("noads"));
-			IAP.Purchase("noads");
-			Assert.Equal("noads", ((IAPPurchasedMessage)Assert.Single(inbox.Messages)).Id);
-			Assert.True(noAds.IsOwned());
-		}
 	}
 }

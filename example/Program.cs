@@ -30,6 +30,7 @@ static class Program
 			new GameObject("GameController", typeof(GameController));
 			BuildMenusManagers();
 			scene.Build();
+			Social.BuildGameScene();
 		});
 		RegisterMenus();
 
@@ -77,7 +78,7 @@ static class Program
 		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
 		{
 			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
-		}.Concat(scene.Assets()).Concat(Economy.Assets()).ToArray());
+		}.Concat(scene.Assets()).Concat(Economy.Assets()).Concat(Social.Assets()).ToArray());
 		Economy.BuildLoadingScene();
 		root.SetActive(true);
 		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());

@@ -42,6 +42,8 @@ namespace Zaltarex.Social
             public override void OnGameAwake()
             {
                 base.OnGameAwake();
+                GameEngine.OnScorePosted -= PostScore;
+                GameEngine.OnScorePosted += PostScore;
                 // When the SDK was already initialized, the init callback is run directly so
                 // queued events flush and the logged-in event is raised.
                 if (!FB.IsInitialized)
@@ -136,6 +138,11 @@ namespace Zaltarex.Social
                             OnLoggedOut();
                     });
                 }
+            }
+
+            private static void PostScore(uint score)
+            {
+                FacebookLeaderboard.PostScore(score);
             }
 
             public static void RepostLoggedInEvent()

@@ -12,6 +12,15 @@ namespace Zaltarex.Utils {
 			rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, y);
 		}
 
+		public static void Set (this RectTransform rectTransform, Vector2 anchoredPosition) {
+			rectTransform.anchoredPosition = anchoredPosition;
+		}
+
+		public static void SetZRotation (this RectTransform rectTransform, float degrees) {
+			var angles = rectTransform.localEulerAngles;
+			rectTransform.localEulerAngles = new Vector3(angles.x, angles.y, degrees);
+		}
+
 		public static void SetLeft (this RectTransform rectTransform, float left) {
 			rectTransform.offsetMin = new Vector2(left, rectTransform.offsetMin.y);
 		}

@@ -77,7 +77,7 @@ static class Program
 		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
 		{
 			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
-		}.Concat(scene.Assets()).Concat(Economy.Assets()).ToArray());
+		}.Concat(scene.Assets()).Concat(Economy.Assets()).Concat(new AdsAssets().Assets()).ToArray());
 		Economy.BuildLoadingScene();
 		root.SetActive(true);
 		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());

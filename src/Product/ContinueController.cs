@@ -1,3 +1,4 @@
+using Product.Advertising;
 using Product.Gameplay;
 using Product.Gameplay.Stages;
 using Zaltarex;

@@ -84,7 +84,8 @@ namespace Zaltarex.Advertising
 		protected void OnRVSuccessful()
 		{
 			// Sends the reward of the pending request, then clears it so each request pays out
-			// once.
+			// once. A video started by a button has no pending request here.
+			if (currentMessage == null) return;
 			GlobalMessagesHub.Instance.Dispatch(currentMessage.Response);
 			currentMessage = null;
 		}

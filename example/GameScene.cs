@@ -30,7 +30,8 @@ public class GameScene
 	public readonly EntitiesModel Entities;
 	public readonly EquippedGunModel Gun;
 	public readonly BossMonsterModel Boss;
-	public readonly EntityTypeModel MonsterType = Type(1), BlobType = Type(1), CoinMonsterType = Type(1), BossType = Type(3);
+	public readonly EntityTypeModel MonsterType = Type(1), BlobType = Type(1), BossType = Type(3);
+	public readonly EntityTypeModel CoinMonsterType = Asset<EntityTypeModel>("maxHp", 1, "progressOverTime", AnimationCurve.Linear(0f, 1f, 1f, 0f));
 	public readonly SkeletonDataAsset Art = Asset<SkeletonDataAsset>();
 	public readonly GameRunController RunController = Asset<GameRunController>();
 	public readonly GamePauseController Pause = Asset<GamePauseController>();
@@ -50,7 +51,7 @@ public class GameScene
 		Difficulty = Asset<GlobalDifficultyModel>("firstStageDifficulty", easy, "hardestDifficulty", hard);
 		var bossPrefab = Entity<MonsterEntityController>("Boss", BossType, false);
 		Entities = Asset<EntitiesModel>("blobPrefab", Entity<EntityController>("Blob", BlobType, true), "normalMonsterPrefab", Entity<MonsterEntityController>("Monster", MonsterType, false),
-			"normalCoinMonsterPrefab", Entity<MonsterEntityController>("CoinMonster", CoinMonsterType, false), "bossesPrefabs", new EntityController[] { bossPrefab });
+			"normalCoinMonsterPrefab", Entity<CoinMonsterEntityController>("CoinMonster", CoinMonsterType, false), "bossesPrefabs", new EntityController[] { bossPrefab });
 		var bossStage = Asset<StageModel>("MonsterType", BossType, "DifficultyModel", easy);
 		Boss = Asset<BossMonsterModel>("entityType", BossType, "bossStageModel", bossStage, "bossName", Asset<LocalizedTextModel>("text", "Gloomfang"));
 

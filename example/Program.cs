@@ -23,6 +23,7 @@ static class Program
 		var failures = 0;
 		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) failures++; };
 		var scene = new GameScene();
+		PlayerLoop.SetField(scene.Settings, "coinMonsterChance", 1f);
 		BuildLoadingScene(scene);
 		PlayerLoop.AddScene(GameSceneName, () =>
 		{

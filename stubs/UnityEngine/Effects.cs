@@ -40,6 +40,11 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }
+		public void Play(bool withChildren)
+		{
+			if (!withChildren) Play();
+			else foreach (var system in GetComponentsInChildren<ParticleSystem>()) system.Play();
+		}
 		public void Stop() { isPlaying = false; }
 	}
 

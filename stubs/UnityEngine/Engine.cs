@@ -180,6 +180,14 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Gives the texture the downloaded image's size.</summary>
+		public void LoadImageIntoTexture(Texture2D target)
+		{
+			var image = texture;
+			target.width = image.width;
+			target.height = image.height;
+		}
+
 		public void Dispose() {}
 	}
 

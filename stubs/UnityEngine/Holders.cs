@@ -8,6 +8,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int shortNameHash { get; internal set; }
+		public float normalizedTime { get; internal set; }
 	}
 
 	/// <summary>Keeps the parameters and the last state played; it animates nothing.</summary>
@@ -15,6 +16,7 @@ namespace UnityEngine
 	{
 		public readonly Dictionary<int, object> Parameters = new Dictionary<int, object>();
 		int currentState;
+		float currentTime;
 
 		public float speed { get; set; } = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -35,9 +37,10 @@ namespace UnityEngine
 		public void SetInteger(int id, int value) { Parameters[id] = value; }
 		public void SetBool(int id, bool value) { Parameters[id] = value; }
 		public void SetFloat(int id, float value) { Parameters[id] = value; }
-		public void Play(int stateNameHash) { currentState = stateNameHash; }
+		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
+		public void Play(int stateNameHash, int layer, float normalizedTime) { currentState = stateNameHash; currentTime = normalizedTime; }
 		public void Play(string stateName) { Play(StringToHash(stateName)); }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { shortNameHash = currentState }; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { shortNameHash = currentState, normalizedTime = currentTime }; }
 	}
 }
 

@@ -38,6 +38,7 @@ namespace UnityEngine
 	{
 		public int sortingOrder { get; set; }
 		public bool overrideSorting { get; set; }
+		public Camera worldCamera { get; set; }
 	}
 
 	public class CanvasGroup : Behaviour

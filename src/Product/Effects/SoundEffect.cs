@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zaltarex.Audio;
-using Zaltarex.Sounds;
 
 namespace Product.Effects
 {

@@ -17,7 +17,7 @@ namespace Zaltarex.Animation
 			}
 		}
 
-		public void SetAnimation(string animationName, bool loop, int trackIndex)
+		public void SetAnimation(string animationName, bool loop, int trackIndex = 0)
 		{
 			skeletonAnimation.AnimationState.SetAnimation(trackIndex, animationName, loop);
 		}

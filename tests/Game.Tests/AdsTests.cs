@@ -99,19 +99,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void A_banner_request_shows_the_banner_unless_no_ads_is_owned()
+		public void A_banner_request_shows_the_banner_the_menus_make_room_for_it_and_not_with_no_ads()
 		{
-			var ads = new AdsAssets();
-			BootAds(ads);
-			var drawable = new GameObject("Banner gate").AddComponent<ShouldShowBanner>();
+			UIKit.Child(UIKit.Menu("MainMenu"), "Content", typeof(RectTransform), typeof(UIController), typeof(AdjustToFitBannerView));
+			BootAds(new AdsAssets());
+			var menu = (RectTransform)UIKit.Root("MainMenu").transform.Find("Content");
+			var view = new GameObject("Banner", typeof(RectTransform));
+			view.SetActive(false);
+			PlayerLoop.SetField(view.AddComponent<BannerView>(), "menuToScale", view.GetComponent<RectTransform>());
+			view.SetActive(true);
+			var drawable = view.AddComponent<ShouldShowBanner>();
 			PlayerLoop.SetField(drawable, "placement", "GlobalBanner");
 			Assert.True(drawable.ShouldDraw());
 			GlobalMessagesHub.Instance.Dispatch(new RequestShowBannerMessage(false, "GlobalBanner"));
 			PlayerLoop.Step();
 			Assert.True(IronSource.Agent.BannerShown);
-			Assert.Equal(Ads.BannerState.Shown, Ads.CurrentBannerState);
+			var room = Mathf.RoundToInt(BannerView.CalculateBannerHeight() * UIManager.canvasHeight / Screen.height);
+			Assert.True(room > 0);
+			Assert.Equal(new Vector2(0, room), menu.offsetMin);
+			Assert.Equal(new Vector2(0, room), ((RectTransform)view.transform).offsetMin);
 
 			Ads.HideBanner();
+			Assert.Equal(Vector2.zero, menu.offsetMin);
 			GameState.Instance.IsNoAdsOwned = true;
 			GlobalMessagesHub.Instance.Dispatch(new RequestShowBannerMessage(false, "GlobalBanner"));
 			PlayerLoop.Step();

@@ -182,6 +182,7 @@ namespace Zaltarex.Advertising
 		public static void OnBannerLoaded()
 		{
 			CurrentBannerState = BannerState.Shown;
+			GlobalMessagesHub.Instance.Dispatch(new BannerShownMessage(bannerAtTopOfScreen, UI.BannerView.CalculateBannerHeight()));
 		}
 
 		public static void OnBannerLoadFailed()

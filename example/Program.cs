@@ -23,6 +23,7 @@ static class Program
 		var failures = 0;
 		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) failures++; };
 		var scene = new GameScene();
+		PlayerLoop.SetField(scene.Settings, "coinMonsterChance", 1f);
 		BuildLoadingScene(scene);
 		PlayerLoop.AddScene(GameSceneName, () =>
 		{
@@ -78,7 +79,7 @@ static class Program
 		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
 		{
 			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
-		}.Concat(scene.Assets()).Concat(Economy.Assets()).Concat(Social.Assets()).ToArray());
+		}.Concat(scene.Assets()).Concat(Economy.Assets()).Concat(Social.Assets()).Concat(new AdsAssets().Assets()).ToArray());
 		Economy.BuildLoadingScene();
 		root.SetActive(true);
 		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());

@@ -4,6 +4,9 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity { get; set; }
+		public float rotation { get; set; }
+
+		public void MoveRotation(float angle) { rotation = angle; }
 	}
 
 	public class Collider2D : Behaviour
@@ -23,5 +26,10 @@ namespace UnityEngine
 		public Collider2D collider { get; set; }
 		public ContactPoint2D[] contacts { get; set; }
 		public Vector2 relativeVelocity { get; set; }
+	}
+
+	public class CircleCollider2D : Collider2D
+	{
+		public float radius { get; set; } = 0.5f;
 	}
 }

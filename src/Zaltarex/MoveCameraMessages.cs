@@ -16,7 +16,7 @@ namespace Zaltarex {
     }
 
     [CreateAssetMenu(menuName = "Hopeless/Messages/Move Camera To Screen Percent", fileName = "MoveCameraToScreenPercentMessage")]
-    public class MoveCameraToScreenPercentMessageGenerator : MessageGeneratorBase<MoveCameraToDefaultMessage> {
+    public class MoveCameraToScreenPercentMessageGenerator : MessageGeneratorBase<MoveCameraToScreenPercentMessage> {
         [SerializeField] private Vector2 targetScreenPercent;
         /// <summary>
         /// Creates a new message on each call, carrying the target set in the inspector.

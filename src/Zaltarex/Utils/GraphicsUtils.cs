@@ -5,7 +5,7 @@ namespace Zaltarex.Utils
 	public static class GraphicsUtils
 	{
 		/// <summary>Marks "the state the layer is in now" in place of a state hash.</summary>
-		public const int CURRENT_STATE = int.MinValue;
+		private const int CURRENT_STATE = int.MinValue;
 
 		/// <summary>
 		/// Plays a state from a normalized point of its length (0 is the start, 1 the end). By

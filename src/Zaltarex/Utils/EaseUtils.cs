@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Zaltarex.Utils
 {
 	/// <summary>Easing curves over normalized time: each maps 0 to 0 and 1 to 1.</summary>
@@ -11,7 +9,7 @@ namespace Zaltarex.Utils
 			return t * t;
 		}
 
-		/// <summary>Starts fast, passes the end by up to about a tenth, and settles back on it.</summary>
+		/// <summary>Starts fast, passes the end by a little (about 4%) and settles back on it.</summary>
 		public static float EaseOutOvershoot1(float t)
 		{
 			const float overshoot = 1f;

@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void After_a_loss_the_continue_menu_shows_and_continuing_resumes_the_stage()
+		public void After_a_loss_the_continue_menu_shows_continuing_resumes_the_stage_and_a_second_loss_ends_the_game()
 		{
 			Lose();
 			Assert.Equal("ContinueMenu", UIManager.instance.currentMenu);
@@ -45,6 +45,9 @@ namespace Game.Tests
 			Assert.True(scene.Run.IsGameRunning);
 			Assert.Equal("GameGuiMenu", UIManager.instance.currentMenu);
 			World.RunUntil(() => Object.FindObjectsOfType<Product.Gameplay.Entities.EntityController>().Length > 0, 5f);
+
+			Lose();
+			Assert.Contains(RequestGameOverMessage.instance, inbox.Messages);
 		}
 
 		[Fact]

@@ -121,16 +121,14 @@ namespace Zaltarex.UI.Messages {
 		}
 
 		/// <summary>
-		/// Works on a copy, so handlers may subscribe or unsubscribe while a message is delivered;
-		/// a handler removed meanwhile is skipped, one added meanwhile waits for the next message.
+		/// Works on a copy, so handlers may subscribe or unsubscribe while a message is delivered:
+		/// every handler subscribed when the dispatch began gets the message, one added meanwhile
+		/// waits for the next message.
 		/// </summary>
 		private static void Deliver<T> (List<IMessageHandler> subscribers, T message) where T : class {
 			if (subscribers.Count == 0) return;
-			var snapshot = subscribers.ToArray();
-			foreach (var subscriber in snapshot) {
-				if (subscribers.Contains(subscriber)) {
-					subscriber.OnMessage(message);
-				}
+			foreach (var subscriber in subscribers.ToArray()) {
+				subscriber.OnMessage(message);
 			}
 		}
 	}

@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using Product;
 using Product.Gameplay.Entities;
+using Product.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 using Zaltarex;
 using Zaltarex.Config;
@@ -150,6 +153,23 @@ namespace Game.Tests
 			Assert.True(laser.IsUnlocked && laser.IsEquipped);
 			Assert.Contains(RequestPlayUnlockedSpecificItemEffectMessage.instance, inbox.Messages);
 			Assert.True(World.Asset<IAPModel>("iapId", "laserpack").IsOwned());
+		}
+
+		[Fact]
+		public void The_starter_pack_button_buys_only_while_the_offer_lasts()
+		{
+			IAP.RegisterIAP(World.Asset<IAPModel>("iapId", "starterpack"));
+			Boot(0);
+			Store.MarkBought(IAP.PrependGameNamespace("starterpack"));
+			var starterPack = new GameObject("StarterPack", typeof(Button), typeof(Zaltarex.UI.ButtonClickOrderHandler), typeof(BuyStarterPackButton)).GetComponent<BuyStarterPackButton>();
+			starterPack.comZaltarexGame = "starterpack";
+			PointerInput.Click(starterPack.gameObject);
+			Assert.Equal(GameState.ItemStatus.Locked, GameState.WeaponStatus[GameState.Weapon.Shotgun]);
+
+			GameState.Instance.StarterPackTimeout = 60;
+			PointerInput.Click(starterPack.gameObject);
+			Assert.Equal(GameState.ItemStatus.Equipped, GameState.WeaponStatus[GameState.Weapon.Shotgun]);
+			Assert.Equal(-1, GameState.Instance.StarterPackTimeout);
 		}
 	}
 }

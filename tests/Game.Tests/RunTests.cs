@@ -5,7 +5,9 @@ using Product;
 using Product.Gameplay;
 using Product.Gameplay.Entities;
 using Product.Gameplay.Stages;
+using Product.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Zaltarex;
 using Zaltarex.Messages;
@@ -162,6 +164,23 @@ namespace Game.Tests
 			World.RunUntil(Heard<EnteredMenuMessage>, 3f);
 			Assert.Empty(Active());
 			Assert.False(scene.EntitiesController.enabled);
+		}
+
+		[Fact]
+		public void After_a_run_the_stats_popup_shows_the_games_played_with_the_one_the_run_counted()
+		{
+			UIKit.Child(UIKit.Menu("StatsPopup"), "GamesPlayed", typeof(Text), typeof(TotalGamesPlayed));
+			Func<string> shown = () => UIKit.Root("StatsPopup").transform.Find("GamesPlayed").GetComponent<Text>().text;
+			UIManager.instance.ShowPopup("StatsPopup");
+			Assert.Equal("0", shown());
+			UIManager.instance.HideLastPopup();
+			PlayerLoop.Step();
+
+			StartStage();
+			World.RunUntil(Heard<PlayerLostMessage>, 30f);
+			GlobalMessagesHub.Instance.Dispatch(RequestGameOverMessage.instance);
+			UIManager.instance.ShowPopup("StatsPopup");
+			Assert.Equal("1", shown());
 		}
 	}
 }

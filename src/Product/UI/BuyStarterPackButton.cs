@@ -6,7 +6,7 @@ namespace Product.UI
 {
 	public class BuyStarterPackButton : IAPButton
 	{
-		protected override void OnClick()
+		public override void OnClick()
 		{
 			// The starter pack can be bought only while its timeout is above zero.
 			if (GameState.instance.StarterPackTimeout > 0)

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing) and the app store behind it: it answers unpaid, so a purchase fails and nothing is owned; only the host's MarkBought makes a product bought.
+// Stand-in for Unity IAP (UnityEngine.Purchasing) and the app store behind it: it answers unpaid, so a purchase fails and nothing is owned; only a test's own call to MarkBought makes a product bought.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,17 +1,25 @@
-// The start's coins, remote config and store: the loading scene's objects and assets for them, with the fewest designer values.
+// The start's coins, coin guns shop, remote config and store: the loading scene's objects and assets for them, with the fewest designer values.
 using System.Collections.Generic;
 using Product;
 using Product.InAppPurchase;
+using Product.UI;
 using UnityEngine;
 using Zaltarex;
 using Zaltarex.Config;
 using Zaltarex.Engagement;
 using Zaltarex.InAppPurchase;
+using Zaltarex.Messages;
 using Zaltarex.UI;
 using Zaltarex.Utils;
 
 static class Economy
 {
+	static readonly SelectedItemModel selected = ScriptableObject.CreateInstance<SelectedItemModel>();
+	static readonly CurrentItemsPanelModel panel = ScriptableObject.CreateInstance<CurrentItemsPanelModel>();
+
+	/// <summary>The buttons of the game scene whose messages carry data, by the generator each holds.</summary>
+	public static readonly List<IMessageGenerator> Buttons = new List<IMessageGenerator>();
+
 	/// <summary>The remote config and the store live on their own objects, kept across scene loads. Balances are printed as they change.</summary>
 	public static void BuildLoadingScene()
 	{
@@ -20,7 +28,27 @@ static class Economy
 		CurrencyManager.OnBalanceChanged += (currency, balance) => System.Console.WriteLine(currency + ": " + balance);
 	}
 
-	public static ZaltarexScriptableObject[] Assets()
+	public static ServiceLocator.Service[] Services()
+	{
+		return new[] { new ServiceLocator.Service { reference = selected, storedType = typeof(SelectedItemModel).AssemblyQualifiedName },
+			new ServiceLocator.Service { reference = panel, storedType = typeof(CurrentItemsPanelModel).AssemblyQualifiedName } };
+	}
+
+	/// <summary>The shop's coin guns page: each gun is a button that selects it (e.g. `RequestSelectItemMessage` for the rifle).</summary>
+	public static void BuildGameScene(CoinsItemsCategoryModel coinGuns)
+	{
+		var page = new GameObject("Coin guns");
+		page.AddComponent<ItemsCategoryModelComponent>().Model = coinGuns;
+		var rifle = new GameObject("Rifle");
+		rifle.transform.SetParent(page.transform);
+		var item = rifle.AddComponent<PoolableItemModel>();
+		item.Activate(coinGuns.GetItemAt(1));
+		var button = rifle.AddComponent<RequestSelectItemMessageGenerator>();
+		PlayerLoop.SetField(button, "itemModel", item);
+		Buttons.Add(button);
+	}
+
+	public static ZaltarexScriptableObject[] Assets(CoinsItemsCategoryModel coinGuns)
 	{
 		var config = ScriptableObject.CreateInstance<GameConfigurationManager>();
 		config.boolParamsConfig = new ConfigurationManager.ConfigurableBoolParamConfig[0];
@@ -43,7 +71,10 @@ static class Economy
 		PlayerLoop.SetField(giftController, "coinsGiftModel", gift);
 		PlayerLoop.SetField(giftController, "newGiftNotificationText", ScriptableObject.CreateInstance<GiftText>());
 
-		return new ZaltarexScriptableObject[] { config, coins, notifications, giftController };
+		var shop = ScriptableObject.CreateInstance<CoinsItemsCategoryController>();
+		PlayerLoop.SetField(shop, "coinsItemsCategoryModel", coinGuns);
+
+		return new ZaltarexScriptableObject[] { config, coins, notifications, giftController, selected, shop };
 	}
 
 	class GiftText : ScriptableObject, ITextModel

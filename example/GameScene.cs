@@ -29,6 +29,7 @@ public class GameScene
 	public readonly GlobalDifficultyModel Difficulty;
 	public readonly EntitiesModel Entities;
 	public readonly EquippedGunModel Gun;
+	public readonly CoinsItemsCategoryModel CoinGuns;
 	public readonly BossMonsterModel Boss;
 	public readonly EntityTypeModel MonsterType = Type(1), BlobType = Type(1), BossType = Type(3);
 	public readonly EntityTypeModel CoinMonsterType = Asset<EntityTypeModel>("maxHp", 1, "progressOverTime", AnimationCurve.Linear(0f, 1f, 1f, 0f));
@@ -61,7 +62,11 @@ public class GameScene
 		PlayerLoop.SetField(gunEffects, "muzzleTransfom", muzzle.transform);
 		var pistol = Asset<GunModel>("gunName", "Pistol", "gunEffectsPrefab", gunEffects);
 		pistol.name = "Pistol";
-		Gun = Asset<EquippedGunModel>("initialEquippedGun", pistol, "catalogueModel", Asset<ItemsCatalogueModel>("itemsCategories", new Object[0]));
+		var rifle = Asset<GunModel>("gunName", "Rifle", "gunEffectsPrefab", gunEffects);
+		rifle.name = "Rifle";
+		CoinGuns = Asset<CoinsItemsCategoryModel>("randomItemPricesPerPanel", new[] { 100 }, "itemsGroups", new[]
+			{ new CoinsItemsCategoryModel.CoinsItemsGroup { items = new Object[] { pistol } }, new CoinsItemsCategoryModel.CoinsItemsGroup { items = new Object[] { rifle }, price = 100 } });
+		Gun = Asset<EquippedGunModel>("initialEquippedGun", pistol, "catalogueModel", Asset<ItemsCatalogueModel>("itemsCategories", new Object[] { CoinGuns }));
 	}
 
 	/// <summary>The models the ServiceLocator hands out.</summary>

@@ -1,7 +1,7 @@
 // The start: does the engine's part for the game. It builds the loading scene, registers the game scene,
 // runs the player loop and feeds the player's input from stdin, one line each:
 //   tap X Y        a touch at a screen point
-//   MessageName    a message class, dispatched as a button would
+//   MessageName    a message class, dispatched as a button would (one with data from the generator its button holds)
 //   wait SECONDS   let the game run
 //   quit
 using System;
@@ -32,6 +32,7 @@ static class Program
 			BuildMenusManagers();
 			scene.Build();
 			Social.BuildGameScene();
+			Economy.BuildGameScene(scene.CoinGuns);
 		});
 		RegisterMenus();
 
@@ -62,7 +63,7 @@ static class Program
 	static void BuildLoadingScene(GameScene scene)
 	{
 		var serviceLocator = ScriptableObject.CreateInstance<ServiceLocator>();
-		PlayerLoop.SetField(serviceLocator, "services", scene.Services());
+		PlayerLoop.SetField(serviceLocator, "services", scene.Services().Concat(Economy.Services()).ToArray());
 
 		var root = new GameObject("Loading");
 		root.SetActive(false);
@@ -79,7 +80,7 @@ static class Program
 		PlayerLoop.SetField(controller, "scriptableObjects", new ZaltarexScriptableObject[]
 		{
 			ScriptableObject.CreateInstance<InternetConnectionChecker>(),
-		}.Concat(scene.Assets()).Concat(Economy.Assets()).Concat(Social.Assets()).Concat(new AdsAssets().Assets()).ToArray());
+		}.Concat(scene.Assets()).Concat(Economy.Assets(scene.CoinGuns)).Concat(Social.Assets()).Concat(new AdsAssets().Assets()).ToArray());
 		Economy.BuildLoadingScene();
 		root.SetActive(true);
 		GlobalMessagesHub.Instance.SubscribeGlobalSubscriber(new MessagePrinter());
@@ -126,7 +127,20 @@ static class Program
 			return;
 		}
 		var shared = type.GetField("instance", BindingFlags.Public | BindingFlags.Static);
-		var message = shared != null ? shared.GetValue(null) : Activator.CreateInstance(type);
+		object message;
+		if (shared != null) message = shared.GetValue(null);
+		else if (type.GetConstructor(Type.EmptyTypes) != null) message = Activator.CreateInstance(type);
+		else
+		{
+			// A message with data comes from the generator a button holds, as the button would send it.
+			var button = Economy.Buttons.FirstOrDefault(generator => generator.GetMessageType() == type);
+			if (button == null)
+			{
+				Console.WriteLine("No button sends " + messageName + ".");
+				return;
+			}
+			message = button.New();
+		}
 		GlobalMessagesHub.Instance.Dispatch(message);
 	}
 

@@ -34,9 +34,18 @@ namespace Game.Tests
 			World.RunUntil(() => inbox.Messages.Contains(PlayerLostMessage.instance), 60f);
 		}
 
-		[Fact]
-		public void After_a_loss_the_continue_menu_shows_continuing_resumes_the_stage_and_a_second_loss_ends_the_game()
+		static System.Collections.Generic.IEnumerable<int> Spawned()
 		{
+			return Object.FindObjectsOfType<Product.Gameplay.Entities.EntityController>().Select(entity => entity.SpawningSequenceIndex);
+		}
+
+		[Fact]
+		public void After_a_loss_the_continue_menu_shows_continuing_resumes_the_stage_without_the_done_entities_and_a_second_loss_ends_the_game()
+		{
+			World.RunUntil(() => scene.Targeting.CurrentTarget != null, 3f);
+			var killed = scene.Targeting.CurrentTarget.SpawningSequenceIndex;
+			PlayerLoop.Touch(540, 960);
+			Assert.True(scene.Stage.SpawningSequence[killed].IsDone);
 			Lose();
 			Assert.Equal("ContinueMenu", UIManager.instance.currentMenu);
 			Assert.DoesNotContain(RequestGameOverMessage.instance, inbox.Messages);
@@ -44,10 +53,21 @@ namespace Game.Tests
 			GlobalMessagesHub.Instance.Dispatch(RequestContinueStageMessage.instance);
 			Assert.True(scene.Run.IsGameRunning);
 			Assert.Equal("GameGuiMenu", UIManager.instance.currentMenu);
-			World.RunUntil(() => Object.FindObjectsOfType<Product.Gameplay.Entities.EntityController>().Length > 0, 5f);
+			World.RunUntil(() => inbox.Messages.Contains(RequestContinueSpawningMessage.instance) && Spawned().Any(), 5f);
+			Assert.DoesNotContain(killed, Spawned());
+			Assert.Equal(scene.Stage.SpawningSequence.TakeWhile(entry => entry.IsDone).Count(), Spawned().Min());
 
 			Lose();
 			Assert.Contains(RequestGameOverMessage.instance, inbox.Messages);
+		}
+
+		[Fact]
+		public void The_continue_menu_timing_out_ends_the_game()
+		{
+			Lose();
+			GlobalMessagesHub.Instance.Dispatch(ContinueTimeoutMessage.instance);
+			Assert.Contains(RequestGameOverMessage.instance, inbox.Messages);
+			Assert.Equal("GameOverMenu", UIManager.instance.currentMenu);
 		}
 
 		[Fact]

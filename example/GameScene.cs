@@ -15,6 +15,7 @@ using Zaltarex.Animation;
 using Zaltarex.Gameplay;
 using Zaltarex.Gameplay.UI;
 using Zaltarex.Locale;
+using Zaltarex.UI;
 using static Zaltarex.Utils.MathsUtils;
 
 public class GameScene
@@ -145,6 +146,19 @@ public class GameScene
 		var go = new GameObject(name);
 		go.transform.SetParent(prefabs.transform);
 		return go;
+	}
+
+	/// <summary>The canvas and the object holding UIManager and MVCUIManager; the returned object is still inactive,
+	/// so more components can be added before it wakes.</summary>
+	public static GameObject BuildUI()
+	{
+		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+		((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
+		var ui = new GameObject("UI");
+		ui.SetActive(false);
+		PlayerLoop.SetField(ui.AddComponent<MVCUIManager>(), "canvas", canvas.GetComponent<Canvas>());
+		ui.AddComponent<UIManager>().canvas = canvas.GetComponent<Canvas>();
+		return ui;
 	}
 
 	static EntityTypeModel Type(int hp)

@@ -29,7 +29,7 @@ static class Program
 		{
 			Console.WriteLine("Game scene loaded.");
 			new GameObject("GameController", typeof(GameController));
-			BuildMenusManagers();
+			GameScene.BuildUI().SetActive(true);
 			scene.Build();
 			Social.BuildGameScene();
 			Economy.BuildGameScene(scene.CoinGuns);
@@ -90,17 +90,6 @@ static class Program
 	{
 		var hit = PlayerLoop.Touch(x, y);
 		Console.WriteLine(hit == null ? "Nothing there to touch." : "Touched " + hit.name + ".");
-	}
-
-	static void BuildMenusManagers()
-	{
-		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
-		((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
-		var ui = new GameObject("UI");
-		ui.SetActive(false);
-		PlayerLoop.SetField(ui.AddComponent<MVCUIManager>(), "canvas", canvas.GetComponent<Canvas>());
-		ui.AddComponent<UIManager>().canvas = canvas.GetComponent<Canvas>();
-		ui.SetActive(true);
 	}
 
 	/// <summary>Every menu and popup is a bare root under Resources "Menus/", with the components the managers look up.

@@ -69,12 +69,7 @@ namespace Game.Tests
 
 		public static void Scene()
 		{
-			var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
-			((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
-			var ui = new GameObject("UI");
-			ui.SetActive(false);
-			PlayerLoop.SetField(ui.AddComponent<MVCUIManager>(), "canvas", canvas.GetComponent<Canvas>());
-			ui.AddComponent<UIManager>().canvas = canvas.GetComponent<Canvas>();
+			var ui = GameScene.BuildUI();
 			Sound = ui.AddComponent<AudioSource>();
 			Click = new AudioClip { name = "click" };
 			var audio = ui.AddComponent<AudioManager>();

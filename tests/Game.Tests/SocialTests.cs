@@ -92,12 +92,12 @@ namespace Game.Tests
 		{
 			var menu = UIKit.Menu("MainMenu");
 			var share = UIKit.Child(menu, "Share", typeof(Button), typeof(FacebookShareButton)).GetComponent<FacebookShareButton>();
-			share.link = "https://studio.example/hopeless";
+			share.link = "https://studio.example/game";
 			share.hideAfterShare = true;
 			UIKit.Child(menu, "Invite", typeof(Button), typeof(FacebookInviteButton));
 			var native = UIKit.Child(menu, "Native", typeof(Button), typeof(NativeShareButton));
 			PlayerLoop.SetField(native.GetComponent<NativeShareButton>(), "shareText", ScriptableObject.CreateInstance<GiftText>());
-			PlayerLoop.SetField(native.GetComponent<NativeShareButton>(), "url", "https://studio.example/hopeless");
+			PlayerLoop.SetField(native.GetComponent<NativeShareButton>(), "url", "https://studio.example/game");
 			var notifications = World.Asset<NotificationsManager>("hourRanges", new List<NotificationsManager.Range>());
 			FB.SignIn("1000042");
 			UIKit.Boot(new ZaltarexScriptableObject[] { Facebook(), notifications });
@@ -111,11 +111,11 @@ namespace Game.Tests
 			Click("MainMenu/Invite");
 			Click("MainMenu/Native");
 
-			Assert.Equal(new[] { "ShareLink https://studio.example/hopeless", "AppRequest Come play with me!" }, FB.Calls.Skip(FB.Calls.Count - 2));
+			Assert.Equal(new[] { "ShareLink https://studio.example/game", "AppRequest Come play with me!" }, FB.Calls.Skip(FB.Calls.Count - 2));
 			Assert.Equal(1, canceled);
 			Assert.True(share.gameObject.activeSelf);
 			Assert.Equal(GameState.ShopEngagementType.Stranger, GameState.Instance.ShopEngagement);
-			Assert.Equal(new[] { "Your gift is ready", null, "https://studio.example/hopeless", "" }, NativeShare.Shared.Single());
+			Assert.Equal(new[] { "Your gift is ready", null, "https://studio.example/game", "" }, NativeShare.Shared.Single());
 		}
 
 		[Fact]

@@ -45,15 +45,14 @@ public partial class GameAds {
   };
 
   /// <summary>
-  /// Adds the rewarded amount to both the spendable balance and the lifetime total. A negative
-  /// amount would wrap around when cast to uint.
+  /// Adds the rewarded amount to both the spendable balance and the lifetime total, through the
+  /// currency manager.
   /// </summary>
   protected override void GrantReward(int amount) {
     BI.Event("RewardedCoins", new Dictionary<string, object>() {
       { "coins", amount }
     });
-    GameState.instance.Coins += (uint)amount;
-    GameState.instance.TotalCoinsEarned += (uint)amount;
+    Zaltarex.InAppPurchase.CurrencyManager.EarnAmount(Currency.Coins, amount, false);
     UIManager.instance.ShowInfo("Great!\nHave " + amount + " coins", true, false);
   }
 

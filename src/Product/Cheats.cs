@@ -70,7 +70,7 @@ namespace Product
                 {
                     coins = 0;
                     // Each completed sequence adds 50000 coins; nothing caps repeated use.
-                    GameState.instance.Coins += 50000;
+                    Zaltarex.InAppPurchase.CurrencyManager.EarnAmount(Currency.Coins, 50000, false);
                     var data = Zaltarex.Reporting.BI.GetDataObject();
                     data["type"] = "Coins";
                     Zaltarex.Reporting.BI.Event("CHEAT", data);

@@ -224,6 +224,10 @@ namespace Game.Tests
 			PlayerLoop.Run(0.5f);
 			Assert.Equal(new[] { "DefaultOfferWall" }, IronSource.Agent.OfferwallsShown);
 			Assert.Equal(300, CurrencyManager.GetBalance(Currency.Coins));
+			Assert.Equal(300, CurrencyManager.GetTotalEarned(Currency.Coins));
+			Assert.True(CurrencyManager.SpendAmount(Currency.Coins, 100));
+			Assert.Equal(200, CurrencyManager.GetBalance(Currency.Coins));
+			Assert.False(GameState.Instance.Ganav);
 		}
 	}
 }

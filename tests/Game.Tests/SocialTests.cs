@@ -351,6 +351,8 @@ namespace Game.Tests
 			Assert.Equal(0, CurrencyManager.GetBalance(Currency.Coins));
 			tap(0.9f, 0.5f); tap(0.9f, 0.5f); tap(0.1f, 0.5f); tap(0.5f, 0.9f);
 			Assert.Equal(50000, CurrencyManager.GetBalance(Currency.Coins));
+			Assert.True(CurrencyManager.SpendAmount(Currency.Coins, 50000));
+			Assert.Equal(0, CurrencyManager.GetBalance(Currency.Coins));
 		}
 	}
 }

@@ -15,6 +15,18 @@ public class GameIAP : IAP {
   public static Action OnDoubleCoinsPurchased;
   public static Action<uint> OnCoinsPurchased;
 
+  protected override void Awake() {
+    base.Awake();
+    RegisterIAP("doublecoins", false);
+    RegisterIAP("starterpack", false);
+    OnItemPurchased -= GrantPurchase;
+    OnItemPurchased += GrantPurchase;
+  }
+
+  static void GrantPurchase(string id) {
+    GrantProduct(PrependGameNamespace(id));
+  }
+
   /// <summary>
   /// Rebuilds owned purchases from the store, for example on restore. Only ownership is reapplied
   /// here; the starter pack coins and blobs are not granted again.

@@ -27,6 +27,7 @@ namespace Product
             GlobalMessagesHub.Instance.Subscribe<GameStartedMessage>(this);
             currentStageModel = ServiceLocator.Get<StageModel>();
             gameRunModel = ServiceLocator.Get<GameRunModel>();
+            continueModel.RegisterIAPs();
         }
 
         /// <summary>

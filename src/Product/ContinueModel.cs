@@ -32,6 +32,11 @@ namespace Product
             this.startTime = startTime;
         }
 
+        public void RegisterIAPs()
+        {
+            IAP.RegisterIAP(freeContinueNoAdsIAPModel);
+        }
+
         public int GetTimeInSeconds(int index = 0)
         {
             return timerDurationInSeconds;

@@ -85,7 +85,10 @@ namespace Product
 			// Coin packs are keyed by the full product id with the game namespace added, so
 			// lookups must use the full id and not the short name.
 			foreach (CoinPack coinPack in coinPacks)
+			{
 				coinPacksConfig[IAP.PrependGameNamespace(coinPack.comZaltarexGame)] = coinPack;
+				IAP.RegisterIAP(coinPack.comZaltarexGame, true);
+			}
 			coinPacks = null;
 		}
 

@@ -3,8 +3,10 @@ using System.Linq;
 using Product;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using Shop = Product.Shop;
 using Zaltarex;
 using Zaltarex.Advertising;
 using Zaltarex.Advertising.UI;
@@ -205,6 +207,34 @@ namespace Game.Tests
 			Assert.Equal("GunsMenu", UIManager.instance.currentMenu);
 			PlayerLoop.Run(2f);
 			Assert.False(UIManager.instance.InputDisabled);
+		}
+
+		[Fact]
+		public void The_store_knows_the_games_products_a_paid_coin_pack_grants_its_coins_and_paid_no_ads_shows_no_banner()
+		{
+			EconomyTests.Fresh();
+			new GameObject("IAP").AddComponent<Product.InAppPurchase.GameIAP>();
+			var shop = new GameObject("Shop");
+			shop.SetActive(false);
+			var packs = shop.AddComponent<Shop>();
+			packs.weapons = new Shop.WeaponConfig[0];
+			packs.customizations = new Shop.CustomizationConfig[0];
+			packs.gameModes = new Shop.GameModeConfig[0];
+			packs.coinPacks = new[] { new Shop.CoinPack { comZaltarexGame = "coinspack", coins = 500 } };
+			shop.SetActive(true);
+			BootAds(new AdsAssets());
+
+			IAP.Purchase("coinspack");
+			Assert.Equal(0, CurrencyManager.GetBalance(Currency.Coins));
+			Store.MarkBought(IAP.PrependGameNamespace("coinspack"));
+			IAP.Purchase("coinspack");
+			Assert.Equal(500, CurrencyManager.GetBalance(Currency.Coins));
+			Assert.Equal(500, CurrencyManager.GetTotalEarned(Currency.Coins));
+
+			Store.MarkBought(IAP.PrependGameNamespace("noads"));
+			GlobalMessagesHub.Instance.Dispatch(new RequestShowBannerMessage(false, "GlobalBanner"));
+			PlayerLoop.Step();
+			Assert.False(IronSource.Agent.BannerShown);
 		}
 
 		[Fact]

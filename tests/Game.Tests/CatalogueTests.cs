@@ -158,7 +158,6 @@ namespace Game.Tests
 		[Fact]
 		public void The_starter_pack_button_buys_only_while_the_offer_lasts()
 		{
-			IAP.RegisterIAP(World.Asset<IAPModel>("iapId", "starterpack"));
 			Boot(0);
 			Store.MarkBought(IAP.PrependGameNamespace("starterpack"));
 			var starterPack = new GameObject("StarterPack", typeof(Button), typeof(Zaltarex.UI.ButtonClickOrderHandler), typeof(BuyStarterPackButton)).GetComponent<BuyStarterPackButton>();

@@ -24,6 +24,7 @@ namespace Product.Advertising
 		public override void OnGameAwake()
 		{
 			base.OnGameAwake();
+			IAP.RegisterIAP(noAdsIAPModel);
 
 			OnRewardedVideoFinishedEvent += () => 
 			{

@@ -19,7 +19,7 @@ namespace Zaltarex.InAppPurchase {
 		public static event Action OnPuchasingInitialized;
 		public static event Action OnPurchaseApprovedPopupHiddenEvent;
 
-		private static readonly Dictionary<string, IAPModel> registeredIAPs = new Dictionary<string, IAPModel>();
+		private static readonly Dictionary<string, ProductType> registeredIAPs = new Dictionary<string, ProductType>();
 		private static IAP instance;
 		private static IStoreController controller;
 		private static KeyValuePair<string, KeyValuePair<string, UIManager.MenuAction>> afterPurchase;
@@ -33,7 +33,11 @@ namespace Zaltarex.InAppPurchase {
 		}
 
 		public static void RegisterIAP(IAPModel iapModel) {
-			registeredIAPs[PrependGameNamespace(iapModel.GetIapId())] = iapModel;
+			RegisterIAP(iapModel.GetIapId(), iapModel.IsConsumable());
+		}
+
+		public static void RegisterIAP(string id, bool consumable) {
+			registeredIAPs[PrependGameNamespace(id)] = consumable ? ProductType.Consumable : ProductType.NonConsumable;
 		}
 
 		/// <summary>Takes the full store id; false while the store is not connected.</summary>
@@ -93,7 +97,7 @@ namespace Zaltarex.InAppPurchase {
 				GlobalMessagesHub.Instance.Unsubscribe<GameLoadedMessage>(this);
 				var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 				foreach (var iap in registeredIAPs) {
-					builder.AddProduct(iap.Key, iap.Value.IsConsumable() ? ProductType.Consumable : ProductType.NonConsumable);
+					builder.AddProduct(iap.Key, iap.Value);
 				}
 				UnityPurchasing.Initialize(this, builder);
 			}
@@ -115,11 +119,11 @@ namespace Zaltarex.InAppPurchase {
 		public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e) {
 			var id = e.purchasedProduct.definition.id.Substring(IAPConfig.NAMESPACE_PREFIX.Length);
 			BI.Event("Purchased", new Dictionary<string, object> { { "id", id } });
-			UpdatePurchasesInState();
-			GameStateManager.Save();
 			if (OnItemPurchased != null) {
 				OnItemPurchased(id);
 			}
+			UpdatePurchasesInState();
+			GameStateManager.Save();
 			GlobalMessagesHub.Instance.Dispatch(new IAPPurchasedMessage(id));
 			if (afterPurchase.Key == id) {
 				UIManager.instance.DoMenuAction(afterPurchase.Value.Value, afterPurchase.Value.Key);

@@ -24,6 +24,10 @@ public class AtlasRegionAttacher : MonoBehaviour  {
 		GetComponent<SkeletonRenderer>().OnReset += Apply;
 	}
 
+	void OnDestroy () {
+		GetComponent<SkeletonRenderer>().OnReset -= Apply;
+	}
+
 	void Apply (SkeletonRenderer skeletonRenderer) {
 		atlas = atlasAsset.GetAtlas();
 		var atlasAttachmentLoader = new AtlasAttachmentLoader(new Atlas[] { atlas });

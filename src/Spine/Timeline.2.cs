@@ -39,14 +39,14 @@ namespace Spine {
 			int vertexCount = frameVertices[0].Length;
 
 			float[] verticesArray = slot.attachmentVertices;
+			// A new or mismatched buffer holds no earlier pose to blend from, so the key is
+			// written in full.
+			if (verticesArray.Length != vertexCount) alpha = 1; // Don't mix from uninitialized slot vertices.
 			// The buffer grows when needed and is never shrunk.
 			if (verticesArray.Length < vertexCount) {
 				verticesArray = new float[vertexCount];
 				slot.attachmentVertices = verticesArray;
 			}
-			// A new or mismatched buffer holds no earlier pose to blend from, so the key is
-			// written in full.
-			if (verticesArray.Length != vertexCount) alpha = 1; // Don't mix from uninitialized slot vertices.
 			slot.attachmentVerticesCount = vertexCount;
 
 			if (time >= frames[frames.Length - 1]) { // Time is after last frame.

@@ -100,7 +100,7 @@ namespace Zaltarex.Config
             remoteFloatParams.Clear();
             remoteStringParams.Clear();
 
-            // With a null tree all maps stay empty, and every non-DEFAULT param falls back to the
+            // With a null tree all maps stay empty, and every non-StaticValue param falls back to the
             // provider.
             if (config == null)
             {
@@ -210,8 +210,8 @@ namespace Zaltarex.Config
         }
 
         /// <summary>
-        /// Lookup order is the static value for DEFAULT, then the remote value, then the game's
-        /// provider. DEFAULT never touches the remote map or Instance.
+        /// Lookup order is the static value for StaticValue, then the remote value, then the game's
+        /// provider. StaticValue never touches the remote map or Instance.
         /// </summary>
         public static bool GetBool(ConfigurableBool boolParam)
         {

@@ -126,8 +126,8 @@ namespace Zaltarex.Collections
 		public TValue GetValueAtIndex(int index)
 		{
 			LinkedListNode<KeyValue<TKey, TValue>> node = GetNodeAt(index);
-			// Unlike the indexer, an index past the end makes node null here and fails with a null
-			// reference instead of IndexOutOfRangeException.
+			if (node == null || index < 0)
+				throw new IndexOutOfRangeException("Attempt to get index " + index + " when Count is " + Count);
 			return node.Value.Value;
 		}
 
@@ -234,7 +234,10 @@ namespace Zaltarex.Collections
 		public void Insert(int index, TKey key, TValue value)
 		{
 			// An existing key is removed first, so the index counts positions after that removal,
-			// not before it.
+			// not before it. It is checked before the removal, so a bad index loses no entry.
+			if (index < 0 || index > (Contains(key) ? Count - 1 : Count))
+				throw new IndexOutOfRangeException("Attempt to insert at index " + index + " when Count is " + Count);
+
 			if (Contains(key))
 				Remove(key);
 
@@ -251,9 +254,6 @@ namespace Zaltarex.Collections
 				// with keys A, B, C, Insert(2, X, v) gives A, B, X, C, and index == Count appends
 				// at the end.
 				var node = GetNodeAt(index - 1);
-				if (node == null || index < 0)
-					throw new IndexOutOfRangeException("Attempt to insert at index " + index + " when Count is " + Count);
-
 				mapping[key] = order.AddAfter(node, keyValue);
 			}
 		}
@@ -280,9 +280,8 @@ namespace Zaltarex.Collections
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			// The non-generic enumerator yields KeyValue entries, not keys like the generic one
-			// does.
-			return order.GetEnumerator();
+			// The non-generic enumerator yields keys, like the generic one and the indexer.
+			return GetEnumerator();
 		}
 
 		private LinkedListNode<KeyValue<TKey, TValue>> GetNodeAt(int index)
@@ -431,9 +430,8 @@ namespace Zaltarex.Collections
 		public int Add(object value)
 		{
 			Add((T)value);
-			// Returns the new Count rather than the index of the added item; they are the same
-			// number minus one.
-			return Count;
+			// Returns the index of the added item, which is the last one.
+			return Count - 1;
 		}
 
 		public void UnsafeAdd(T item)

@@ -20,7 +20,7 @@ public static class CollectionsExtensions
 	/// followed by a comma or the line end. Quoted values therefore come back without their outer
 	/// quotes.
 	/// </summary>
-	private const string CSV_REGEX_PATTERN = "((^|(?<=,))(([^\",][^,]*?)|([^\",]*?))((?=,)|$))|((^\"|(?<=,\")).*?(?=((\",)|(\"$))))";
+	private const string CSV_REGEX_PATTERN = "((^|(?<=,))(([^\",][^,]*?)|([^\",]*?))((?=,)|$))|(((?<=^\")|(?<=,\")).*?(?=((\",)|(\"$))))";
 
 	private static Regex CSV_REGEX = new Regex( CSV_REGEX_PATTERN );
 
@@ -144,8 +144,9 @@ public static class CollectionsExtensions
 
 	/// <summary>
 	/// A string value on the path is parsed as embedded JSON before descending, so a path can cross
-	/// JSON stored inside a string. A missing key gives null. With no keys, the input itself is
-	/// returned and must be a Dictionary&lt;string,object&gt;.
+	/// JSON stored inside a string. A missing key, or a value on the path that is no dictionary,
+	/// gives null. With no keys, the input itself is returned and must be a
+	/// Dictionary&lt;string,object&gt;.
 	/// </summary>
 	public static Dictionary<string,object> GetDictionaryAtPath( this IDictionary<string,object> dic, params string[] keys )
 	{
@@ -158,6 +159,9 @@ public static class CollectionsExtensions
 				dic = DictionaryFromJson( dic.GetString( key ) );
 			else
 				dic = dic.GetDictionary( key );
+
+			if (dic == null)
+				return null;
 		}
 
 		return (Dictionary<string,object>) dic;
@@ -194,7 +198,7 @@ public static class CollectionsExtensions
 		var intArray = new int[array.Count];
 		for (var i = 0; i < intArray.Length; i++)
 		{
-			intArray[i] = (int) (long) array[i];
+			intArray[i] = (int) Convert.ToDouble( array[i] );
 		}
 
 		return intArray;
@@ -250,7 +254,7 @@ public static class CollectionsExtensions
 
 	public static string GetString( this IDictionary<string,object> dic, string key, string defaultValue = "" )
 	{
-		return dic.ContainsKey( key ) ? dic[key].ToString() : defaultValue;
+		return dic.ContainsKey( key ) && dic[key] != null ? dic[key].ToString() : defaultValue;
 	}
 
 	public static long GetLong( this IDictionary<string,object> dict, string key, long defaultValue = 0 )
@@ -729,9 +733,9 @@ public static class CollectionsExtensions
 			if (text.Contains("\n")) {
 				text = text.Replace("\n", "\\n");
 			}
-			// Only text containing a comma is wrapped in quotes, and quotes are doubled only then.
-			// For example, a,"b" is written as "a,""b""".
-			if (text.Contains(",")) {
+			// Only text containing a comma or a quote is wrapped in quotes, and quotes are doubled
+			// only then. For example, a,"b" is written as "a,""b""".
+			if (text.Contains(",") || text.Contains("\"")) {
 				text = '"' + text.Replace("\"", "\"\"") + '"';
 			}
 			return text;

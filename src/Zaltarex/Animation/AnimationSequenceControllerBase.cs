@@ -35,17 +35,17 @@ namespace Zaltarex.Animation
 		}
 
 		public void Play(int sequenceIndex) {
-			// This check runs before clamping, so an index past the end replays the last animation
-			// unless that one is current.
-			if (sequenceIndex == CurrentAnimationIndex) {
-				// nothing to do
-				return;
-			}
 			if (sequenceIndex < 0) {
 				sequenceIndex = 0;
 			} else if (sequenceIndex >= AnimationsCount) {
 				// With an empty sequence this gives -1.
 				sequenceIndex = AnimationsCount - 1;
+			}
+			// This check runs after clamping, so an index past the end replays the last animation
+			// unless that one is current.
+			if (sequenceIndex == CurrentAnimationIndex) {
+				// nothing to do
+				return;
 			}
 			
 			_Play(sequenceIndex);

@@ -22,10 +22,11 @@ namespace Zaltarex.UI
 		{
 			foreach (ListItem item in Items)
 			{
-				// A null item is reported but then dereferenced, so every slot must hold an item.
+				// A null item is reported and skipped.
 				if (item == null)
 				{
 					BI.Error("ItemsList", "no ListItem at " + name);
+					continue;
 				}
 				item.OnSelectedEvent -= OnSelected;
 				item.OnSelectedEvent += OnSelected;
@@ -80,7 +81,7 @@ namespace Zaltarex.UI
 		{
 			foreach (ListItem lItem in Items)
 			{
-				if (!lItem.IsSelected)
+				if (lItem != null && !lItem.IsSelected)
 				{
 					lItem.Deselect();
 				}

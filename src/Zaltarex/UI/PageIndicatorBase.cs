@@ -22,11 +22,14 @@ namespace Zaltarex.UI
 		{
 			int i = 0;
 			anchorId = (string)activateParams[i++];
-			// Only marks here; a reused indicator relies on its Awake colour or a later change
-			// message to unmark.
+			// Unmarks too, so a reused indicator does not keep the mark of its previous anchor.
 			if (this.snappingScrollView.CurrentAnchor == anchorId)
 			{
 				MarkAsCurrentAnchor();
+			}
+			else
+			{
+				UnmarkAsCurrentAnchor();
 			}
 			SubscribeToRefreshMessages(controller);
 			return i;

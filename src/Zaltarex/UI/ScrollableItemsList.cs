@@ -57,6 +57,7 @@ namespace Zaltarex.UI
 						if (chunk == null)
 						{
 							BI.Error("ItemsList", "null chunk #" + i + " at " + name);
+							continue;
 						}
 						_items[i] = chunk.GetComponentInChildren<ListItem>(true);
 					}
@@ -94,6 +95,10 @@ namespace Zaltarex.UI
 			base.Initialize();
 			foreach (ListItem item in this.Items)
 			{
+				if (item == null)
+				{
+					continue;
+				}
 				item.OnBeginDragEvent += OnBeginDrag;
 				item.OnDragEvent += OnDrag;
 				if (item.gameObject == null)

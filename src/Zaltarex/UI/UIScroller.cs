@@ -73,9 +73,10 @@ namespace Zaltarex.UI
 
             if (chunkSize <= 0)
             {
-                // Needs at least two chunks whenever chunkSize is left at 0, because chunks[1] is
-                // read.
-                chunkSize = Mathf.Abs(GetPosition(chunks[1].anchoredPosition) - GetPosition(chunks[0].anchoredPosition));
+                // The distance between the first two chunks; a single chunk uses its own size.
+                chunkSize = chunks.Length > 1
+                    ? Mathf.Abs(GetPosition(chunks[1].anchoredPosition) - GetPosition(chunks[0].anchoredPosition))
+                    : Mathf.Abs(GetPosition(chunks[0].rect.size));
             }
             if (backToFrontDistance <= 0)
             {

@@ -13,11 +13,12 @@ namespace Zaltarex
         #region LOGS
 
         private static DateTime _startTime;
-        private static bool hasStarted = false;
+        private static volatile bool hasStarted = false;
 
         /// <summary>
         /// The clock starts at the first OnThread or ErrorOnThread call, not at app launch. Later
-        /// reads return that same first value.
+        /// reads return that same first value. The flag is set only after the time, so another
+        /// thread that sees it set also sees the time.
         /// </summary>
         private static DateTime LogStartTime
         {
@@ -25,9 +26,9 @@ namespace Zaltarex
             {
                 if (!hasStarted)
                 {
-                    hasStarted = true;
-
                     _startTime = DateTime.Now;
+
+                    hasStarted = true;
                 }
 
                 return _startTime;

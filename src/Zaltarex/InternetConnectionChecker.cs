@@ -69,7 +69,7 @@ namespace Zaltarex {
 
 		static IEnumerator CheckConnection() {
 			var wait1sec = new WaitForSeconds(1);
-			// The wait object is cached and rebuilt only when the interval changes.
+			// The wait object is rebuilt after each poll from the current interval.
 			var wait = new WaitForSeconds(currentInterval);
 			while (true) {
 				yield return wait;
@@ -94,8 +94,8 @@ namespace Zaltarex {
 					}
 				}
 
-				// The backoff grows only while the state stays the same. A change keeps the old
-				// wait for one more cycle, though the setter resets currentInterval.
+				// The backoff grows only while the state stays the same. A change makes the setter
+				// reset currentInterval, and the next wait uses that base interval.
 				if (_isConnected == isConnected) {
 					if (isConnected) {
 						currentInterval *= Instance.connectedIntervalIncrement;
@@ -109,9 +109,9 @@ namespace Zaltarex {
 							currentInterval = Instance.maxDisconnectedPollInterval;
 						}
 					}
-					wait = new WaitForSeconds(currentInterval);
 				}
 				IsConnected = isConnected;
+				wait = new WaitForSeconds(currentInterval);
 				if (www != null) {
 					www.Dispose();
 				}

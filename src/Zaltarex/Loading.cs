@@ -69,7 +69,7 @@ namespace Zaltarex {
 			ErrorReporter.OnError -= OnError;
 		}
 
-		protected void FixedUpdate() {
+		protected void Update() {
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				Application.Quit();
 			}

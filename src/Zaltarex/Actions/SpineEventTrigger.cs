@@ -22,6 +22,15 @@ namespace Zaltarex.Actions
 			animationPlayer.skeletonAnimation.AnimationState.Event += OnSpineEvent;
 		}
 
+		protected void OnDestroy()
+		{
+			// The state can outlive this trigger, so the handler added in Start is removed here.
+			if (animationPlayer)
+			{
+				animationPlayer.skeletonAnimation.AnimationState.Event -= OnSpineEvent;
+			}
+		}
+
 		private void OnSpineEvent(TrackEntry trackEntry, Spine.Event e)
 		{
 			var eventName = e.Data.Name;

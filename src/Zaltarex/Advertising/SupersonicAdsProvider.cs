@@ -146,11 +146,12 @@ namespace Zaltarex.Advertising
 			{
 				var timeJustPaused = Time.realtimeSinceStartup - pauseTime;
 				pauseTime = 0;
-				// Reinit needs a rewarded video show failure since the last reinit check, plus a
+				// Reinit needs a rewarded video show failure since the last reinit, plus a
 				// pause longer than 3600 s. For example, a pause at 100 s and a resume at 4000 s
 				// gives 3900 s, so reinit runs.
 				if (shouldReInit && timeJustPaused > MINIMIZED_TIME_TO_REINIT)
 				{
+					shouldReInit = false;
 					// Counts reinit rounds. The init event payloads report it under "size".
 					++initAttempt;
 					Ads.ReInitStaticAdsProvider(this);

@@ -160,7 +160,9 @@ namespace Zaltarex.Engagement
         {
             if (!Ads.CanShowOfferWall())
             {
-                // Wait for it
+                // Wait for it; a second request while waiting keeps a single subscription
+                Ads.OnOfferWallInitSuccessEvent -= ActualShowOfferwall;
+                Ads.OnOfferWallInitFailedEvent -= CantShowOfferwall;
                 Ads.OnOfferWallInitSuccessEvent += ActualShowOfferwall;
                 Ads.OnOfferWallInitFailedEvent += CantShowOfferwall;
             }

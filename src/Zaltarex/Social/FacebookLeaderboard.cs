@@ -120,9 +120,8 @@ namespace Zaltarex.Social
             }
 
             FB.API(string.Format("/{0}/scores?fields=user,score", FB.AppId), HttpMethod.GET, OnScoresReceivedCallback);
-            // This stamp uses level time, while the success path uses realtimeSinceStartup, so the
-            // two values are on different clocks.
-            lastScoresFetchedTime = Time.timeSinceLevelLoad;
+            // The same clock as the success path, so the stamp can be compared with either.
+            lastScoresFetchedTime = Time.realtimeSinceStartup;
         }
 
         /// <summary>

@@ -293,11 +293,13 @@ namespace Zaltarex.Engagement.Comics {
         }    
       }
       keys = keyframes.ToArray();
-      // Keys are ordered by time at millisecond resolution; the keyframe type breaks ties. Time
-      // differences under about 1 ms round to zero, so ShowFrame comes before AnimationStart,
-      // which comes before AnimationEnd and HideFrame. This ordering only holds while the
-      // millisecond term dominates the type difference.
-      Array.Sort(keys, (x, y) => Mathf.CeilToInt(((x.time - y.time) * 1000)) + (int) x.keyframeType - (int) y.keyframeType);
+      // Keys are ordered by time rounded to the millisecond; the keyframe type breaks ties, so at
+      // the same millisecond ShowFrame comes before AnimationStart, which comes before
+      // AnimationEnd and HideFrame.
+      Array.Sort(keys, (x, y) => {
+        int byTime = Mathf.RoundToInt(x.time * 1000).CompareTo(Mathf.RoundToInt(y.time * 1000));
+        return byTime != 0 ? byTime : x.keyframeType.CompareTo(y.keyframeType);
+      });
       // Throws if the comic has no clicks, hints or frames, because keys would be empty.
       animationDuration = keys[keys.Length - 1].time;
     }

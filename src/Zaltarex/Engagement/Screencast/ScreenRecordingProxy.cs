@@ -75,9 +75,7 @@ namespace Zaltarex.Engagement.Screencast {
 		// Use when resuming a game (but BEFORE resuming gameplay so that Time.time resumes.
 		public static void ResumeRecording() {
 				if (!IsReadyAndEnabled) { return; }
-				// Calls the pause method, not a resume, so resuming through here leaves recording
-				// paused.
-				EveryplayManager.PauseRecording();
+				EveryplayManager.ResumeRecording();
 		}
 
 		public static void StartRecording() {

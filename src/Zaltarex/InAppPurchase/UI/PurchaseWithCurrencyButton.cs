@@ -134,9 +134,8 @@ namespace Zaltarex.InAppPurchase.UI {
 					GameStateManager.Save();
 				}
 			} else {
-				// "needed" leaves out the current game balance, so it can be more than the true
-				// shortfall.
-				var needed = itemPrice - currentBalance;
+				// "needed" is the true shortfall, counting the current game balance when it may pay.
+				var needed = itemPrice - currentBalance - currentGameBalance;
 				dictionaryObject = BI.GetDataObject();
 				dictionaryObject["item"] = itemId;
 				dictionaryObject["type"] = itemType;

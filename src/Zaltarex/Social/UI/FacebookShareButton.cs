@@ -52,6 +52,12 @@ namespace Zaltarex.Social.UI
 			FacebookSocialActions.Share(link, title, postBody, pictureURL);
 		}
 
+		protected void OnDestroy()
+		{
+			// A share still pending when the button goes must not call back into it.
+			FacebookSocialActions.OnShareCompleted -= OnShareCompleted;
+		}
+
 		/// <summary>
 		/// The result argument is ignored; hiding happens whatever the share outcome.
 		/// </summary>

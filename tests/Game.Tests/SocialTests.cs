@@ -38,6 +38,8 @@ namespace Game.Tests
 					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 			}
 			typeof(FacebookUserDetails).GetField("OnPictureResponse", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			typeof(FacebookUserDetails).GetField("OnInvitableFriendsResponse", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			FacebookUserDetails.invitableFriends.Clear();
 			NotificationsPlugin.Notifications.Clear();
 			NotificationsPlugin.Cancelled.Clear();
 			NativeShare.Shared.Clear();
@@ -88,6 +90,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A_login_offer_opened_while_logged_in_stays_hidden()
+		{
+			var popup = UIKit.Menu("InformationPopup");
+			UIKit.Child(popup, "Connect for a reward", typeof(RectTransform), typeof(FacebookLoginPoller));
+			UIKit.Boot(new ZaltarexScriptableObject[] { Facebook() });
+			FB.SignIn("1000042");
+			FacebookController.Instance.Login();
+
+			UIManager.instance.ShowPopup("InformationPopup");
+			PlayerLoop.Step();
+			PlayerLoop.Step();
+
+			Assert.False(UIKit.Root("InformationPopup").transform.Find("Connect for a reward").gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void Share_invite_and_the_share_sheet_call_the_SDKs_and_a_cancelled_share_changes_nothing()
 		{
 			var menu = UIKit.Menu("MainMenu");
@@ -132,7 +150,35 @@ namespace Game.Tests
 			GameEngine.instance.PostScore();
 
 			Assert.Equal(new[] { "LogInWithPublishPermissions publish_actions", "API POST /1000042/scores" }, FB.Calls.Skip(FB.Calls.Count - 2));
+			Assert.Equal(0u, FacebookLeaderboard.knownScore);
+
+			FB.GraphAnswer = (query, method) => "{\"success\":true}";
+			GameEngine.instance.PostScore();
+			Assert.Equal(2, FB.Calls.Count(c => c == "API POST /1000042/scores"));
 			Assert.Equal(4u, FacebookLeaderboard.knownScore);
+			GameEngine.instance.PostScore();
+			Assert.Equal(2, FB.Calls.Count(c => c == "API POST /1000042/scores"));
+		}
+
+		[Fact]
+		public void Invitable_friends_asked_again_before_the_answer_reach_both_askers_whole()
+		{
+			UIKit.Boot(new ZaltarexScriptableObject[] { Facebook() });
+			FB.SignIn("1000042");
+			FacebookController.Instance.Login();
+			var replies = new List<string>();
+			FacebookUserDetails.OnInvitableFriendsResponse += (error, friends) => replies.Add(error ?? string.Join(",", friends.Keys));
+			var asked = 0;
+			FB.GraphAnswer = (query, method) =>
+			{
+				// The player asks again while the first answer is still on its way.
+				if (++asked == 1) FacebookUserDetails.GetInvitableFriends();
+				return "{\"data\":[{\"id\":\"7\",\"name\":\"Ann\",\"picture\":{\"data\":{\"url\":\"\"}}},{\"id\":\"8\",\"name\":\"Bo\",\"picture\":{\"data\":{\"url\":\"\"}}}]}";
+			};
+
+			FacebookUserDetails.GetInvitableFriends();
+
+			Assert.Equal(new[] { "7,8", "7,8" }, replies);
 		}
 
 		[Fact]

@@ -76,10 +76,10 @@ namespace Zaltarex.Social
 
             FB.API(string.Format("/{0}/scores", FacebookController.Instance.UserId), HttpMethod.POST, (result) =>
                {
-                   // knownScore is raised only in the callback, and the result is not checked, so
-                   // a failed post still raises it. The comparison keeps an older, lower score
-                   // that finishes late from lowering it.
-                   if (knownScore < score)
+                   // knownScore is raised only in the callback and only for a post that succeeded,
+                   // so a failed score is posted again later. The comparison keeps an older, lower
+                   // score that finishes late from lowering it.
+                   if (result.Error == null && knownScore < score)
                    {
                        knownScore = score;
                    }

@@ -10,10 +10,11 @@ namespace Zaltarex.Social
     {
         protected void Start()
         {
-            // When already logged in, disabling here also runs OnDisable, which removes a handler
-            // that was never added; that is harmless.
+            // When already logged in, the object is hidden at once; disabling here also runs
+            // OnDisable, which removes a handler that was never added; that is harmless.
             if (FacebookController.Instance != null && FacebookController.Instance.IsLoggedIn)
             {
+                Hide();
                 this.enabled = false;
                 return;
             }

@@ -54,6 +54,7 @@ namespace Zaltarex.Social
                 // Only one pending share is kept, so a second share before login completes
                 // replaces the first. A login that never succeeds leaves DelayedShare subscribed.
                 delayedShareData = shareRequest;
+                FacebookController.OnLoggedIn -= DelayedShare;
                 FacebookController.OnLoggedIn += DelayedShare;
                 FacebookController.Instance.Login();
                 return;

@@ -444,7 +444,8 @@ namespace Zaltarex.Social
 
 			try
 			{
-				// Entries are appended; the dictionary was cleared when the request was issued.
+				// Cleared again so the list holds only this response.
+				invitableFriends.Clear();
 				var data = resultData.GetList("data");
 				foreach (object user in data)
 				{

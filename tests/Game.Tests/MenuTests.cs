@@ -307,6 +307,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A_hidden_click_only_overlay_shows_again_on_the_next_focus_with_its_extra_object()
+		{
+			var overlay = new GameObject("ClickOnlyHere", typeof(RectTransform));
+			overlay.SetActive(false);
+			var clickOnly = overlay.AddComponent<ClickOnlyHere>();
+			Func<string, RectTransform> part = name => (RectTransform)UIKit.Child(overlay, name, typeof(RectTransform), typeof(Button)).transform;
+			clickOnly.upperBlock = part("Upper");
+			clickOnly.lowerBlock = part("Lower");
+			clickOnly.leftBlock = part("Left");
+			clickOnly.rightBlock = part("Right");
+			clickOnly.pointer = (RectTransform)UIKit.Child(overlay, "Pointer", typeof(RectTransform), typeof(Image)).transform;
+			clickOnly.pointerImageView = clickOnly.pointer.GetComponent<Image>();
+			overlay.SetActive(true);
+			var focus = new Rect(100, 200, 40, 20);
+			clickOnly.FocusOn(null, focus, 0f, new Vector2(0.5f, 1f), false, false, null);
+			PlayerLoop.Step();
+			clickOnly.Hide();
+
+			var label = new GameObject("Label");
+			label.SetActive(false);
+			clickOnly.FocusOn(null, focus, 0f, new Vector2(0.5f, 1f), false, false, label);
+			PlayerLoop.Step();
+
+			Assert.True(overlay.activeSelf);
+			Assert.True(label.activeSelf);
+			Assert.Same(overlay.transform, label.transform.parent);
+		}
+
+		[Fact]
 		public void A_tutorial_hint_shows_until_it_was_seen_and_not_again_even_after_a_restart()
 		{
 			var main = UIKit.Menu("MainMenu");
@@ -365,6 +394,86 @@ namespace Game.Tests
 
 			Assert.Equal("shotgun", pages.GetComponent<SnappingScrollView>().CurrentAnchor);
 			Assert.Equal(-500f, dragged.anchoredPosition.x, 3);
+		}
+
+		[Fact]
+		public void A_slow_drag_on_a_view_centred_on_the_screen_stays_on_its_page()
+		{
+			var menu = UIKit.Menu("GunsMenu");
+			var scroll = UIKit.Child(menu, "Pages", typeof(RectTransform), typeof(UIController), typeof(SnappingScrollView));
+			var content = UIKit.Child(scroll, "Content", typeof(RectTransform));
+			var center = UIKit.Child(scroll, "Center", typeof(RectTransform));
+			foreach (var page in new[] { "pistol", "shotgun", "laser" })
+			{
+				var anchor = UIKit.Child(content, page, typeof(RectTransform), typeof(ScrollViewAnchor));
+				anchor.GetComponent<ScrollViewAnchor>().anchor = page;
+				((RectTransform)anchor.transform).anchoredPosition = new Vector2(500 * content.transform.childCount - 500, 0);
+			}
+			var view = scroll.GetComponent<SnappingScrollView>();
+			PlayerLoop.SetField(view, "content", content.transform);
+			PlayerLoop.SetField(view, "center", center.transform);
+			PlayerLoop.SetField(view, "isHorizontal", true);
+			PlayerLoop.SetField(view, "scrollToCenterOfCanvas", true);
+			PlayerLoop.SetField(view, "scrollRange", new Zaltarex.Utils.MathsUtils.FloatRange { min = -460, max = 540 });
+			UIKit.Boot();
+			// A screen-space canvas sits at the middle of the screen.
+			UIManager.instance.canvas.transform.position = new Vector3(540, 960, 0);
+			UIManager.instance.ToggleMenu("GunsMenu");
+			var pages = UIKit.Root("GunsMenu").transform.Find("Pages");
+			pages.GetComponent<SnappingScrollView>().ScrollToAnchor("shotgun");
+			PlayerLoop.Run(1f);
+			Assert.Equal(40f, ((RectTransform)pages.Find("Content")).anchoredPosition.x, 3);
+
+			PointerInput.Drag(pages.gameObject, Vector2.zero, new Vector2(-1, 0));
+			PlayerLoop.Run(1f);
+
+			Assert.Equal("shotgun", pages.GetComponent<SnappingScrollView>().CurrentAnchor);
+			Assert.Equal(40f, ((RectTransform)pages.Find("Content")).anchoredPosition.x, 3);
+		}
+
+		[Fact]
+		public void A_segmented_bar_fills_and_flashes_as_many_segments_as_the_progress_covers()
+		{
+			var bar = new GameObject("Bar");
+			bar.SetActive(false);
+			var segments = new[] { new GameObject("1", typeof(Animator)), new GameObject("2", typeof(Animator)), new GameObject("3", typeof(Animator)) };
+			var progress = bar.AddComponent<AnimatedSegmentedProgressBar>();
+			progress.segments = segments;
+			bar.SetActive(true);
+			var oneThirdLeft = 1f / 3;
+
+			progress.SetPercentProgressAnimated(1f - oneThirdLeft);
+
+			Assert.Equal(new[] { true, true, false }, segments.Select(segment => segment.activeSelf));
+			Assert.True(segments[1].GetComponent<Animator>().Parameters.ContainsKey(Animator.StringToHash("highlight")));
+		}
+
+		[Fact]
+		public void A_recycling_list_left_with_no_items_keeps_running()
+		{
+			var errors = new List<string>();
+			Application.LogCallback record = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+			Application.logMessageReceived += record;
+			var list = new GameObject("List", typeof(RectTransform));
+			list.SetActive(false);
+			var scroller = list.AddComponent<UIHorizontalScroller>();
+			scroller.target = (RectTransform)list.transform;
+			scroller.chunks = new[] { -100, 0, 100 }.Select(x =>
+			{
+				var chunk = (RectTransform)UIKit.Child(list, "Chunk", typeof(RectTransform)).transform;
+				chunk.anchoredPosition = new Vector2(x, 0);
+				return chunk;
+			}).ToArray();
+			scroller.index = 1;
+			scroller.itemsCount = 3;
+			list.SetActive(true);
+			PlayerLoop.Step();
+
+			scroller.LimitUsedChunks(0);
+			PlayerLoop.Step();
+			Application.logMessageReceived -= record;
+
+			Assert.Empty(errors);
 		}
 	}
 }

@@ -3,6 +3,7 @@ using UnityEngine;
 using Xunit;
 using Zaltarex;
 using Zaltarex.Messages;
+using Zaltarex.UI;
 using Zaltarex.UI.Messages;
 
 namespace Game.Tests
@@ -62,6 +63,22 @@ namespace Game.Tests
 			parent.Dispatch(RequestUnpauseGameMessage.instance);
 
 			Assert.Equal(new object[] { RequestPauseGameMessage.instance, GotUTCTimeMessage.instance }, forwarder.Messages);
+		}
+
+		[Fact]
+		public void A_node_hides_on_the_screen_percent_camera_message_its_hide_generator_makes()
+		{
+			var menu = UIKit.Menu("StatsPopup");
+			var camera = ScriptableObject.CreateInstance<MoveCameraToScreenPercentMessageGenerator>();
+			PlayerLoop.SetField(UIKit.Child(menu, "Panel", typeof(UIController)).GetComponent<UIController>(), "hideMessages", new UnityEngine.Object[] { camera });
+			UIKit.Boot();
+			GlobalMessagesHub.Instance.Dispatch(new RequestShowUIMessage("StatsPopup"));
+			var node = UIKit.Root("StatsPopup").transform.Find("Panel").gameObject;
+			Assert.True(node.activeSelf);
+
+			GlobalMessagesHub.Instance.Dispatch(camera.New());
+
+			Assert.False(node.activeSelf);
 		}
 
 		[Fact]

@@ -39,9 +39,9 @@ namespace Zaltarex.UI
 
         public void SetPercentProgressAnimated(float progress)
         {
-            // Epsilon makes up for float error before the cast truncates. For example, 0.3 with 10
-            // segments could give 2.9999 and become 2 without it.
-            SetProgressAnimated((int) (progress * segments.Length + float.Epsilon));
+            // A small margin makes up for float error before the cast truncates. For example, 0.3
+            // with 10 segments could give 2.9999 and become 2 without it.
+            SetProgressAnimated((int) (progress * segments.Length + 0.0001f));
         }
 
         public void SetProgressAnimated(int segmentsToSet)

@@ -71,6 +71,7 @@ namespace Zaltarex.UI
 
         public virtual void FocusOn(Sprite pointerImage, Rect focusPoint, float pointerAngle, Vector2 pivotToPointAt, bool showSpotlight, bool fadeSpotlightIn, GameObject additionalObj)
         {
+            gameObject.SetActive(true);
             pointerImageView.sprite = pointerImage != null ? pointerImage : defaultPointer;
             Reposition(focusPoint, pointerAngle, pivotToPointAt, showSpotlight, fadeSpotlightIn);
             this.additionalObject = additionalObj;
@@ -134,7 +135,7 @@ namespace Zaltarex.UI
 
         public void Hide(bool hideAdditionalObject = true)
         {
-            // The whole overlay is deactivated, so Update stays off until FocusOn re-enables it.
+            // The whole overlay is deactivated, so Update stays off until FocusOn shows it again.
             gameObject.SetActive(false);
             if (additionalObject && hideAdditionalObject)
             {

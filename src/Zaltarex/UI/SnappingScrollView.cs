@@ -167,11 +167,11 @@ namespace Zaltarex.UI
 				// Drag speed is split by sign: negative speed feeds gestureRightSpeed, positive
 				// feeds gestureLeftSpeed, so a swipe's direction survives until OnEndDrag reads
 				// it.
-				gestureRightSpeed = Mathf.Abs(Mathf.Min(scrollSpeed, Mathf.SmoothDamp(isHorizontal ? content.position.x : content.position.y, scrollSpeed, ref velocity, smoothTime)));
+				gestureRightSpeed = Mathf.Abs(Mathf.Min(scrollSpeed, Mathf.SmoothDamp(-gestureRightSpeed, scrollSpeed, ref velocity, smoothTime)));
 			}
 			else
 			{
-				gestureLeftSpeed = Mathf.Abs(Mathf.Max(scrollSpeed, Mathf.SmoothDamp(isHorizontal ? content.position.x : content.position.y, scrollSpeed, ref velocity, smoothTime)));
+				gestureLeftSpeed = Mathf.Abs(Mathf.Max(scrollSpeed, Mathf.SmoothDamp(gestureLeftSpeed, scrollSpeed, ref velocity, smoothTime)));
 			}
 			
 			// Cleared every frame, so only frames that got a drag event add to the gesture speeds.

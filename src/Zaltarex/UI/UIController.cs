@@ -98,6 +98,10 @@ namespace Zaltarex.UI
             parentMessagesHub.Unsubscribe<UIOneTimeInitializationMessage>(this);
             parentMessagesHub.Unsubscribe<UIRefreshMessage>(this);
             parentMessagesHub.Unsubscribe<RootUIHiddenMessage>(this);
+            foreach (var type in refreshMessageHandlers.Keys)
+            {
+                parentMessagesHub.Unsubscribe(type, this);
+            }
             
             UnsubscribeFromRefreshAndHide();
         }

@@ -164,8 +164,8 @@ namespace Zaltarex.UI
                 positionToLeft = scrollPosition - backToFrontDistance / 2 - targetCenterOffset;
                 // Mod is needed because index minus the back count can be negative.
                 frontChunk = chunks[(index - indexFromCenterToBack).Mod(chunks.Length)];
-                // The sum is never negative, so plain % is enough here.
-                backChunk = chunks[(index + indexFromCenterToFront) % chunks.Length];
+                // Mod as well: after LimitUsedChunks with few items the front count can be negative.
+                backChunk = chunks[(index + indexFromCenterToFront).Mod(chunks.Length)];
             }
             else
             {

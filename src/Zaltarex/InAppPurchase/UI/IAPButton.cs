@@ -43,12 +43,17 @@ namespace Zaltarex.InAppPurchase.UI {
 				IAP.Purchase(comZaltarexGame, afterPurchaseMenu, afterPurchaseMenuAction);
 			} else {
 				if (dismissButton != null) {
-					// Subscribed per click and removed in DismissPopup, so repeated clicks before
-					// approval add more handlers.
+					// Removed before it is added, so repeated clicks before approval keep one
+					// handler; removed in DismissPopup and when the button is destroyed.
+					IAP.OnPurchaseApprovedPopupHiddenEvent -= DismissPopup;
 					IAP.OnPurchaseApprovedPopupHiddenEvent += DismissPopup;
 				}
 				IAP.Purchase(comZaltarexGame);
 			}
+		}
+
+		protected void OnDestroy() {
+			IAP.OnPurchaseApprovedPopupHiddenEvent -= DismissPopup;
 		}
 
 		private void DismissPopup() {

@@ -18,6 +18,12 @@ namespace Zaltarex.Engagement.Comics.UI {
       }
     }
 
+    protected void OnDestroy() {
+      ComicsManager.OnComicsLoaded -= OnDoneLoading;
+      ComicsManager.OnComicsFailedToLoad -= OnDoneLoading;
+      ComicsPlayer.OnPlaybackStarted -= AbortPlaying;
+    }
+
     /// <summary>
     /// Unknown ids are ignored. When playWhenLoaded is set, handlers are removed before being added
     /// so repeated clicks leave only one of each.

@@ -122,6 +122,44 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Two_quick_hits_on_the_boss_each_leave_their_delayed_hit_effect_where_the_boss_was_hit()
+		{
+			var splash = new GameObject("Splash", typeof(Zaltarex.Collections.PoolableTransform));
+			splash.SetActive(false);
+			var splashes = new GameObject("Splashes").AddComponent<Zaltarex.Collections.GameObjectPool>();
+			splashes.pooledObjectPrefab = splash;
+			var boss = scene.Entities.BossesPrefabs[0];
+			var hitEffects = new GameObject("Hit effects");
+			hitEffects.transform.SetParent(boss.transform);
+			var spawn = hitEffects.AddComponent<Product.Effects.SpawnTransformEffect>();
+			PlayerLoop.SetField(spawn, "pool", splashes);
+			PlayerLoop.SetField(spawn, "delay", 0.5f);
+			PlayerLoop.SetField(spawn, "isLocalPosition", true);
+			PlayerLoop.SetField(boss, "hitEffects", hitEffects.AddComponent<Product.Effects.EffectsPlayer>());
+
+			StartStage();
+			Play(() => scene.Stage.StageNumber == 3);
+			var hitAt = new List<Vector3>();
+			World.RunUntil(() =>
+			{
+				var target = scene.Targeting.CurrentTarget;
+				if (target != null && target.Model.TypeModel == scene.BossType && target.Model.HP > 1)
+				{
+					var position = target.transform.position;
+					var hp = target.Model.HP;
+					PlayerLoop.Touch(540, 960);
+					if (target.Model.HP < hp) hitAt.Add(position);
+				}
+				return hitAt.Count == 2;
+			});
+			Assert.NotEqual(hitAt[0], hitAt[1]);
+			PlayerLoop.Run(1f);
+			var spawned = splashes.GetComponentsInChildren<Zaltarex.Collections.PoolableTransform>().Select(t => t.transform.position).ToList();
+			Assert.Equal(2, spawned.Count);
+			Assert.Equal(hitAt, spawned);
+		}
+
+		[Fact]
 		public void A_monster_reaching_the_hero_loses_the_run_and_game_over_keeps_the_best_stage()
 		{
 			uint posted = 0;
@@ -164,6 +202,17 @@ namespace Game.Tests
 			World.RunUntil(Heard<EnteredMenuMessage>, 3f);
 			Assert.Empty(Active());
 			Assert.False(scene.EntitiesController.enabled);
+		}
+
+		[Fact]
+		public void A_run_started_from_the_guns_menu_does_not_switch_the_hero_to_the_shop_idle()
+		{
+			UIKit.Menu("GunsMenu");
+			var hero = scene.Hero.GetComponent<Zaltarex.Animation.SkeletonAnimationPlayer>().skeletonAnimation.AnimationState;
+			UIManager.instance.ToggleMenu("GunsMenu");
+			StartStage();
+			PlayerLoop.Run(2f);
+			Assert.Equal("start", hero.GetCurrent(0).Animation.Name);
 		}
 
 		[Fact]

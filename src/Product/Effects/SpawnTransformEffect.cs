@@ -10,25 +10,22 @@ namespace Product.Effects
 		[SerializeField] private GameObjectPool pool;
 		[SerializeField] private float delay;
 		
-		private Vector2 spawnPosition;
-		
 		protected override void Spawn(Vector2 spawnPosition)
 		{
-			this.spawnPosition = spawnPosition;
 			// Zero or negative delay spawns at once.
 			if (delay <= 0)
 			{
-				_Spawn();
+				_Spawn(spawnPosition);
 			}
 			else
 			{
 				// The delay runs on the game controller, so it still fires if this object is
-				// disabled.
-				CoroutineUtils.DelaySeconds(GameController.Instance, _Spawn, delay);
+				// disabled; each delayed spawn keeps its own position.
+				CoroutineUtils.DelaySeconds(GameController.Instance, () => _Spawn(spawnPosition), delay);
 			}
 		}
 
-		private void _Spawn()
+		private void _Spawn(Vector2 spawnPosition)
 		{
 			pool.Borrow<IPoolable>(spawnPosition);
 		}

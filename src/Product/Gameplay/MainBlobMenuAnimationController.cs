@@ -104,9 +104,11 @@ namespace Product.Gameplay
                     OnEnteredMenu?.Invoke();
                     break;
                 case RootUIHiddenMessage m:
-                    // Closing the guns menu switches straight to the looping main-menu idle.
+                    // Closing the guns menu switches straight to the looping main-menu idle, and
+                    // drops a shop idle still waiting for the current animation to complete.
                     if (m.UIName == Menu.GunsMenu.ToString())
                     {
+                        animationPlayer.skeletonAnimation.AnimationState.Complete -= OnMenuAnimationFinished;
                         animationPlayer.SetAnimation(MenuIdle, true, 0);
                         OnEnteredMenu?.Invoke();
                     }

@@ -53,13 +53,12 @@ namespace Product.Effects
 
 		private void OnEffectOver(NotifyingEffect effect)
 		{
-			// Ignores completions that arrive before the first Play.
-			if (effectsToWaitFor == null)
+			// Ignores completions that arrive before the first Play, and those of effects this play
+			// no longer waits for, so the event fires once per play.
+			if (effectsToWaitFor == null || !effectsToWaitFor.Remove(effect))
 			{
 				return;
 			}
-
-			effectsToWaitFor.Remove(effect);
 
 			if (OnEffectsOver != null && effectsToWaitFor.Count == 0)
 			{

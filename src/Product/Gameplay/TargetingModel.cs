@@ -47,10 +47,11 @@ namespace Product.Gameplay
         public Vector2 GetTargetPosition()
         {
             Vector2 targetPosition = defaultTargetPosition;
-            // With no target, the last direction is kept but pulled to the default spot's
-            // distance; a zero location falls back to the default spot.
+            // A target is followed where it is now. With no target, the last direction is kept
+            // but pulled to the default spot's distance; a zero location falls back to the default
+            // spot.
             if (currentTargetEntity != null)
-                targetPosition = lastKnownTargetLocation;
+                targetPosition = currentTargetEntity.transform.position;
             else if (lastKnownTargetLocation != Vector2.zero)
                 targetPosition = lastKnownTargetLocation.GetWithMagnitude(defaultTargetPosition.magnitude);
             

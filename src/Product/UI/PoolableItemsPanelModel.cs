@@ -33,9 +33,12 @@ namespace Product.UI
 			items = activateParams[index++] as IItemModel[];
 			itemsCategory = activateParams[index++] as IItemsCategoryModel;
 			panelIndex = (int)activateParams[index++];
-			// Guard for activation before Awake has found the pool.
+			// Guard for activation before Awake has found the pool; a reused panel returns the
+			// items of its earlier activation.
 			if (itemsPool == null){
 				GetPool();
+			} else {
+				itemsPool.ReturnAll();
 			}
 			
 			PopulateItems();			

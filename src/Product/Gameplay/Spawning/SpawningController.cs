@@ -134,8 +134,9 @@ namespace Product.Gameplay.Spawning
             SpawningSequenceEntry[] sequence = stageModel.SpawningSequence;
 
             // Stops at the first entry not done, or at the saved index, so entries at or after the
-            // saved index are never skipped here.
-            for (; i < spawningSequenceEntryIndex && sequence[i].IsDone; ++i)
+            // saved index are never skipped here; it stops at the last entry at the latest, which
+            // SpawnCurrentEntry skips if done.
+            for (; i < Mathf.Min(spawningSequenceEntryIndex, sequence.Length - 1) && sequence[i].IsDone; ++i)
             {
 
             }

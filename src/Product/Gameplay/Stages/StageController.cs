@@ -129,6 +129,12 @@ namespace Product.Gameplay.Stages
 
         private void OnDoneWithEntity(EntityController entity)
         {
+            // Hooked in Awake, so this can run before Start has fetched the model.
+            if (model == null)
+            {
+                model = ServiceLocator.Get<StageModel>();
+            }
+
             // The index comes from the borrow in SpawnEntity; it marks the entry done so a
             // continue skips it.
             int index = entity.SpawningSequenceIndex;

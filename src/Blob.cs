@@ -360,16 +360,17 @@ public class Blob : MonoBehaviour, IPoolable {
 		}
 		glow.transform.localScale = glowScale;
 
+		// The state is reset after the pooled blob's flags are cleared, so Jumping's destroyed
+		// check passes, and before the bubble is set up, so the previous state's exit (a bubble
+		// pop's) cannot take the new bubble off.
+		state = Jumping.state.EnterState (this);
+
 		if (withBubble) {
 			animationPlayer.skeletonAnimation.skeleton.FindSlot ("Bubble00").A = 1;
 			randomCollider.SetRadius (BUBBLE_RADIUS);
 		} else {
 			RemoveBubble ();
 		}
-
-		// The state is reset after the pooled blob's flags are cleared, so Jumping's destroyed
-		// check passes.
-		state = Jumping.state.EnterState (this);
 
 		transform.position = position;
 		ShootingBlobs.instance.Add(this);

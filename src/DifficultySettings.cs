@@ -203,18 +203,18 @@ public class DifficultySettings : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clamped to the current level. Leaving a wave uses up one step, and that step resets the
-	/// level and duration to the post-wave values before the remaining ones are taken off.
+	/// Leaving a wave uses up one step, and that step resets the level and duration to the
+	/// post-wave values before the remaining ones, clamped to that level, are taken off.
 	/// </summary>
 	public static void ReduceLevel(int levelsToReduce) {
 		if (difficultyLevel.level == 0) return;
-		if (difficultyLevel.level < levelsToReduce) {
-			levelsToReduce = difficultyLevel.level;
-		}
-
 		if (difficultyLevel.isInWave) {
 			OnWaveEnded(true);
 			--levelsToReduce;
+		}
+
+		if (difficultyLevel.level < levelsToReduce) {
+			levelsToReduce = difficultyLevel.level;
 		}
 
 		difficultyLevel.level -= levelsToReduce;

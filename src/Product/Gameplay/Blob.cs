@@ -72,6 +72,8 @@ namespace Product.Gameplay {
         public bool destroyed;
         private bool withBubble;
         private bool isThin;
+        /// <summary>Monsters killed by the shot in progress, across all its rays.</summary>
+        private int killsInShot;
 
         private State state;
         private SkeletonSingleAnimationPlayer animationPlayer;
@@ -170,15 +172,16 @@ namespace Product.Gameplay {
             }
             this.glow.transform.localScale = glowScale;
 
+            // Entering Jumping before `destroyed` was cleared would be refused, so the reset above
+            // must come first; the bubble comes after, so the previous state's exit (a bubble
+            // pop's) cannot take the new bubble off.
+            this.state = Jumping.state.EnterState(this);
             if (withBubble) {
                 this.animationPlayer.skeletonAnimation.skeleton.FindSlot("Bubble00").A = 1;
                 this.randomCollider.SetRadius(BUBBLE_RADIUS);
             } else {
                 RemoveBubble();
             }
-            // Entering Jumping before `destroyed` was cleared would be refused, so the reset above
-            // must come first.
-            this.state = Jumping.state.EnterState(this);
 
             transform.position = pos;
             ShootingBlobs.instance.Add(this);
@@ -223,6 +226,7 @@ namespace Product.Gameplay {
             this.animationPlayer.SetAnimation(animation, false, 0);
             PlayShotEffect(direction, angle);
 
+            killsInShot = 0;
             var hitCount = CheckShotHits(direction);
             if (WeaponStats.HasSpreadShot(weapon)) {
                 // Rotation by this sine/cosine pair gives the two extra spread rays. The pair is
@@ -240,7 +244,7 @@ namespace Product.Gameplay {
                 GameImpl.instance.lastKillTime = TimeUtils.ORIGIN;
                 foreach (var neighbor in neighbors)
                     neighbor.OnNeighborShoot(0.5f);
-            } else if (hitCount > 1) {
+            } else if (killsInShot > 1) {
                 Social.GameAchievements.GrantDoubleKills();
             }
         }
@@ -337,6 +341,7 @@ namespace Product.Gameplay {
         }
 
         private void OnKilledMonster(Monster monster) {
+            killsInShot++;
             RippleRelax(RELAX_HIT_MONSTER_PERCENT, 3);
             // A kill lowers stress by a percentage first, then by a flat 10, clamped so it never
             // goes below zero.

@@ -102,6 +102,10 @@ namespace Product.Gameplay {
 			GameInputCapture.OnTouchDown += OnTouchDown;
 		}
 
+		protected void OnDestroy() {
+			GameInputCapture.OnTouchDown -= OnTouchDown;
+		}
+
 		//
 		// Blobs are ordered, and when the player clicks the screen, they start with the leader.
 		// If a blob doesn't have a target, it's skipped. When a blob is shot, the other blobs

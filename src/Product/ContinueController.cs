@@ -128,6 +128,7 @@ namespace Product
 
         private void OnContinueMenuHidden()
         {
+            GlobalMessagesHub.Instance.Unsubscribe<RootUIHiddenMessage>(this);
             GlobalMessagesHub.Instance.Unsubscribe<ContinueRewardedVideoSuccessMessage>(this);
             GlobalMessagesHub.Instance.Unsubscribe<ContinueTimeoutMessage>(this);
             GlobalMessagesHub.Instance.Unsubscribe<RequestContinueRewardedVideoMessage>(this);

@@ -150,6 +150,9 @@ namespace Product.Gameplay
             
             animationPlayer.skeletonAnimation.AnimationState.Complete -= OnAnimationComplete;
 
+            menuAnimator.OnGunEquipped -= OnGunEquipped;
+            menuAnimator.OnEnteredMenu -= OnEnteredMenu;
+
             GlobalMessagesHub.Instance.Unsubscribe<GameStartedMessage>(this);
             GlobalMessagesHub.Instance.Unsubscribe<MainBlobShotBlobMessage>(this);
             GlobalMessagesHub.Instance.Unsubscribe<MainBlobEatenByMonsterMessage>(this);

@@ -34,8 +34,9 @@ namespace Product.Gameplay.Entities {
 			float normalizedProgress = typeModel.NormalizedProgressAtNormalizedTime(progress);
 			
 			// Counts as reached once curve progress drops to 0.1 or less, or once progress reaches
-			// TimeToReachCenter. The following lines still overwrite the snapped position.
-			if (normalizedProgress <= 0.1f || progress >= typeModel.TimeToReachCenter)
+			// the curve's end at normalized time 1. The following lines still overwrite the
+			// snapped position.
+			if (normalizedProgress <= 0.1f || progress >= 1f)
 			{
 				transform.position = EndPosition;
 				hasReachedTarget = true;

@@ -53,6 +53,10 @@ namespace Product.Gameplay.Entities {
 
 		protected void OnDestroy() {
 			EntityController.OnEntityKilled -= OnEntityKilled;
+
+			GlobalMessagesHub.Instance.Unsubscribe<RequestContinueSpawningMessage>(this);
+			GlobalMessagesHub.Instance.Unsubscribe<RequestStartStageMessage>(this);
+			GlobalMessagesHub.Instance.Unsubscribe<EnteredMenuMessage>(this);
 		}
 
 		public void OnMessage<T>(T message) where T : class {

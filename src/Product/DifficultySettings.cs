@@ -250,18 +250,16 @@ namespace Product
             if (difficultyLevel.level == 0)
                 return;
 
-            // Clamp so level never goes negative.
-            if (difficultyLevel.level < levelsToReduce)
-                levelsToReduce = difficultyLevel.level;
-
             if (difficultyLevel.isInWave)
             {
                 // Ending the wave resets the level and duration; one reduction is spent on it.
-                // OnWaveEnded may leave a level under levelsToReduce, so level can still go
-                // negative.
                 OnWaveEnded();
                 levelsToReduce--;
             }
+
+            // Clamp to the level after the wave, so level never goes negative.
+            if (difficultyLevel.level < levelsToReduce)
+                levelsToReduce = difficultyLevel.level;
 
             difficultyLevel.level -= levelsToReduce;
 

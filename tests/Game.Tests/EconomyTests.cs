@@ -32,6 +32,7 @@ namespace Game.Tests
 			typeof(RemoteConfigManager).GetField("configurables", statics).GetValue(null).GetType().GetMethod("Clear").Invoke(typeof(RemoteConfigManager).GetField("configurables", statics).GetValue(null), null);
 			typeof(RemoteConfigManager).GetField("initialized", statics).SetValue(null, false);
 			typeof(CurrencyManager).GetField("preInitCredits", statics).SetValue(null, new List<CurrencyManager.CreditRecord>());
+			typeof(ScriptableSingleton<CurrencyManager>).GetField("instance", statics).SetValue(null, null);
 			typeof(IAP).GetField("controller", statics).SetValue(null, null);
 			Store.Reset();
 		}
@@ -86,6 +87,21 @@ namespace Game.Tests
 			Assert.Equal(40, CurrencyManager.GetBalance(Currency.Coins));
 			Assert.False(CurrencyManager.SpendAmount(Currency.Coins, 41));
 			Assert.Equal(40, CurrencyManager.GetBalance(Currency.Coins));
+		}
+
+		[Fact]
+		public void Coins_earned_before_the_wallet_wakes_are_credited_with_the_multiplier_once_it_does()
+		{
+			GameStateManager.Load();
+			GameState.Instance.TotalCoinsEarned = 1;
+			GameStateManager.Save();
+			Fresh(Application.persistentDataPath);
+			CurrencyManager.EarnAmount(Currency.Coins, 10);
+			CurrencyManager.EarnAmount(Currency.Coins, 10, false);
+			Boot(Config(), Wallet(0, 1.5f));
+
+			Assert.Equal(25, CurrencyManager.GetBalance(Currency.Coins));
+			Assert.False(GameState.Instance.Ganav);
 		}
 
 		[Fact]

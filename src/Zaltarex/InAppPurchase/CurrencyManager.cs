@@ -16,6 +16,7 @@ namespace Zaltarex.InAppPurchase
         {
             public Currency currency;
             public int amount;
+            public bool withMultiplier;
         }
         
         [Serializable]
@@ -192,17 +193,17 @@ namespace Zaltarex.InAppPurchase
             {
                 foreach (CreditRecord preInitCredit in preInitCredits)
                 {
-                    if (!(RecordCurrencyChange(preInitCredit.currency, preInitCredit.amount)))
+                    int amount = preInitCredit.withMultiplier ? GetAmountWithMultiplier(preInitCredit.currency, preInitCredit.amount) : preInitCredit.amount;
+                    if (!(RecordCurrencyChange(preInitCredit.currency, amount)))
                     {
                         // Ganav flagged since RecordCurrencyChange performs an internal validity check
                         // Clear queue and terminate.
                         preInitCredits = null;
                         return;
                     }
-                    // The raw storage call is used because the multiplier was already applied when
-                    // the credit was queued; totals and events are not updated for replayed
-                    // credits.
-                    _EarnAmount(preInitCredit.currency, preInitCredit.amount);
+                    // The multiplier could not be read when the credit was queued, so it is applied
+                    // here; totals and events are not updated for replayed credits.
+                    _EarnAmount(preInitCredit.currency, amount);
                 }
                 preInitCredits = null;
             }
@@ -408,8 +409,7 @@ namespace Zaltarex.InAppPurchase
                     OnBalanceDecreased(currency);
                 }
             }
-            // Returns true even when the storage spend fails, as long as validation passed.
-            return true;
+            return success;
         }
 
 
@@ -527,8 +527,8 @@ namespace Zaltarex.InAppPurchase
 
 
         /// <summary>
-        /// The multiplier is applied before queueing, so early credits are stored already
-        /// multiplied.
+        /// Early credits are queued unmultiplied, with the flag, and get the multiplier when
+        /// they are replayed.
         /// </summary>
         public static void EarnAmount(Currency currency, int amountToEarn, bool withMultiplier = true)
         {
@@ -537,7 +537,7 @@ namespace Zaltarex.InAppPurchase
                 BI.Error("NegativeEarn", amountToEarn.ToString());
                 return;
             }
-            if (withMultiplier)
+            if (withMultiplier && Instance != null)
             {
                 amountToEarn = GetAmountWithMultiplier(currency, amountToEarn);
             }
@@ -560,6 +560,7 @@ namespace Zaltarex.InAppPurchase
                 CreditRecord record;
                 record.currency = currency;
                 record.amount = amountToEarn;
+                record.withMultiplier = withMultiplier;
                 preInitCredits.Add(record);
                 return;
             }

@@ -171,11 +171,42 @@ namespace Game.Tests
 
 			GameState.Instance.IsNotificationsDisabled = false;
 			NotificationsPlugin.Cancelled.Clear();
-			PlayerLoop.Background(5);
-			Assert.Equal("Your gift is ready", NotificationsPlugin.Notifications[300].text);
+			var sent = SentInBackground().Single();
+			Assert.StartsWith("BI Notification index=300, ", sent);
+			Assert.EndsWith("item=Your gift is ready", sent);
 			PlayerLoop.Step();
 			Assert.Empty(NotificationsPlugin.Notifications);
 			Assert.Contains(300, NotificationsPlugin.Cancelled);
+		}
+
+		[Fact]
+		public void A_remote_notification_goes_to_the_device_at_each_pause_and_is_cancelled_at_each_return()
+		{
+			GameStateManager.Load();
+			GameState.Instance.SavedJsonConfig = "{\"notifs\":[{\"id\":7,\"delay\":3600,\"title\":\"Come back\",\"text\":\"The monsters are back\"}]}";
+			GameState.Instance.IsNotificationsDisabled = false;
+			GameStateManager.Save();
+			EconomyTests.Fresh(Application.persistentDataPath);
+			EconomyTests.Boot(World.Asset<NotificationsManager>("hourRanges", new List<NotificationsManager.Range>()));
+
+			for (var pause = 0; pause < 2; pause++)
+			{
+				NotificationsPlugin.Cancelled.Clear();
+				Assert.Contains("item=The monsters are back", SentInBackground().Single());
+				Assert.Equal(new[] { 7 }, NotificationsPlugin.Cancelled);
+				Assert.Empty(NotificationsPlugin.Notifications);
+			}
+		}
+
+		/// <summary>Sends the app to the background for a while and back; the notifications handed to the device meanwhile.</summary>
+		static List<string> SentInBackground()
+		{
+			var sent = new List<string>();
+			Application.LogCallback record = (text, stack, type) => { if (text.StartsWith("BI Notification ")) sent.Add(text); };
+			Application.logMessageReceived += record;
+			PlayerLoop.Background(5);
+			Application.logMessageReceived -= record;
+			return sent;
 		}
 
 		[Fact]

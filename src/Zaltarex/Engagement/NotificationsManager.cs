@@ -192,8 +192,7 @@ namespace Zaltarex.Engagement
                 // Schedule all notifications that were requested
                 if (OnBeforeActualScheduleNotifications != null)
                 {
-                    // Listeners get a last chance to queue notifications before the queue is sent
-                    // and cleared.
+                    // Listeners get a last chance to queue notifications before the queue is sent.
                     OnBeforeActualScheduleNotifications.Invoke();
                 }
                 ActualScheduleNotifications();
@@ -217,13 +216,12 @@ namespace Zaltarex.Engagement
 
         void ActualScheduleNotifications()
         {
+            // The queue is kept, so a resume can cancel these and the next pause sends them again;
+            // sending an id twice replaces it on the device.
             foreach (var p in notifications)
             {
                 ActualScheduleNotification(p.Value); 
             }
-
-            // Cleared after sending, so a pause-then-quit doesn't send the same entries twice.
-            notifications.Clear();
         }
 
         /// <summary>

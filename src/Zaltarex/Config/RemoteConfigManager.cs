@@ -111,8 +111,8 @@ namespace Zaltarex.Config
             loadedConfig = config;
             availableTestIDs = GetAvailableTestIDs(config);
 
-            // First launch only: the JSON is saved and a test id is rolled once; later launches
-            // keep the stored TestId.
+            // The JSON is saved for the next launch; a test id is rolled on the first launch
+            // only, and later launches keep the stored TestId.
             if (string.IsNullOrEmpty(GameState.Instance.SavedJsonConfig))
             {
                 GameState.Instance.SavedJsonConfig = json;
@@ -122,6 +122,7 @@ namespace Zaltarex.Config
             }
             else
             {
+                GameState.Instance.SavedJsonConfig = json;
                 FinishLoadingConfig();
             }
         }

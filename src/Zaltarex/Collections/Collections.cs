@@ -367,9 +367,11 @@ namespace Zaltarex.Collections
 				var node = GetNodeAt(index);
 				if (node == null || index < 0)
 					throw new IndexOutOfRangeException("Attempt to set index " + index + " when Count is " + Count);
-				// Only the list node changes; mapping still holds the old value as key, so the new
-				// value is not found by Contains.
+				// The mapping is rekeyed with the node, so Contains finds the new value and not the
+				// old one.
+				mapping.Remove(node.Value);
 				node.Value = value;
+				mapping[value] = node;
 			}
 		}
 
@@ -1012,9 +1014,8 @@ namespace Zaltarex.Collections
 
 		public Dictionary<TKey, TValue>.Enumerator GetEnumerator()
 		{
-			// A default Dictionary enumerator is used for an empty result; it is only safe to call
-			// MoveNext on it, and it yields nothing.
-			return (null == _dict) ? new Dictionary<TKey, TValue>.Enumerator() : _dict.GetEnumerator();
+			// An empty dictionary's enumerator is used for an empty result, so it yields nothing.
+			return (null == _dict) ? new Dictionary<TKey, TValue>().GetEnumerator() : _dict.GetEnumerator();
 		}
 
 		IEnumerator<KeyValuePair<TKey, TValue>> IEnumerable<KeyValuePair<TKey, TValue>>.GetEnumerator()

@@ -286,6 +286,15 @@ namespace Game.Tests
 			var failed = UIKit.Child(menu, "Failed", typeof(RectTransform), typeof(ShowIfComicsFailedToLoad)).GetComponent<ShowIfComicsFailedToLoad>();
 			failed.comicsId = comicsId;
 			failed.updateOnComicsFailedToLoad = failed.showIfComicsFailedToLoad = true;
+			var any = UIKit.Child(menu, "Any", typeof(RectTransform), typeof(ComicsDrawable)).GetComponent<ComicsDrawable>();
+			any.comicsId = "-1";
+			any.updateOnComicsLoaded = any.updateOnComicsFailedToLoad = true;
+			var anyLoaded = UIKit.Child(any.gameObject, "Loaded", typeof(RectTransform), typeof(ShowIfComicsIsLoaded)).GetComponent<ShowIfComicsIsLoaded>();
+			anyLoaded.comicsId = comicsId;
+			anyLoaded.showIfComicsIsLoaded = true;
+			var anyFailed = UIKit.Child(any.gameObject, "Failed", typeof(RectTransform), typeof(ShowIfComicsFailedToLoad)).GetComponent<ShowIfComicsFailedToLoad>();
+			anyFailed.comicsId = comicsId;
+			anyFailed.showIfComicsFailedToLoad = true;
 			var frame = UIKit.Prefab("Comics/Frame", typeof(RectTransform), typeof(RawImage), typeof(Canvas), typeof(ComicsFrame));
 			UIKit.Boot(null, () =>
 			{
@@ -319,9 +328,11 @@ namespace Game.Tests
 			var frames = GameObject.Find("Frames");
 			var next = GameObject.Find("Next");
 
+			Assert.False(main.transform.Find("Any").Find("Loaded").gameObject.activeSelf);
 			PointerInput.Click(main.transform.Find("Load").gameObject);
 			PlayerLoop.Step();
 			Assert.False(main.transform.Find("Loading").gameObject.activeSelf);
+			Assert.True(main.transform.Find("Any").Find("Loaded").gameObject.activeSelf);
 			Assert.Equal(new[] { "intro" }, GameState.Instance.ShownComics);
 			var first = frames.GetComponentsInChildren<ComicsFrame>().Single();
 			Assert.Equal(Vector2.zero, first.rectTransform.anchoredPosition);
@@ -347,6 +358,7 @@ namespace Game.Tests
 			Assert.False(main.transform.Find("Loading").gameObject.activeSelf);
 			Assert.True(ComicsManager.Instance.IsComicsFailedToLoad("remote"));
 			Assert.True(main.transform.Find("Failed").gameObject.activeSelf);
+			Assert.True(main.transform.Find("Any").Find("Failed").gameObject.activeSelf);
 			ComicsManager.Instance.LoadComics("unknown");
 			Assert.Equal(new[] { "remote", "unknown" }, failed);
 			Assert.Empty(GameState.Instance.ShownComics);

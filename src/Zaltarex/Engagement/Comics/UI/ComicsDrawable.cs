@@ -48,16 +48,16 @@ namespace Zaltarex.Engagement.Comics.UI {
     }
 
     /// <summary>
-    /// Fires only for an exact id match.
+    /// Fires for an exact id match, or for any comic when comicsId is -1.
     /// </summary>
     protected virtual void OnComicsLoaded(string id) {
-      if (comicsId == id && updateOnComicsLoaded) {
+      if ((comicsId == id || comicsId == "-1") && updateOnComicsLoaded) {
         CheckShouldDrawAgain();
       }
     }
 
     protected virtual void OnComicsFailedToLoad(string id) {
-      if (id == comicsId && updateOnComicsFailedToLoad) {
+      if ((id == comicsId || comicsId == "-1") && updateOnComicsFailedToLoad) {
         CheckShouldDrawAgain();
       }
     }

@@ -40,11 +40,7 @@ namespace Zaltarex.Config
         public int GetMaxStageToUnlock(ConfigurableInt featureUnlock)
         {
             var configurableInt = gameEvents[featureUnlock.param];
-            // When the caller passes the very instance registered here, its static value is used
-            // instead of the remotely tuned one; any other instance with the same param gets the
-            // tuned Value.
-            if (ReferenceEquals(configurableInt, featureUnlock))
-                return configurableInt.staticValue;
+            // The registered entry's tuned Value, whichever instance with this param is passed.
             return configurableInt.Value;
         }
     }

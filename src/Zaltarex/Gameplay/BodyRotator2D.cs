@@ -15,13 +15,13 @@ namespace Zaltarex.Gameplay
         }
 
         /// <summary>
-        /// Rotates in Update by frame time, so each MoveRotation is applied at the next physics
-        /// step.
+        /// Rotates once per physics step by the step's time, so each MoveRotation starts from the
+        /// angle the last one reached.
         /// </summary>
-        protected void Update()
+        protected void FixedUpdate()
         {
             // Speed is degrees per second.
-            body.MoveRotation(body.rotation + speed * Time.deltaTime);
+            body.MoveRotation(body.rotation + speed * Time.fixedDeltaTime);
         }
     }
 }

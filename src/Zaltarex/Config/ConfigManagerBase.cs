@@ -70,9 +70,9 @@ namespace Zaltarex.Config
 			if (config.ContainsKey(configAttribute) && !string.IsNullOrEmpty(config[configAttribute]))
 			{
 				try{
-				// AllowThousands accepts numbers such as "1,000". Text that cannot be parsed gives
-				// null, so the default is used; an overflow is not caught and still throws.
-				return Int32.Parse(config[configAttribute], System.Globalization.NumberStyles.AllowThousands);
+				// AllowThousands accepts numbers such as "1,000" on any device locale. Text that cannot
+				// be parsed gives null, so the default is used; an overflow is not caught and still throws.
+				return Int32.Parse(config[configAttribute], System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture);
 				}catch (FormatException){ }
 			}
 
@@ -91,11 +91,10 @@ namespace Zaltarex.Config
 					// A trailing percent sign divides by 100, so "25%" becomes 0.25.
 					if(value.EndsWith("%"))
 					{
-						return float.Parse(value.Substring(0,value.Length-1))/100f;
+						return float.Parse(value.Substring(0,value.Length-1), System.Globalization.CultureInfo.InvariantCulture)/100f;
 					}
-                    // Parsed with the current culture, so the decimal separator depends on the
-                    // device locale.
-                    return float.Parse(value);
+                    // The config's decimal separator is a point, whatever the device locale.
+                    return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 				}catch (FormatException){ }
 			}
 

@@ -192,12 +192,12 @@ namespace Zaltarex.Advertising.UI
 		{
 			float density = Screen.dpi / 160; // mdpi = 1, hdpi = 1.5
 			// Half a screen is 400 dp
-			if (Screen.height < 400 * Mathf.RoundToInt(density)) {
+			if (Screen.height < 400 * density) {
 				// 32 dp
 				return 32 * density;
 			}
 			// Half a screen is 720 dp
-			if (Screen.height < 720 * Mathf.RoundToInt(density)) {
+			if (Screen.height < 720 * density) {
 				// 50 dp
 				return 50 * density;
 			}

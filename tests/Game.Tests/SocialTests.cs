@@ -217,11 +217,42 @@ namespace Game.Tests
 
 			GameState.Instance.IsNotificationsDisabled = false;
 			NotificationsPlugin.Cancelled.Clear();
-			PlayerLoop.Background(5);
-			Assert.Equal("Your gift is ready", NotificationsPlugin.Notifications[300].text);
+			var sent = SentInBackground().Single();
+			Assert.StartsWith("BI Notification index=300, ", sent);
+			Assert.EndsWith("item=Your gift is ready", sent);
 			PlayerLoop.Step();
 			Assert.Empty(NotificationsPlugin.Notifications);
 			Assert.Contains(300, NotificationsPlugin.Cancelled);
+		}
+
+		[Fact]
+		public void A_remote_notification_goes_to_the_device_at_each_pause_and_is_cancelled_at_each_return()
+		{
+			GameStateManager.Load();
+			GameState.Instance.SavedJsonConfig = "{\"notifs\":[{\"id\":7,\"delay\":3600,\"title\":\"Come back\",\"text\":\"The monsters are back\"}]}";
+			GameState.Instance.IsNotificationsDisabled = false;
+			GameStateManager.Save();
+			EconomyTests.Fresh(Application.persistentDataPath);
+			EconomyTests.Boot(World.Asset<NotificationsManager>("hourRanges", new List<NotificationsManager.Range>()));
+
+			for (var pause = 0; pause < 2; pause++)
+			{
+				NotificationsPlugin.Cancelled.Clear();
+				Assert.Contains("item=The monsters are back", SentInBackground().Single());
+				Assert.Equal(new[] { 7 }, NotificationsPlugin.Cancelled);
+				Assert.Empty(NotificationsPlugin.Notifications);
+			}
+		}
+
+		/// <summary>Sends the app to the background for a while and back; the notifications handed to the device meanwhile.</summary>
+		static List<string> SentInBackground()
+		{
+			var sent = new List<string>();
+			Application.LogCallback record = (text, stack, type) => { if (text.StartsWith("BI Notification ")) sent.Add(text); };
+			Application.logMessageReceived += record;
+			PlayerLoop.Background(5);
+			Application.logMessageReceived -= record;
+			return sent;
 		}
 
 		[Fact]
@@ -301,6 +332,15 @@ namespace Game.Tests
 			var failed = UIKit.Child(menu, "Failed", typeof(RectTransform), typeof(ShowIfComicsFailedToLoad)).GetComponent<ShowIfComicsFailedToLoad>();
 			failed.comicsId = comicsId;
 			failed.updateOnComicsFailedToLoad = failed.showIfComicsFailedToLoad = true;
+			var any = UIKit.Child(menu, "Any", typeof(RectTransform), typeof(ComicsDrawable)).GetComponent<ComicsDrawable>();
+			any.comicsId = "-1";
+			any.updateOnComicsLoaded = any.updateOnComicsFailedToLoad = true;
+			var anyLoaded = UIKit.Child(any.gameObject, "Loaded", typeof(RectTransform), typeof(ShowIfComicsIsLoaded)).GetComponent<ShowIfComicsIsLoaded>();
+			anyLoaded.comicsId = comicsId;
+			anyLoaded.showIfComicsIsLoaded = true;
+			var anyFailed = UIKit.Child(any.gameObject, "Failed", typeof(RectTransform), typeof(ShowIfComicsFailedToLoad)).GetComponent<ShowIfComicsFailedToLoad>();
+			anyFailed.comicsId = comicsId;
+			anyFailed.showIfComicsFailedToLoad = true;
 			var frame = UIKit.Prefab("Comics/Frame", typeof(RectTransform), typeof(RawImage), typeof(Canvas), typeof(ComicsFrame));
 			UIKit.Boot(null, () =>
 			{
@@ -334,9 +374,11 @@ namespace Game.Tests
 			var frames = GameObject.Find("Frames");
 			var next = GameObject.Find("Next");
 
+			Assert.False(main.transform.Find("Any").Find("Loaded").gameObject.activeSelf);
 			PointerInput.Click(main.transform.Find("Load").gameObject);
 			PlayerLoop.Step();
 			Assert.False(main.transform.Find("Loading").gameObject.activeSelf);
+			Assert.True(main.transform.Find("Any").Find("Loaded").gameObject.activeSelf);
 			Assert.Equal(new[] { "intro" }, GameState.Instance.ShownComics);
 			var first = frames.GetComponentsInChildren<ComicsFrame>().Single();
 			Assert.Equal(Vector2.zero, first.rectTransform.anchoredPosition);
@@ -362,6 +404,7 @@ namespace Game.Tests
 			Assert.False(main.transform.Find("Loading").gameObject.activeSelf);
 			Assert.True(ComicsManager.Instance.IsComicsFailedToLoad("remote"));
 			Assert.True(main.transform.Find("Failed").gameObject.activeSelf);
+			Assert.True(main.transform.Find("Any").Find("Failed").gameObject.activeSelf);
 			ComicsManager.Instance.LoadComics("unknown");
 			Assert.Equal(new[] { "remote", "unknown" }, failed);
 			Assert.Empty(GameState.Instance.ShownComics);

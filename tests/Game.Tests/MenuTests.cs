@@ -363,8 +363,8 @@ namespace Game.Tests
 			Assert.Empty(inbox.Messages.OfType<TutorialStartedMessage>());
 		}
 
-		[Fact]
-		public void A_snapping_scroll_view_settles_on_the_nearest_page_after_a_drag()
+		/// <summary>The guns menu with a horizontal snapping view of three pages, 500 apart.</summary>
+		private static SnappingScrollView GunPages()
 		{
 			var menu = UIKit.Menu("GunsMenu");
 			var scroll = UIKit.Child(menu, "Pages", typeof(RectTransform), typeof(UIController), typeof(SnappingScrollView));
@@ -380,6 +380,13 @@ namespace Game.Tests
 			PlayerLoop.SetField(view, "content", content.transform);
 			PlayerLoop.SetField(view, "center", center.transform);
 			PlayerLoop.SetField(view, "isHorizontal", true);
+			return view;
+		}
+
+		[Fact]
+		public void A_snapping_scroll_view_settles_on_the_nearest_page_after_a_drag()
+		{
+			var view = GunPages();
 			PlayerLoop.SetField(view, "scrollRange", new Zaltarex.Utils.MathsUtils.FloatRange { min = -1000, max = 0 });
 			var inbox = UIKit.Boot();
 			UIManager.instance.ToggleMenu("GunsMenu");
@@ -399,20 +406,7 @@ namespace Game.Tests
 		[Fact]
 		public void A_slow_drag_on_a_view_centred_on_the_screen_stays_on_its_page()
 		{
-			var menu = UIKit.Menu("GunsMenu");
-			var scroll = UIKit.Child(menu, "Pages", typeof(RectTransform), typeof(UIController), typeof(SnappingScrollView));
-			var content = UIKit.Child(scroll, "Content", typeof(RectTransform));
-			var center = UIKit.Child(scroll, "Center", typeof(RectTransform));
-			foreach (var page in new[] { "pistol", "shotgun", "laser" })
-			{
-				var anchor = UIKit.Child(content, page, typeof(RectTransform), typeof(ScrollViewAnchor));
-				anchor.GetComponent<ScrollViewAnchor>().anchor = page;
-				((RectTransform)anchor.transform).anchoredPosition = new Vector2(500 * content.transform.childCount - 500, 0);
-			}
-			var view = scroll.GetComponent<SnappingScrollView>();
-			PlayerLoop.SetField(view, "content", content.transform);
-			PlayerLoop.SetField(view, "center", center.transform);
-			PlayerLoop.SetField(view, "isHorizontal", true);
+			var view = GunPages();
 			PlayerLoop.SetField(view, "scrollToCenterOfCanvas", true);
 			PlayerLoop.SetField(view, "scrollRange", new Zaltarex.Utils.MathsUtils.FloatRange { min = -460, max = 540 });
 			UIKit.Boot();

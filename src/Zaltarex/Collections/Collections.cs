@@ -235,10 +235,11 @@ namespace Zaltarex.Collections
 		{
 			// An existing key is removed first, so the index counts positions after that removal,
 			// not before it. It is checked before the removal, so a bad index loses no entry.
-			if (index < 0 || index > (Contains(key) ? Count - 1 : Count))
+			bool hasKey = Contains(key);
+			if (index < 0 || index > (hasKey ? Count - 1 : Count))
 				throw new IndexOutOfRangeException("Attempt to insert at index " + index + " when Count is " + Count);
 
-			if (Contains(key))
+			if (hasKey)
 				Remove(key);
 
 			var keyValue = new KeyValue<TKey, TValue>(key, value);

@@ -34,8 +34,10 @@ public class GameIAP : IAP {
   public override void UpdatePurchasesInState() {
     GameState.instance.DoubleCoins = IsOwned(PrependGameNamespace("doublecoins"));
     if (IsOwned(PrependGameNamespace("starterpack"))) {
-      GameState.WeaponStatus[GameState.Weapon.Shotgun] = GameState.ItemStatus.Equipped;
-      GameState.CustomizationStatus[GameState.Customization.Blood] = GameState.ItemStatus.Equipped;
+      if (GameState.WeaponStatus[GameState.Weapon.Shotgun] == GameState.ItemStatus.Locked)
+        GameState.WeaponStatus[GameState.Weapon.Shotgun] = GameState.ItemStatus.Equipped;
+      if (GameState.CustomizationStatus[GameState.Customization.Blood] == GameState.ItemStatus.Locked)
+        GameState.CustomizationStatus[GameState.Customization.Blood] = GameState.ItemStatus.Equipped;
       GameState.instance.StarterPackTimeout = -1;
     }
   }

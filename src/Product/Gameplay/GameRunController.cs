@@ -114,8 +114,6 @@ namespace Product.Gameplay {
 				gameRunModel.MaxEntitiesHandled = entitiesHandled;
 			}
 			
-			// The previous best stage is captured before the update, so the report below sends the
-			// old best rather than the current stage.
 			int stage = gameRunModel.MaxStage;
 			if (currentStageModel.StageNumber > stage) {
 				gameRunModel.MaxStage = currentStageModel.StageNumber;
@@ -140,7 +138,7 @@ namespace Product.Gameplay {
 			GlobalMessagesHub.Instance.Dispatch(new GameOverMessage());
 
 			var data = BI.GetDataObject();
-			data["lastLevel"] = stage;
+			data["lastLevel"] = currentStageModel.StageNumber;
 			data["score"] = entitiesHandled;
 			data["time"] = Mathf.FloorToInt(gameRunModel.LastGameDuration);
 			GameBI.ReportGameEvent("GameOver", currentStageModel, data);

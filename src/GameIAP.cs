@@ -29,7 +29,8 @@ public class GameIAP : IAP {
 
   /// <summary>
   /// Rebuilds owned purchases from the store, for example on restore. Only ownership is reapplied
-  /// here; the starter pack coins and blobs are not granted again.
+  /// here: a starter pack item that is still locked is equipped, one already owned keeps the state
+  /// the player gave it, and the pack's coins and blobs are not granted again.
   /// </summary>
   public override void UpdatePurchasesInState() {
     GameState.instance.DoubleCoins = IsOwned(PrependGameNamespace("doublecoins"));

@@ -1,5 +1,3 @@
-using Event = Spine.Event;
-
 namespace Spine {
 	public enum MixPose {
 		Setup, Current, CurrentLayered

@@ -21,9 +21,7 @@ namespace Product.Gameplay.Stages
             if (stageNumber > fixedStages.Length)
                 return null;
             
-            int index = stageNumber - 1;
-            StageModel stageModel = fixedStages[index];
-            return stageModel;
+            return fixedStages[stageNumber - 1];
         }
 
         public StageModel GetFtueStageModel(int index)

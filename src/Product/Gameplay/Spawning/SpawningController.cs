@@ -186,14 +186,14 @@ namespace Product.Gameplay.Spawning
             SpawnEntity(entry.Entity, point.SpawnPosition, point.TargetPosition, spawningSequenceEntryIndex, spawnCoin);
         }
 
-        public void SpawnEntity(EntityTypeModel entityType, Vector2 spawnPoint, Vector2 spwanTarget, int spawningSequenceEntryIndex, bool hasCoin, Transform parentMonster = null)
+        public void SpawnEntity(EntityTypeModel entityType, Vector2 spawnPoint, Vector2 spawnTarget, int spawningSequenceEntryIndex, bool hasCoin, Transform parentMonster = null)
         {
             int key = entityType.GetInstanceID();
             // Throws if PrepareToSpawnEntity never made a pool for this type.
             GameObjectPool pool = entityPools[key];
 
             // Entities with no parent get Vector2.zero as the parent position.
-            var entity = pool.Borrow<EntityController>(spawnPoint, spwanTarget, spawningSequenceEntryIndex, hasCoin, parentMonster != null ? (Vector2)parentMonster.position : Vector2.zero);
+            var entity = pool.Borrow<EntityController>(spawnPoint, spawnTarget, spawningSequenceEntryIndex, hasCoin, parentMonster != null ? (Vector2)parentMonster.position : Vector2.zero);
             entitiesController.RegisterEntity(entity);
         }
 
@@ -246,9 +246,9 @@ namespace Product.Gameplay.Spawning
 
         private void ReturnAll()
         {
-            foreach (var gop in entityPools)
+            foreach (var poolEntry in entityPools)
             {
-                gop.Value.ReturnAll();
+                poolEntry.Value.ReturnAll();
             }
         }
 

@@ -186,17 +186,17 @@ namespace Product.Gameplay.Entities {
 		/// their start point. Distance per frame is ExitSpeedFactor times deltaTime.
 		/// </summary>
 		public void MoveOutOfScreen() {
-			Vector2 monsterToCenterVector;
+			Vector2 exitDirection;
 			if (model.IsFriendly) {
 				// Exit towards the right border
-				Vector2 monsterToBlobVector = ((Vector2)transform.position - endPosition);
-				monsterToCenterVector = new Vector2(Mathf.Abs(startPosition.y), -monsterToBlobVector.x);
+				Vector2 offsetFromEnd = ((Vector2)transform.position - endPosition);
+				exitDirection = new Vector2(Mathf.Abs(startPosition.y), -offsetFromEnd.x);
 			}
 			else {
-				monsterToCenterVector = (startPosition - endPosition);
+				exitDirection = (startPosition - endPosition);
 			}
 			
-			Vector2 translation = monsterToCenterVector.GetWithMagnitude(typeModel.ExitSpeedFactor * Time.deltaTime);
+			Vector2 translation = exitDirection.GetWithMagnitude(typeModel.ExitSpeedFactor * Time.deltaTime);
 
 			transform.Translate(translation);
 

@@ -66,7 +66,7 @@ namespace Product.Gameplay {
 			
 			gameRunModel.EntitiesHandled = 0;
 			// The stage number is set one below the start stage, so that starting the stage group,
-			// which presumably advances it, lands on the start stage.
+			// which advances it, lands on the start stage.
 			currentStageModel.StageNumber = startFromStageNumber - 1;
 
 			GlobalMessagesHub.Instance.Dispatch(RequestStartStageGroupMessage.instance);

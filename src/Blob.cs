@@ -397,7 +397,7 @@ public class Blob : MonoBehaviour, IPoolable {
 		if (angle > 160f || angle < -160f) animationEnd = "ShootLeft";
 		else if (angle > 115f) animationEnd = "ShootUpLeft";
 		else if (angle > 65f) animationEnd = "ShootUp";
-        else if (angle > COMPLETE_RELAX_TIME) animationEnd = "ShootUpRight";
+        else if (angle > 20f) animationEnd = "ShootUpRight";
 		else if (angle > -20) animationEnd = "ShootRight";
 		else if (angle > -65) animationEnd = "ShootDownRight";
 		else if (angle > -115) animationEnd = "ShootDown";

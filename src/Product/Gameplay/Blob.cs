@@ -318,13 +318,13 @@ namespace Product.Gameplay {
         }
 
         private int CheckShotHits(Vector2 direction) {
-            int hitSize = Physics2D.RaycastNonAlloc(transform.position, direction, hits, Mathf.Infinity, shotsHitMask);
+            int hitCount = Physics2D.RaycastNonAlloc(transform.position, direction, hits, Mathf.Infinity, shotsHitMask);
             // Weapons without multiple kills only act on the nearest hit; RaycastNonAlloc returns
             // hits sorted by distance.
-            if (hitSize > 1 && !WeaponStats.HasMultipleKills(weapon))
-                hitSize = 1;
+            if (hitCount > 1 && !WeaponStats.HasMultipleKills(weapon))
+                hitCount = 1;
             int hitMonsterCount = 0;
-            for (int hitIndex = 0; hitIndex < hitSize; ++hitIndex) {
+            for (int hitIndex = 0; hitIndex < hitCount; ++hitIndex) {
                 var hitObject = hits[hitIndex].collider.gameObject;
                 if (hitObject.tag == "Monster") {
                     hitMonsterCount ++;
@@ -435,9 +435,9 @@ namespace Product.Gameplay {
             this.animationPlayer.skeletonAnimation.skeleton.R = lightAmount;
             this.animationPlayer.skeletonAnimation.skeleton.G = lightAmount;
             this.animationPlayer.skeletonAnimation.skeleton.B = lightAmount;
-            var c1 = glow.color;
-            c1.a = lightAmount * .5f + 0.5f;
-            glow.color = c1;
+            var glowColor = glow.color;
+            glowColor.a = lightAmount * .5f + 0.5f;
+            glow.color = glowColor;
             
             //academical calculation of the "force" and correcting movement to move towards the center
             Vector2 pos = transform.position;

@@ -118,8 +118,8 @@ namespace Product.Gameplay {
 		private void OnTouchDown(PointerEventData e) {
 			if(blobs.Count == 0) { return; }
 
-			// The point is in world space despite its name. The cast drops z.
-			Vector2 screenPosition = (Vector2) Camera.main.ScreenToWorldPoint(e.position);
+			// The tap point in world space. The cast drops z.
+			Vector2 touchPosition = (Vector2) Camera.main.ScreenToWorldPoint(e.position);
 			Blob closestBlob;
 			float closestSqrDist;
 
@@ -131,7 +131,7 @@ namespace Product.Gameplay {
 				// Blobs already mid-shot cannot take a new tap.
 				if(blob.isShooting) { continue; }
 				
-				float sqrDist = (screenPosition - (Vector2) blob.transform.position).sqrMagnitude;
+				float sqrDist = (touchPosition - (Vector2) blob.transform.position).sqrMagnitude;
 
 				if(sqrDist < closestSqrDist) {
 
@@ -153,9 +153,9 @@ namespace Product.Gameplay {
 			}
 
 			// Shoot receives the offset from the blob to the tap, not the tap point itself.
-			screenPosition -= (Vector2) closestBlob.transform.position;
+			touchPosition -= (Vector2) closestBlob.transform.position;
 
-			closestBlob.Shoot(screenPosition);
+			closestBlob.Shoot(touchPosition);
 		}
 	}
 }

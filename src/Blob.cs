@@ -499,11 +499,11 @@ public class Blob : MonoBehaviour, IPoolable {
 			hitCount = 1;
 		}
 
-		int killedMonsterCount = 0;
+		int hitMonsterCount = 0;
 		for(int i = 0; i < hitCount; i++) {
 			GameObject hitObject = hits [i].collider.gameObject;
 			if (hitObject.tag == "Monster") {
-				killedMonsterCount++;
+				hitMonsterCount++;
 
 				Monster monster = hitObject.GetComponent<Monster> ();
 				if (monster.Hit(weapon)) {
@@ -519,7 +519,7 @@ public class Blob : MonoBehaviour, IPoolable {
 		}
 		// Counts monsters hit even when Hit does not kill them. Friends are never counted, so a
 		// shot that hits only friends still counts as a miss for neighbour stress.
-		return killedMonsterCount;
+		return hitMonsterCount;
 	}
 
 	void OnKilledMonster(Monster monster) {

@@ -84,9 +84,7 @@ public class DifficultySettings : MonoBehaviour {
 		}
 
 		public float GetSpawnTimeout() {
-			var timeoutRange = UpdateSpawnTimeoutRange();
-			float spawnTimeout = timeoutRange.Random();
-			return spawnTimeout;
+			return UpdateSpawnTimeoutRange().Random();
 		}
 
 		public float GetMonsterChance() {

@@ -397,7 +397,7 @@ public class Blob : MonoBehaviour, IPoolable {
 		if (angle > 160f || angle < -160f) animationEnd = "ShootLeft";
 		else if (angle > 115f) animationEnd = "ShootUpLeft";
 		else if (angle > 65f) animationEnd = "ShootUp";
-        else if (angle > COMPLETE_RELAX_TIME) animationEnd = "ShootUpRight";
+        else if (angle > 20f) animationEnd = "ShootUpRight";
 		else if (angle > -20) animationEnd = "ShootRight";
 		else if (angle > -65) animationEnd = "ShootDownRight";
 		else if (angle > -115) animationEnd = "ShootDown";
@@ -499,11 +499,11 @@ public class Blob : MonoBehaviour, IPoolable {
 			hitCount = 1;
 		}
 
-		int killedMonsterCount = 0;
+		int hitMonsterCount = 0;
 		for(int i = 0; i < hitCount; i++) {
 			GameObject hitObject = hits [i].collider.gameObject;
 			if (hitObject.tag == "Monster") {
-				killedMonsterCount++;
+				hitMonsterCount++;
 
 				Monster monster = hitObject.GetComponent<Monster> ();
 				if (monster.Hit(weapon)) {
@@ -519,7 +519,7 @@ public class Blob : MonoBehaviour, IPoolable {
 		}
 		// Counts monsters hit even when Hit does not kill them. Friends are never counted, so a
 		// shot that hits only friends still counts as a miss for neighbour stress.
-		return killedMonsterCount;
+		return hitMonsterCount;
 	}
 
 	void OnKilledMonster(Monster monster) {

@@ -132,7 +132,7 @@ namespace Zaltarex.UI
 			else if (setScrollerPositionOnDraw)
 			{
 				int selectedIndex = GetCurrentSelectedIndex();
-				RectTransform chunk = GetChunkForItem(ref selectedIndex); ;
+				RectTransform chunk = GetChunkForItem(ref selectedIndex);
 				float itemPosition = GetItemScrollPosition(selectedIndex, chunk);
 				itemPosition -= Scroller.GetPosition(chunk.anchoredPosition);
 				itemPosition += snapOffset;

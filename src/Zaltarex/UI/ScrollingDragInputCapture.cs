@@ -48,9 +48,8 @@ namespace Zaltarex.UI
 
 		protected void Awake()
 		{
-			Resolution ScreenResolution = UIUtils.ScreenResolution;
 			// Converts screen pixels to canvas units so drag distance matches content movement.
-			positionScalingFactor = UIManager.canvasWidth / ScreenResolution.width;
+			positionScalingFactor = UIManager.canvasWidth / UIUtils.ScreenResolution.width;
 		}
 
 		protected void OnEnable()

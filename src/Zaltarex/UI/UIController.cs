@@ -202,18 +202,16 @@ namespace Zaltarex.UI
         {
             for (int i = 0; i < refreshMessages.Length; i++)
             {
-                var o = refreshMessages[i];
                 // Entries are expected to implement IMessageGenerator through the inspector
-                // attribute; any other object makes gen null and the next line throws.
-                var gen = o as IMessageGenerator;
-                var type = gen.GetMessageType();
+                // attribute; any other object makes generator null and the next line throws.
+                var generator = refreshMessages[i] as IMessageGenerator;
+                var type = generator.GetMessageType();
                 SubscribeToRefreshMessage(type);
             }
             for (int i = 0; i < hideMessages.Length; i++)
             {
-                var o = hideMessages[i];
-                var gen = o as IMessageGenerator;
-                var type = gen.GetMessageType();
+                var generator = hideMessages[i] as IMessageGenerator;
+                var type = generator.GetMessageType();
                 SubscribeToHideMessage(type);
             }
         }

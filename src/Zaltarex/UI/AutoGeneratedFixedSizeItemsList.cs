@@ -33,18 +33,18 @@ namespace Zaltarex.UI
 		/// </summary>
 		protected override void Initialize()
 		{
-			int oldItems = this._items.Length;
-			int newItems = GetItemsCount();
-			for (int i = newItems; i < oldItems; i++)
+			int oldItemsCount = this._items.Length;
+			int newItemsCount = GetItemsCount();
+			for (int i = newItemsCount; i < oldItemsCount; i++)
 			{
 				OnRedundantItem(_items[i]);
 			}
-			Array.Resize(ref _items, newItems);
+			Array.Resize(ref _items, newItemsCount);
 			ListItem item;
 			for (int i = 0; i < _items.Length; i++)
 			{
 				// Existing items are reused; only indices beyond the old length get new instances.
-				item = i < oldItems ? _items[i] : OnNewItem(i);
+				item = i < oldItemsCount ? _items[i] : OnNewItem(i);
 				// With startFromIndex 3, the first item is configured as 3.
 				item.Configure(i + startFromIndex);
 			}

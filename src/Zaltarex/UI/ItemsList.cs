@@ -79,11 +79,11 @@ namespace Zaltarex.UI
 		/// </summary>
 		protected virtual void OnSelected(ListItem item)
 		{
-			foreach (ListItem lItem in Items)
+			foreach (ListItem listItem in Items)
 			{
-				if (lItem != null && !lItem.IsSelected)
+				if (listItem != null && !listItem.IsSelected)
 				{
-					lItem.Deselect();
+					listItem.Deselect();
 				}
 			}
 			if (OnSelectedEvent != null)

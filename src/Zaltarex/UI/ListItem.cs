@@ -51,12 +51,12 @@ namespace Zaltarex.UI
 		/// </summary>
 		public bool SelectIfPossible()
 		{
-			bool isOwned = gameObject.activeInHierarchy && IsOwned;
-			if (isOwned)
+			bool canSelect = gameObject.activeInHierarchy && IsOwned;
+			if (canSelect)
 			{
 				ItemSelected();
 			}
-			return isOwned;
+			return canSelect;
 		}
 
 		public void Deselect()

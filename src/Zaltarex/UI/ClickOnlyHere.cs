@@ -83,11 +83,11 @@ namespace Zaltarex.UI
             // Example: pivot (0.5, 1) on a rect at (100, 200) sized 40x20 points at (120, 220),
             // the top centre. This overload reuses the pivot stored by the last five-argument
             // call.
-            Vector2 p = focusPoint.position + MathsUtils.MultiplyChannels(pivotToPointAt, focusPoint.width, focusPoint.height);
-            pointer.anchoredPosition = p;
+            Vector2 pointedPosition = focusPoint.position + MathsUtils.MultiplyChannels(pivotToPointAt, focusPoint.width, focusPoint.height);
+            pointer.anchoredPosition = pointedPosition;
             if (spotlight)
             {
-                spotlight.anchoredPosition = p;
+                spotlight.anchoredPosition = pointedPosition;
             }
             upperBlock.SetBottom(focusPoint.position.y + focusPoint.height);
             lowerBlock.SetHeight(focusPoint.position.y);

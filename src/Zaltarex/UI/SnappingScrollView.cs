@@ -145,17 +145,17 @@ namespace Zaltarex.UI
 		{
 			var anchorPos = anchor.rectTransform.anchoredPosition;
 			// Jumps at once, with no animation and no AnchorChangedMessage.
-			var scrollTo = scrollOffset -  (isHorizontal ? anchorPos.x : anchorPos.y);
+			var scrollValue = scrollOffset -  (isHorizontal ? anchorPos.x : anchorPos.y);
 
-			scrollTo = scrollRange.Clamp(scrollTo);
+			scrollValue = scrollRange.Clamp(scrollValue);
 
 			if (isHorizontal)
 			{
-				MathsUtils.SetAnchoredX(content, scrollTo);
+				MathsUtils.SetAnchoredX(content, scrollValue);
 			}
 			else
 			{
-				MathsUtils.SetAnchoredY(content, scrollTo);
+				MathsUtils.SetAnchoredY(content, scrollValue);
 			}
 		}
 

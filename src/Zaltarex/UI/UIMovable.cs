@@ -289,11 +289,11 @@ namespace Zaltarex.UI
             {
                 // Normalized progress is clamped to 1, so the last frame always lands exactly on
                 // the target.
-                float elapsedTime = Mathf.Min(1, (Time.realtimeSinceStartup - transitionStartTime) / transitionTime);
+                float progress = Mathf.Min(1, (Time.realtimeSinceStartup - transitionStartTime) / transitionTime);
 
                 // Moving in uses an overshoot ease, which can pass 1, so LerpUnclamped lets the
                 // panel bounce past its place. Moving out only speeds up.
-                float lerpProgress = isMovingIn ? EaseUtils.EaseOutOvershoot1(elapsedTime) : EaseUtils.EaseIn(elapsedTime);
+                float lerpProgress = isMovingIn ? EaseUtils.EaseOutOvershoot1(progress) : EaseUtils.EaseIn(progress);
 
                 rectTransform.anchoredPosition = Vector2.LerpUnclamped(sourcePosition, targetPosition, lerpProgress);
                 rectTransform.pivot            = Vector2.LerpUnclamped(sourcePivot, targetPivot, lerpProgress);
@@ -303,7 +303,7 @@ namespace Zaltarex.UI
                 // When the transition ends, the panel is deactivated after a move out, and its
                 // layout is restored to the original so the next transition starts from known
                 // values.
-                if (Mathf.Approximately(elapsedTime, 1))
+                if (Mathf.Approximately(progress, 1))
                 {
                     transitionTime = 0;
 

@@ -186,9 +186,9 @@ namespace Zaltarex.UI
                 {
                     // index is wrapped before the next call uses it to pick chunks.
                     index = index % chunks.Length;
-                    var currAnchor = GetPosition(frontChunk.anchoredPosition);
+                    var currentPosition = GetPosition(frontChunk.anchoredPosition);
                     // Jumping by the full loop length puts the chunk just past the opposite end.
-                    frontChunk.anchoredPosition = SetPosition(frontChunk.anchoredPosition, currAnchor + backToFrontDistance);
+                    frontChunk.anchoredPosition = SetPosition(frontChunk.anchoredPosition, currentPosition + backToFrontDistance);
                     if (updateSiblingIndex)
                         frontChunk.SetAsFirstSibling();
                     // The moved chunk now shows the item that many places from the center item.

@@ -53,22 +53,22 @@ namespace Zaltarex.UI {
                     // RootUIController.
                     _data["menu"] = rootUI != null ? rootUI.name : UIManager.instance.currentMenu;
 
-                    string name = this.name;
+                    string id = this.name;
 
                     // Ids are kept to at most 50 characters. Longer names are clamped. Otherwise
                     // the parent name is prefixed only if "parent.child" still fits, e.g. 20 + 1 +
                     // 10 = 31.
-                    if (name.Length > 50) name = name.Clamp(50);
+                    if (id.Length > 50) id = id.Clamp(50);
                     else {
                         var parent = transform.parent;
                         if (parent) {
                             string parentName = parent.name;
                             // I'd rather know the child that's clicked
-                            if (parentName.Length + name.Length + 1 <= 50)
-                                name = parentName + "." + name;
+                            if (parentName.Length + id.Length + 1 <= 50)
+                                id = parentName + "." + id;
                         }
                     }
-                    _data["id"] = name;
+                    _data["id"] = id;
                 }
                 return _data;
             }

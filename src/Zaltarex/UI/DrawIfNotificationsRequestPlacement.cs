@@ -30,8 +30,8 @@ namespace Zaltarex.UI
 
         public override bool ShouldDraw(object message = null)
         {
-            var condition = placement == currentPlacement;
-            return condition == drawIfPlacement;
+            var isCurrentPlacement = placement == currentPlacement;
+            return isCurrentPlacement == drawIfPlacement;
         }
     }
 }

@@ -22,12 +22,12 @@ namespace Zaltarex.UI
             // A null message matches nothing and falls through to the default.
             if (message != null)
             {
-                Type t = message.GetType();
+                Type messageType = message.GetType();
                 for (int i = 0; i < showOnMessages.Length; i++)
                 {
                     // Each entry must implement IMessageGenerator; the cast gives null otherwise
                     // and the call throws.
-                    if (t == (showOnMessages[i] as IMessageGenerator).GetMessageType())
+                    if (messageType == (showOnMessages[i] as IMessageGenerator).GetMessageType())
                     {
                         // A listed message type gives showIfRefreshedByMessage; any other type or
                         // none gives its inverse.

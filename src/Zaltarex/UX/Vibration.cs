@@ -5,11 +5,9 @@ namespace Zaltarex.UX {
 	/// These does not support browser platforms.
 	/// </summary>
 	public enum Vibration {
-		/// <summary>
-		/// CLICK functions are a powerful and a sudden vitfration action
-		/// </summary>
 		NONE = -1,
 		/// <summary>
+		/// CLICK functions are a powerful and a sudden vitfration action.
 		/// NONE is -1, so this member is 0 and is what an unassigned Vibration field holds. Set
 		/// NONE explicitly when no vibration is wanted.
 		/// </summary>

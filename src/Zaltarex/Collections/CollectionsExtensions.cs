@@ -304,14 +304,12 @@ public static class CollectionsExtensions
 		// other type, including numeric strings, gives defaultValue.
 		if (obj is double)
 		{
-			var value = (double) obj;
-			return (float) value;
+			return (float) (double) obj;
 		}
 
 		if (obj is long)
 		{
-			var value = (long) obj;
-			return value;
+			return (long) obj;
 		}
 
 		if (obj is float)
@@ -331,13 +329,13 @@ public static class CollectionsExtensions
 			var list = dic[key] as List<object>;
 			if (list != null)
 			{
-				var retV = new List<string>();
-				foreach (var i in list)
+				var strings = new List<string>();
+				foreach (var item in list)
 				{
-					retV.Add( i.ToString() );
+					strings.Add( item.ToString() );
 				}
 
-				return retV;
+				return strings;
 			}
 		}
 
@@ -406,9 +404,9 @@ public static class CollectionsExtensions
 	public static string ToJson<T>( this List<T> array )
 	{
 		var list = new List<object> ();
-		foreach (var V in array)
+		foreach (var item in array)
 		{
-			list.Add( V );
+			list.Add( item );
 		}
 
 		return Json.Serialize( list );
@@ -568,13 +566,13 @@ public static class CollectionsExtensions
 			var list = dic[key].ArrayListFromJson();
 			if (list != null)
 			{
-				var retV = new List<string>();
-				foreach (var i in list)
+				var strings = new List<string>();
+				foreach (var item in list)
 				{
-					retV.Add( i.ToString() );
+					strings.Add( item.ToString() );
 				}
 
-				return retV;
+				return strings;
 			}
 		}
 
@@ -604,8 +602,7 @@ public static class CollectionsExtensions
 		{
 			var text = sr.ReadToEnd();
 			sr.Close();
-			var table = ParseCSV( text );
-			return table;
+			return ParseCSV( text );
 		}
 	}
 	

@@ -639,13 +639,13 @@ namespace Zaltarex.Collections
 			if (activateParams.Length > index)
 			{
 				//Unpack params
-				var setRotation = activateParams[index];
+				var rotationParam = activateParams[index];
 				// Rotation is optional and only taken when the next param is a boxed float;
 				// otherwise index stays put so subclasses read that slot.
-				if (setRotation is float)
+				if (rotationParam is float)
 				{
 					index++;
-					definedRotation = (float)setRotation;
+					definedRotation = (float)rotationParam;
 				}
 			}
 

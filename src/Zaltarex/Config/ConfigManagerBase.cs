@@ -229,9 +229,7 @@ namespace Zaltarex.Config
 
 		private CollectionsExtensions.CSVContainer LoadAndVerifyCSV(string csvText)
 		{
-			CollectionsExtensions.CSVContainer csv = csvText.ParseCSV();
-
-			return csv;
+			return csvText.ParseCSV();
 		}
 
 		private void ProcessCSV(CollectionsExtensions.CSVContainer csv, bool isOverride)

@@ -33,15 +33,13 @@ namespace Zaltarex.Config
         {
             // Throws KeyNotFoundException for a param not listed in _gameEvents; check
             // IsUnlockFeatureParam first.
-            var featureUnlock = gameEvents[featureUnlockParam];
-            return featureUnlock.Value;
+            return gameEvents[featureUnlockParam].Value;
         }
 
         public int GetMaxStageToUnlock(ConfigurableInt featureUnlock)
         {
-            var configurableInt = gameEvents[featureUnlock.param];
             // The registered entry's tuned Value, whichever instance with this param is passed.
-            return configurableInt.Value;
+            return gameEvents[featureUnlock.param].Value;
         }
     }
 }

@@ -60,12 +60,12 @@ namespace Zaltarex.Advertising
 			}
 			else if (messageTypes.Contains(type))
 			{
-				var m = message as RequestShowRewardedVideoForRewardMessage;
+				var request = message as RequestShowRewardedVideoForRewardMessage;
 				// A request becomes pending only when its video actually starts. A newer accepted
 				// request replaces the older one.
-				if (m != null && InitiateRV(m.Placement))
+				if (request != null && InitiateRV(request.Placement))
 				{
-					currentMessage = m;
+					currentMessage = request;
 				}
 			}
 		}

@@ -208,16 +208,16 @@ namespace Zaltarex.InAppPurchase
                 preInitCredits = null;
             }
 
-            Dictionary<string, object> data2 = BI.GetDataObject();
+            Dictionary<string, object> balanceData = BI.GetDataObject();
             Currency[] values = EnumUtils.EnumValues<Currency>();
             // At most the first four currency values are reported, matching the four named fields
             // in GetBIFieldForCurrencyIndex.
             for (int i = 0; i < Mathf.Min(4, values.Length); i++)
             {
-                AddBalanceToEventData(data2, i, values[i]);
+                AddBalanceToEventData(balanceData, i, values[i]);
             }
 
-            BI.Event("Balance", data2);
+            BI.Event("Balance", balanceData);
             
             RemoteConfigManager.Register(this);
         }
@@ -455,13 +455,13 @@ namespace Zaltarex.InAppPurchase
             BI.Event("SetBalance", null);
             foreach (InitialValueConfig initialValue in Instance.initialValues)
             {
-                int totalSpent = GetTotalSpent(initialValue.currency);
-                if (totalSpent == -1 || totalSpent > 0)
+                int total = GetTotalSpent(initialValue.currency);
+                if (total == -1 || total > 0)
                 {
                     continue;
                 }
-                totalSpent = GetTotalEarned(initialValue.currency);
-                if (totalSpent == -1 || totalSpent > 0)
+                total = GetTotalEarned(initialValue.currency);
+                if (total == -1 || total > 0)
                 {
                     continue;
                 }

@@ -120,10 +120,10 @@ namespace Zaltarex.Config
             {
                 try
                 {
-                    var param = GetParamFunc(config, paramConfig.remotePath);
+                    var value = GetParamFunc(config, paramConfig.remotePath);
                     // The indexer overwrites, so if two entries share a param, the later entry's
                     // value wins.
-                    remoteParams[paramConfig.param] = param;
+                    remoteParams[paramConfig.param] = value;
                 }
                 catch (ConfigPathDoesNotExistException)
                 {

@@ -119,8 +119,7 @@ namespace Zaltarex.Collections
 
 		public TValue GetValue(TKey key)
 		{
-			var node = mapping[key];
-			return node.Value.Value;
+			return mapping[key].Value.Value;
 		}
 
 		public TValue GetValueAtIndex(int index)

@@ -119,8 +119,7 @@ namespace Zaltarex.Collections
 
 		public TValue GetValue(TKey key)
 		{
-			var node = mapping[key];
-			return node.Value.Value;
+			return mapping[key].Value.Value;
 		}
 
 		public TValue GetValueAtIndex(int index)
@@ -639,13 +638,13 @@ namespace Zaltarex.Collections
 			if (activateParams.Length > index)
 			{
 				//Unpack params
-				var setRotation = activateParams[index];
+				var rotationParam = activateParams[index];
 				// Rotation is optional and only taken when the next param is a boxed float;
 				// otherwise index stays put so subclasses read that slot.
-				if (setRotation is float)
+				if (rotationParam is float)
 				{
 					index++;
-					definedRotation = (float)setRotation;
+					definedRotation = (float)rotationParam;
 				}
 			}
 

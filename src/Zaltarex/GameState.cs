@@ -69,7 +69,7 @@ namespace Zaltarex {
 
 		/// <summary>
 		/// Levels of shop engagement, lowest first. Numbers, not an enum, because callers compare
-		/// ShopEngagement with plain ints too.
+		/// ShopEngagement with plain ints too (SupersonicAdsProvider: `>= 10` means a buyer).
 		/// </summary>
 		public static class ShopEngagementType {
 			public const int Stranger = 0;

@@ -48,7 +48,7 @@ namespace Zaltarex.Advertising
 			{
 				IronSource.Agent.init("YOUR_IRONSOURCE_APP_KEY", IronSourceAdUnits.OFFERWALL);
 			}
-			else if (GameState.Instance.ShopEngagement >= GameState.ShopEngagementType.Buyer)
+			else if (GameState.Instance.ShopEngagement >= 10)
 			{
 				IronSource.Agent.init("YOUR_IRONSOURCE_APP_KEY", IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.OFFERWALL, IronSourceAdUnits.BANNER);
 			}

@@ -10,17 +10,13 @@ namespace Zaltarex.Engagement.Screencast {
 
 		public static bool IsRecording {
 			get {
-				bool recording = false;
-                return recording;
-
+				return false;
             }
         }
 
 		public static bool IsReadyForRecording {
 			get {
-				bool ready = false;
-                return ready;
-
+				return false;
             }
 		}
 
@@ -33,8 +29,7 @@ namespace Zaltarex.Engagement.Screencast {
 
 		public static bool IsRecordingSupported {
 			get {
-					bool supported = false;
-					return supported;
+					return false;
 			}
 		}
 

@@ -10,8 +10,7 @@ namespace Zaltarex.Engagement.UI
     {
         protected override bool Condition()
         {
-            var available = GameState.Instance.FirstVisitToday;
-            return available;
+            return GameState.Instance.FirstVisitToday;
         }
     }
 }

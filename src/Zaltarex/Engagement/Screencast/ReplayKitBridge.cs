@@ -3,8 +3,8 @@ using System;
 
 namespace Zaltarex.Engagement.Screencast {
 	/// <summary>
-	/// Stubbed platform bridge: every control call does nothing and every state query returns a
-	/// fixed value, so the events below fire only if something else invokes the callback methods by
+	/// Platform bridge: every control call does nothing and every state query returns a fixed
+	/// value, so the events below fire only if something else invokes the callback methods by
 	/// name.
 	/// </summary>
 	public class ReplayKitBridge : MonoSingleton<ReplayKitBridge> {
@@ -49,7 +49,7 @@ namespace Zaltarex.Engagement.Screencast {
         public static void DismissPreviewView() { }
 
         /// <summary>
-        /// Reports true even though recording itself is stubbed and IsRecording is always false.
+        /// Reports true even though recording itself does nothing and IsRecording is always false.
         /// </summary>
         public static bool IsScreenRecorderAvailable { get { return true; } }
 
@@ -67,7 +67,7 @@ namespace Zaltarex.Engagement.Screencast {
 
 
 		/// <summary>
-		/// Callback methods are private and unreferenced in the shown code; they take string
+		/// Callback methods are private and called from nowhere in the game's code; they take string
 		/// arguments so they can be invoked by name with a message payload.
 		/// </summary>
 		void OnStartBroadcasting() {

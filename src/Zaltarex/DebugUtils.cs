@@ -178,11 +178,11 @@ namespace Zaltarex
         public static void LogCollection<T>(string name, IEnumerable<T> collection)
         {
             StringBuilder stringBuilder = new StringBuilder();
-            int num = 0;
-            foreach (T t in collection)
+            int count = 0;
+            foreach (T item in collection)
             {
-                stringBuilder.Append("\t").AppendLine(t.ToString());
-                num++;
+                stringBuilder.Append("\t").AppendLine(item.ToString());
+                count++;
             }
         }
 
@@ -205,27 +205,27 @@ namespace Zaltarex
         [Conditional("DEBUG_LOG")]
         public static void DrawCross(Vector3 position, float size, Color color)
         {
-            Vector3 vector = position;
-            vector.x -= size;
-            Vector3 vector2 = position;
-            vector2.x += size;
-            vector = position;
-            vector.y -= size;
-            vector2 = position;
-            vector2.y += size;
+            Vector3 start = position;
+            start.x -= size;
+            Vector3 end = position;
+            end.x += size;
+            start = position;
+            start.y -= size;
+            end = position;
+            end.y += size;
         }
 
         [Conditional("DEBUG_LOG")]
         public static void DrawCross(Vector3 position, float size, Color color, float duration)
         {
-            Vector3 vector = position;
-            vector.x -= size;
-            Vector3 vector2 = position;
-            vector2.x += size;
-            vector = position;
-            vector.y -= size;
-            vector2 = position;
-            vector2.y += size;
+            Vector3 start = position;
+            start.x -= size;
+            Vector3 end = position;
+            end.x += size;
+            start = position;
+            start.y -= size;
+            end = position;
+            end.y += size;
         }
 
         [Conditional("DEBUG_LOG")]

@@ -23,12 +23,12 @@ namespace Zaltarex
 
 		[SerializeField] Animator animator;
 		[SerializeField] string triggerName;
-		int triggerIndex;
+		int triggerHash;
 
 		protected override void Awake() {
 			base.Awake();
 			// Hashed once in Awake, so changing triggerName at runtime has no effect.
-			triggerIndex = Animator.StringToHash(triggerName);
+			triggerHash = Animator.StringToHash(triggerName);
 		}
 
 
@@ -53,7 +53,7 @@ namespace Zaltarex
     		// Fires when list membership matches the mode: in the list with allow mode, or not in
     		// it with deny mode.
     		if (triggersFromList == triggerOnMessageFromList) {
-    			animator.SetTrigger(triggerIndex);
+    			animator.SetTrigger(triggerHash);
     		}
     	}
     }

@@ -54,9 +54,9 @@ namespace Zaltarex
             {
                 if (_instance == null)
                 {
-                    var go = FindObjectOfType<GameController>();
-                    if (go != null) {
-                        go.Awake();
+                    var found = FindObjectOfType<GameController>();
+                    if (found != null) {
+                        found.Awake();
                     }
                 }
                 return _instance;

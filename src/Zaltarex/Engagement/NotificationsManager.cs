@@ -396,17 +396,17 @@ namespace Zaltarex.Engagement
         /// </summary>
         public string ParseEmojis(string textWithEmojis)
         {
-            string s = textWithEmojis;
+            string parsed = textWithEmojis;
             
             string pattern = @"\\U([a-zA-Z0-9]{8})";
-            MatchCollection m = Regex.Matches(textWithEmojis, pattern);
-            for (int i = 0; i < m.Count; i++)
+            MatchCollection matches = Regex.Matches(textWithEmojis, pattern);
+            for (int i = 0; i < matches.Count; i++)
             {
-                int intVal = int.Parse(m[i].Groups[1].Value, NumberStyles.HexNumber);
-                string strTest = char.ConvertFromUtf32(intVal);
-                s = s.Replace(m[i].Groups[0].Value, strTest);
+                int codePoint = int.Parse(matches[i].Groups[1].Value, NumberStyles.HexNumber);
+                string emoji = char.ConvertFromUtf32(codePoint);
+                parsed = parsed.Replace(matches[i].Groups[0].Value, emoji);
             }
-            return s;
+            return parsed;
         }
 
         protected class Notification
@@ -486,7 +486,7 @@ namespace Zaltarex.Engagement
                 }
 
                 id = config.GetIntFromJson(KEY_ID, 99);
-                delayInSeconds = config.GetIntFromJson(KEY_DELAY_IN_SECONDS, 12 * 60 * 60);
+                delayInSeconds = config.GetIntFromJson(KEY_DELAY_IN_SECONDS, 12 * MathsUtils.SECONDS_IN_HOUR);
                 delaySinceInstall = config.GetBool(KEY_IS_SINCE_INSTALL);
                 alsoAtNight = config.GetBool(KEY_IS_AT_NIGHT);
                 url = config.GetString(KEY_URL);

@@ -20,14 +20,14 @@ namespace Zaltarex.Social
         protected override void SetTexture(Texture textureToSet)
         {
             imageComponent.sprite = Sprite.Create(
-               (Texture2D)textureToSet as Texture2D, 
+               (Texture2D)textureToSet, 
                new Rect(0, 0, textureToSet.width, textureToSet.height), 
                new Vector2(0.5f, 0.5f));
 
             // Scales the sprite so its width comes out at desiredSize; for example desiredSize 64
             // with a 128-pixel picture gives a scale of 0.5. A desiredSize of 0 scales it to
             // nothing.
-            float size = ((float)desiredSize) / (float)textureToSet.width;
+            float size = (float)desiredSize / textureToSet.width;
 
             transform.localScale = new Vector2(size, size);
         }

@@ -105,8 +105,7 @@ namespace Zaltarex.Social
             foreach (object eachData in raw)
             {
                 var dict = eachData as System.Collections.Generic.IDictionary<string, object>;
-                var re = new DatumFB(dict);
-                data.Add(re);
+                data.Add(new DatumFB(dict));
             }
         }
     }

@@ -155,7 +155,7 @@ namespace Zaltarex.Social
 
             try {
                 var scores = dict.GetList("data");
-                var returnValue = new OrderedMap<string, uint>(scores.Count);
+                var scoresByUser = new OrderedMap<string, uint>(scores.Count);
 
                 for (int i = 0; i < scores.Count; i++)
                 {
@@ -170,10 +170,10 @@ namespace Zaltarex.Social
                     string name = userObj.GetString("name", string.Empty);
                     FacebookUserDetails.Store(userId, name);
 
-                    // A missing score counts as 0. A repeated user id reaches OrderedMap.Add, and
-                    // what happens then depends on that type.
+                    // A missing score counts as 0. A repeated user id keeps its first place in the
+                    // map and takes the later score.
                     uint score = rawEntry.GetUintFromJson("score", 0);
-                    returnValue.Add(userId, score);
+                    scoresByUser.Add(userId, score);
 
                     // The player's own entry can raise knownScore, so a later PostScore with an
                     // equal or lower score is skipped.
@@ -191,7 +191,7 @@ namespace Zaltarex.Social
 
                 if (OnScoresReceived != null)
                 {
-                    OnScoresReceived(null, returnValue);
+                    OnScoresReceived(null, scoresByUser);
                 }
             }
             catch (System.Exception ex)

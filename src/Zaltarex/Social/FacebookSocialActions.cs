@@ -181,8 +181,7 @@ namespace Zaltarex.Social
                 RemoteCommunicationManager.SendEvent("Facebook", "Invite");
                 if (OnInviteCompleted != null)
                 {
-                    var to = result.To;
-                    OnInviteCompleted(result.RequestID, to);
+                    OnInviteCompleted(result.RequestID, result.To);
                 }
             }
         }
@@ -327,19 +326,19 @@ namespace Zaltarex.Social
         /// </summary>
         static void OnGetItemsResponse(IGraphResult result)
         {
-            System.Collections.Generic.List<DatumFB> returnValue = new System.Collections.Generic.List<DatumFB>();
-            bool valueReq = true;
+            System.Collections.Generic.List<DatumFB> items = new System.Collections.Generic.List<DatumFB>();
+            bool isValid = true;
             if (result.Error != null)
             {
-                valueReq = false;
+                isValid = false;
             }
 
             var dict = result.ResultDictionary;
             if (dict == null)
             {
-                valueReq = false;
+                isValid = false;
             }
-            if (valueReq)
+            if (isValid)
             {
                 try {
                     RootFacebookObject root = new RootFacebookObject(dict);
@@ -347,19 +346,19 @@ namespace Zaltarex.Social
                     for (int i = 0; i < root.data.Count; i++)
                     {
                         DatumFB datum = root.data[i];
-                        returnValue.Add(datum);
+                        items.Add(datum);
                     }
                 }
                 catch(System.Exception e)
                 {
                     BI.Error("GetItems",e);
-                    valueReq = false;
+                    isValid = false;
                 }
             }
 
             if(OnItemsReceived != null)
             {
-                OnItemsReceived(returnValue);
+                OnItemsReceived(items);
             }
         }
     }

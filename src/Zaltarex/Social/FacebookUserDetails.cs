@@ -207,12 +207,12 @@ namespace Zaltarex.Social
 			// asked for.
 			if (usersCache.ContainsKey(id))
 			{
-				FacebookUserDetails row = usersCache[id];
-				if (!string.IsNullOrEmpty(row.pictureUrl))
+				FacebookUserDetails cachedUser = usersCache[id];
+				if (!string.IsNullOrEmpty(cachedUser.pictureUrl))
 				{
 					if (OnPictureUrlResponse != null)
 					{
-						OnPictureUrlResponse(id, row.pictureUrl);
+						OnPictureUrlResponse(id, cachedUser.pictureUrl);
 					}
 
 					return;
@@ -486,7 +486,7 @@ namespace Zaltarex.Social
 		/// <summary>
 		/// Callback when we got the pictureURL and need to load it.
 		/// </summary>
-		private static void LoadPictureOnGotUrl(string returnValue, string url)
+		private static void LoadPictureOnGotUrl(string idOrError, string url)
 		{
 			// Gets an id with a URL, or error text with a null URL; the latter is passed on with a
 			// null picture.
@@ -494,7 +494,7 @@ namespace Zaltarex.Social
 			{
 				if (OnPictureResponse != null)
 				{
-					OnPictureResponse(returnValue, null);
+					OnPictureResponse(idOrError, null);
 				}
 
 				return;
@@ -504,12 +504,12 @@ namespace Zaltarex.Social
 			FacebookUtils.LoadPictureFromUrl(url, delegate(string loadedUrl, Texture2D picture)
 			{
 				// cache
-				FacebookUserDetails details = GetFromCacheOrCreate(returnValue);
+				FacebookUserDetails details = GetFromCacheOrCreate(idOrError);
 				details.picture = picture;
-				usersCache[returnValue] = details;
+				usersCache[idOrError] = details;
 				if (OnPictureResponse != null)
 				{
-					OnPictureResponse(returnValue, picture);
+					OnPictureResponse(idOrError, picture);
 				}
 			});
 		}

@@ -108,13 +108,13 @@ namespace Zaltarex.Engagement.Comics {
         return null;
       }
       Dictionary<string, object> animations = data.GetDictionary(key);
-      ComicsAnimationConfig[] arr = new ComicsAnimationConfig[animations.Count];
+      ComicsAnimationConfig[] configs = new ComicsAnimationConfig[animations.Count];
       int i = 0;
       foreach (KeyValuePair<string, object> pair in animations) {
-        arr[i] = ComicsAnimationConfig.CreateAnimationData(pair.Key, pair.Value as Dictionary<string, object>);
+        configs[i] = ComicsAnimationConfig.CreateAnimationData(pair.Key, pair.Value as Dictionary<string, object>);
         ++i;
       }
-      return arr;
+      return configs;
     }
   }
 }

@@ -43,8 +43,7 @@ namespace Zaltarex.Engagement.Screencast.UI
 		}
 
 		public override bool OnDraw() {
-			bool valid = base.OnDraw();
-			if (!valid) {
+			if (!base.OnDraw()) {
 				return false;
 			}
 

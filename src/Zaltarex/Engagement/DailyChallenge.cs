@@ -129,7 +129,7 @@ namespace Zaltarex.Engagement
         /// </summary>
         private RewardBase _GetReward(int day, bool dayInFuture)
         {
-            return GetItemReward(day, dayInFuture) ?? (RewardBase) GetCoinReward(day);
+            return GetItemReward(day, dayInFuture) ?? GetCoinReward(day);
         }
 
         public static void GrantDailyReward()

@@ -46,10 +46,10 @@ namespace Product.Advertising
 			Type type = message.GetType();
 			if (type == typeof(RequestShowBannerMessage))
 			{
-				RequestShowBannerMessage rssm = message as RequestShowBannerMessage;
-				if (ShouldShowBanner(rssm.placement))
+				RequestShowBannerMessage bannerMessage = message as RequestShowBannerMessage;
+				if (ShouldShowBanner(bannerMessage.placement))
 				{
-					Zaltarex.Advertising.Ads.ShowBanner(rssm.placement, rssm.atTopOfScreen);	
+					Zaltarex.Advertising.Ads.ShowBanner(bannerMessage.placement, bannerMessage.atTopOfScreen);	
 				}
 			}
 			else if (type == typeof(RequestShowStaticAdMessage))

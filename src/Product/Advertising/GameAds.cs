@@ -15,7 +15,7 @@ namespace Product.Advertising
 		[SerializeField] private ContinueModel continueModel;
 		[SerializeField] private IAPModel noAdsIAPModel;
 
-		[SerializeField] private int gamesBeforeShowingStaticAds = 2;
+		[SerializeField] private int gamesBeforeShowingStaticAds = GAMES_TO_START_STATIC_ADS;
 
 		public ConfigurableFloat removeAdsPopupChance;
 

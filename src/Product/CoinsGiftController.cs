@@ -37,7 +37,7 @@ namespace Product
                 {
                     // On resume the old reminder is cancelled and rescheduled from the current
                     // timeout, so the reminder follows the remaining time.
-                    ScriptableSingleton<NotificationsManager>.Instance.CancelNotification(300);
+                    ScriptableSingleton<NotificationsManager>.Instance.CancelNotification(NotificationsConfig.DAILY_GIFT_AVAILABLE_ID);
                     ScheduleNotification();
                 });
         }
@@ -85,15 +85,15 @@ namespace Product
 
         private void ScheduleNotification()
         {
-            // Notification id 300 is shared with the resume handler; cancelling first keeps at
+            // The notification id is shared with the resume handler; cancelling first keeps at
             // most one reminder pending.
-            ScriptableSingleton<NotificationsManager>.Instance.CancelNotification(300);
+            ScriptableSingleton<NotificationsManager>.Instance.CancelNotification(NotificationsConfig.DAILY_GIFT_AVAILABLE_ID);
             // With no running timer the gift is ready now, so no reminder is scheduled.
             if (!coinsGiftModel.Timeout.IsTicking()) return;
             ScriptableSingleton<NotificationsManager>.Instance.ScheduleNotificationAt(
-                300,
+                NotificationsConfig.DAILY_GIFT_AVAILABLE_ID,
                 (int)coinsGiftModel.Timeout.EndTime,
-                "Hopeless",
+                NotificationsConfig.DEFAULT_TITLE,
                 (newGiftNotificationText as ITextModel).GetText(0),
                 string.Empty,
                 false,

@@ -12,7 +12,7 @@ namespace Product.Effects
         public override void Play()
         {
             // Sets active or inactive as configured, then reports done at once.
-            objectToEnable.SetActive(enableObject ? true : false);
+            objectToEnable.SetActive(enableObject);
             NotifyEffectOver();
         }
     }

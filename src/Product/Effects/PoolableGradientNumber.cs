@@ -27,24 +27,24 @@ namespace Product.Effects
 			}
 			
 			// The base returns the index of the first parameter it did not use.
-			int time = base.Activate(activateParams);
+			int paramIndex = base.Activate(activateParams);
 
-			object val = activateParams[time++];
-			textMesh.SetText(val.ToString());
+			object value = activateParams[paramIndex++];
+			textMesh.SetText(value.ToString());
 
-			if (activateParams.Length > time)
+			if (activateParams.Length > paramIndex)
 			{
-				float scale = (float)activateParams[time++];
+				float scale = (float)activateParams[paramIndex++];
 				transform.localScale = UnityEngine.Vector3.one * scale;
 
-				if (activateParams.Length > time)
+				if (activateParams.Length > paramIndex)
 				{
-					UnityEngine.Color topColor = (UnityEngine.Color)activateParams[time++];
+					UnityEngine.Color topColor = (UnityEngine.Color)activateParams[paramIndex++];
 					// One color given means a flat gradient.
 					UnityEngine.Color bottomColor = topColor;
-					if (activateParams.Length > time)
+					if (activateParams.Length > paramIndex)
 					{
-						bottomColor = (UnityEngine.Color)activateParams[time++];
+						bottomColor = (UnityEngine.Color)activateParams[paramIndex++];
 					}
 
 					VertexGradient gradient = textMesh.colorGradient;
@@ -57,7 +57,7 @@ namespace Product.Effects
 			}
 			
 			// Returns the next unread index so subclasses can read further parameters.
-			return time;
+			return paramIndex;
 		}
 	}
 }

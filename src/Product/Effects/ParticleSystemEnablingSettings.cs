@@ -21,7 +21,7 @@ namespace Product.Effects
 		public float activeStateSetDelay;
 
 		private ParticleSystem.EmissionModule emissionModule;
-		private bool emissionModelCached;
+		private bool emissionModuleCached;
 
 		public ParticleSystemEnablingSettings(ParticleSystem particleSystem)
 		{
@@ -34,7 +34,7 @@ namespace Product.Effects
 			{
 				// The cached flag is never set, so the module is fetched on every read; if the
 				// system is null a default module is returned.
-				if (!emissionModelCached && _particleSystem != null)
+				if (!emissionModuleCached && _particleSystem != null)
 				{
 					emissionModule = _particleSystem.emission;
 				}

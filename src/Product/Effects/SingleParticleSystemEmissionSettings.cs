@@ -24,7 +24,7 @@ namespace Product.Effects
 
 		private ParticleSystem.Burst[] bursts;
 		private ParticleSystem.EmissionModule emissionModule;
-		private bool emissionModelCached;
+		private bool emissionModuleCached;
 
 		public SingleParticleSystemEmissionSettings()
 		{
@@ -39,7 +39,7 @@ namespace Product.Effects
 		{
 			get
 			{
-				if (!emissionModelCached && _particleSystem != null)
+				if (!emissionModuleCached && _particleSystem != null)
 				{
 					emissionModule = _particleSystem.emission;
 				}

@@ -43,9 +43,9 @@ namespace Product
 		[ContextMenu("Unlock all items")]
 		public void UnlockAllItems()
 		{
-			foreach (var items in ItemsCategories){
-				for (int i = 0; i < items.GetItemsCount(); i++){
-				items.GetItemAt(i).Unlock();
+			foreach (var category in ItemsCategories){
+				for (int i = 0; i < category.GetItemsCount(); i++){
+				category.GetItemAt(i).Unlock();
 				}
 			}
 		}

@@ -59,7 +59,7 @@ namespace Product
 		{
 			switch (index){
 				case 0:
-					return GetUnlockedItems().ToString();
+					return GetUnlockedItemsCount().ToString();
 				case 1:
 					return GetItemsCount().ToString();
 			}
@@ -67,7 +67,7 @@ namespace Product
 			return string.Empty;
 		}
 
-		private int GetUnlockedItems()
+		private int GetUnlockedItemsCount()
 		{
 			int unlockedCount = 0;
 

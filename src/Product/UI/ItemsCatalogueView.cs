@@ -83,9 +83,9 @@ namespace Product.UI
                 int itemsCount = itemsCategory.GetItemsCount();
                 // Panels per category, rounded up: 23 items with 10 per panel give 3 panels
                 // holding 10, 10 and 3.
-                int panelsCount = Mathf.CeilToInt((float)itemsCount / maxItemsPerPanel);
+                int categoryPanelsCount = Mathf.CeilToInt((float)itemsCount / maxItemsPerPanel);
                 int panelItemsCount = maxItemsPerPanel;
-                for (int panelIndex = 0, index = 0; panelIndex < panelsCount; panelIndex++)
+                for (int panelIndex = 0, index = 0; panelIndex < categoryPanelsCount; panelIndex++)
                 {
                     // Only the last panel is shorter; it gets whatever items remain.
                     if (index + panelItemsCount > itemsCount)
@@ -95,7 +95,7 @@ namespace Product.UI
                     for (int i = 0; i < panelItemsCount; i++)
                         items[i] = itemsCategory.GetItemAt(i + index);
 
-                    PoolableItemsPanelModel panelModel = panelsPool.Borrow<PoolableItemsPanelModel>(items, itemsCategory, this.panelsCount++);
+                    PoolableItemsPanelModel panelModel = panelsPool.Borrow<PoolableItemsPanelModel>(items, itemsCategory, panelsCount++);
                     // The first panel built becomes current unless a panel was already set.
                     if (currentPanelModel.CurrentPanel == null)
                         currentPanelModel.CurrentPanel = panelModel;
@@ -103,7 +103,7 @@ namespace Product.UI
                     ScrollViewAnchor panelAnchor = panelModel.gameObject.GetComponent<ScrollViewAnchor>();
                     // Anchors are the running panel numbers across all categories, so each anchor
                     // maps to exactly one panel.
-                    panelAnchor.anchor = (this.panelsCount - 1).ToString();
+                    panelAnchor.anchor = (panelsCount - 1).ToString();
                     panelsAnchors[panelAnchor.anchor] = panelModel;
 
                     index += panelItemsCount;

@@ -19,8 +19,8 @@ namespace Product.UI
             // previous gift.
             if (message != null && message.GetType() == typeof(RequestPlayCoinsGiftEffectMessage))
             {
-                var castedMessage = message as RequestPlayCoinsGiftEffectMessage;
-                coins = castedMessage.coins;
+                var giftEffectMessage = message as RequestPlayCoinsGiftEffectMessage;
+                coins = giftEffectMessage.coins;
             }
         }
 

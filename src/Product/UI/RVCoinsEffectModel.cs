@@ -19,8 +19,8 @@ namespace Product.UI
             // previous value.
             if (message != null && message.GetType() == typeof(RequestPlayRVCoinsEffectMessage))
             {
-                var castedMessage = message as RequestPlayRVCoinsEffectMessage;
-                coins = castedMessage.coins;
+                var rvCoinsEffectMessage = message as RequestPlayRVCoinsEffectMessage;
+                coins = rvCoinsEffectMessage.coins;
             }
         }
 

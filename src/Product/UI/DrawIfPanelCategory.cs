@@ -23,8 +23,8 @@ namespace Product.UI
 		/// </summary>
 		public override bool ShouldDraw(object message = null)
 		{
-			bool selected = (itemsPanel as IItemsPanelModel).ItemsCategoryModel.Category == category;  
-			return selected == drawIfInCategory;
+			bool inCategory = (itemsPanel as IItemsPanelModel).ItemsCategoryModel.Category == category;  
+			return inCategory == drawIfInCategory;
 		}
 
 	}

@@ -26,8 +26,8 @@ namespace Product.UI
 		/// </summary>
 		public override bool ShouldDraw(object message = null)
 		{
-			bool selected = selectedItem.Model != null && selectedItem.ItemCategory.Category == category;  
-			return selected == drawIfInCategory;
+			bool inCategory = selectedItem.Model != null && selectedItem.ItemCategory.Category == category;  
+			return inCategory == drawIfInCategory;
 		}
 
 	}

@@ -108,8 +108,7 @@ namespace Product
 
             public float GetSpawnTimeout()
             {
-                var randomValue = UpdateSpawnTimeoutRange().Random();
-                return randomValue;
+                return UpdateSpawnTimeoutRange().Random();
             }
 
             public float GetMonsterChance()

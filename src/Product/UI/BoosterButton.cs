@@ -52,16 +52,16 @@ namespace Product.UI
 				ComponentUtils.SetImage(image, boosterConfig.atlas, boosterConfig.image);
 
 				price = boosterConfig.price;
-				Text t = ComponentUtils.FindChildComponent<Text>(gameObject, "BoosterPrice");
+				Text priceText = ComponentUtils.FindChildComponent<Text>(gameObject, "BoosterPrice");
 				Image coin = ComponentUtils.FindChildComponent<Image>(gameObject, "CoinIcon");
 				if (price == 0)
 				{
-					t.text = "FREE";
+					priceText.text = "FREE";
 					coin.enabled = false;
 				}
 				else
 				{
-					t.text = GetPriceString();
+					priceText.text = GetPriceString();
 					coin.enabled = true;
 				}
 				

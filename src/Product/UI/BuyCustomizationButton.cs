@@ -31,8 +31,8 @@ namespace Product.UI
 				itemId = customizationConfig.item.ToString();
 				price = customizationConfig.price;
 
-				Text t = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemPrice");
-				t.text = GetPriceString();
+				Text priceText = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemPrice");
+				priceText.text = GetPriceString();
 			}
 		}
 

@@ -31,8 +31,8 @@ namespace Product.UI
 				itemId = gameModeConfig.item.ToString();
 				price = gameModeConfig.price;
 
-				Text t = ComponentUtils.FindChildComponent<Text>(gameObject, "ModePrice");
-				t.text = GetPriceString();
+				Text priceText = ComponentUtils.FindChildComponent<Text>(gameObject, "ModePrice");
+				priceText.text = GetPriceString();
 			}
 		}
 

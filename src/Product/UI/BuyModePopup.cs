@@ -36,15 +36,15 @@ namespace Product.UI
 
 			if (parameters.ContainsKey("levelText"))
 			{
-				Text t = ComponentUtils.FindChildComponent<Text>(gameObject, "ReachLevel");
-				t.text = parameters["levelText"];
+				Text levelText = ComponentUtils.FindChildComponent<Text>(gameObject, "ReachLevel");
+				levelText.text = parameters["levelText"];
 			}
 
 			// The price is shown as the text given, without formatting.
 			if (parameters.ContainsKey("price"))
 			{
-				Text t = ComponentUtils.FindChildComponent<Text>(gameObject, "ModePrice");
-				t.text = parameters["price"];
+				Text priceText = ComponentUtils.FindChildComponent<Text>(gameObject, "ModePrice");
+				priceText.text = parameters["price"];
 			}
 		}
 	}

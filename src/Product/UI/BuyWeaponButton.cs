@@ -30,8 +30,8 @@ namespace Product.UI
 				itemId = weaponConfig.item.ToString();
 				price = weaponConfig.price;
 
-				Text t = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemPrice");
-				t.text = GetPriceString();
+				Text priceText = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemPrice");
+				priceText.text = GetPriceString();
 			}
 		}
 

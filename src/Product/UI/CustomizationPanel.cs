@@ -25,10 +25,10 @@ namespace Product.UI
 				Image image = ComponentUtils.FindChildComponent<Image>(gameObject, "ItemImage");
 				ComponentUtils.SetImage(image, customizationConfig.atlas, customizationConfig.image);
 
-				Text t = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemTitle");
-				t.text = customizationConfig.title;
-				t = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemDescription");
-				t.text = customizationConfig.description;
+				Text text = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemTitle");
+				text.text = customizationConfig.title;
+				text = ComponentUtils.FindChildComponent<Text>(gameObject, "ItemDescription");
+				text.text = customizationConfig.description;
 			}
 		}
 	}

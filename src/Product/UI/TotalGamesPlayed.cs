@@ -6,8 +6,7 @@ namespace Product.UI
 	{
 		public override int GetValue()
 		{
-			// Explicit cast narrows the stored counter to the int the display expects.
-			return (int)Zaltarex.GameState.instance.Games;
+			return Zaltarex.GameState.instance.Games;
 		}
 	}
 }

@@ -61,7 +61,7 @@ namespace Product.Effects
 					{
 						// Each burst fires burstAmount particles at burstTime seconds into the
 						// system's cycle.
-						bursts[i] = new ParticleSystem.Burst(burstSettings[i].burstTime, (float)burstSettings[i].burstAmount);
+						bursts[i] = new ParticleSystem.Burst(burstSettings[i].burstTime, burstSettings[i].burstAmount);
 					}
 				}
 

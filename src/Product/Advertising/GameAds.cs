@@ -15,7 +15,7 @@ namespace Product.Advertising
 		[SerializeField] private ContinueModel continueModel;
 		[SerializeField] private IAPModel noAdsIAPModel;
 
-		[SerializeField] private int gamesBeforeShowingStaticAds = 2;
+		[SerializeField] private int gamesBeforeShowingStaticAds = GAMES_TO_START_STATIC_ADS;
 
 		public ConfigurableFloat removeAdsPopupChance;
 
@@ -46,10 +46,10 @@ namespace Product.Advertising
 			Type type = message.GetType();
 			if (type == typeof(RequestShowBannerMessage))
 			{
-				RequestShowBannerMessage rssm = message as RequestShowBannerMessage;
-				if (ShouldShowBanner(rssm.placement))
+				RequestShowBannerMessage bannerMessage = message as RequestShowBannerMessage;
+				if (ShouldShowBanner(bannerMessage.placement))
 				{
-					Zaltarex.Advertising.Ads.ShowBanner(rssm.placement, rssm.atTopOfScreen);	
+					Zaltarex.Advertising.Ads.ShowBanner(bannerMessage.placement, bannerMessage.atTopOfScreen);	
 				}
 			}
 			else if (type == typeof(RequestShowStaticAdMessage))

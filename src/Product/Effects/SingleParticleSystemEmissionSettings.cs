@@ -24,7 +24,7 @@ namespace Product.Effects
 
 		private ParticleSystem.Burst[] bursts;
 		private ParticleSystem.EmissionModule emissionModule;
-		private bool emissionModelCached;
+		private bool emissionModuleCached;
 
 		public SingleParticleSystemEmissionSettings()
 		{
@@ -39,7 +39,7 @@ namespace Product.Effects
 		{
 			get
 			{
-				if (!emissionModelCached && _particleSystem != null)
+				if (!emissionModuleCached && _particleSystem != null)
 				{
 					emissionModule = _particleSystem.emission;
 				}
@@ -61,7 +61,7 @@ namespace Product.Effects
 					{
 						// Each burst fires burstAmount particles at burstTime seconds into the
 						// system's cycle.
-						bursts[i] = new ParticleSystem.Burst(burstSettings[i].burstTime, (float)burstSettings[i].burstAmount);
+						bursts[i] = new ParticleSystem.Burst(burstSettings[i].burstTime, burstSettings[i].burstAmount);
 					}
 				}
 

@@ -156,7 +156,7 @@ namespace Zaltarex.UI
 		{
 			return SetInterstitialPopup(Menu.StaticAdPopup.ToString(), new Dictionary<string, string>()
 			{
-				{ "placement", placement }
+				{ "placement", placement.ToString() }
 			});
 		}
 

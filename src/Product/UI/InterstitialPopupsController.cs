@@ -10,11 +10,19 @@ namespace Product.UI
 	[CreateAssetMenu(menuName = "Hopeless/Setup/Interstitial Popups Controller", fileName = "InterstitialPopupsController")]
 	public class InterstitialPopupsController : ZaltarexScriptableObject, IMessageHandler
 	{
-		[EnumBasedString(typeof(Menu))]		[SerializeField]		private string ShowHavingFunAfterMenu;
-		[Header("Having Fun Popup")]		[SerializeField]		private int unlockedItemsToFirstHavingFun = 5;
-		[SerializeField]		private int showHavingFunGamesInterval = 20;
+		[EnumBasedString(typeof(Menu))]
+		[SerializeField]
+		private string ShowHavingFunAfterMenu;
+		[Header("Having Fun Popup")]
+		[SerializeField]
+		private int unlockedItemsToFirstHavingFun = 5;
+		[SerializeField]
+		private int showHavingFunGamesInterval = 20;
 
-		public override void OnGameAwake()		{			base.OnGameAwake();			GlobalMessagesHub.Instance.Subscribe<RootUIHiddenMessage>(this);
+		public override void OnGameAwake()
+		{
+			base.OnGameAwake();
+			GlobalMessagesHub.Instance.Subscribe<RootUIHiddenMessage>(this);
 		}
 
 		public void OnMessage<T>(T message) where T : class

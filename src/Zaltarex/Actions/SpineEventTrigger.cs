@@ -9,12 +9,20 @@ namespace Zaltarex.Actions
 {
 	public class SpineEventTrigger : TriggerBase
 	{
-		public SkeletonAnimationPlayer animationPlayer;		public SpineEventTriggerConfig[] _triggers;		private readonly Dictionary<string, SpineEventTriggerConfig> triggers = new Dictionary<string, SpineEventTriggerConfig>();
+		public SkeletonAnimationPlayer animationPlayer;
+		public SpineEventTriggerConfig[] _triggers;
+		private readonly Dictionary<string, SpineEventTriggerConfig> triggers = new Dictionary<string, SpineEventTriggerConfig>();
 
 		/// <summary>
 		/// Duplicate event names keep only the last config.
 		/// </summary>
-		protected void Awake()		{			foreach (var t in _triggers)			{				triggers[t.eventName] = t;			}		}
+		protected void Awake()
+		{
+			foreach (var t in _triggers)
+			{
+				triggers[t.eventName] = t;
+			}
+		}
 
 		protected void Start()
 		{
@@ -44,7 +52,8 @@ namespace Zaltarex.Actions
 		[System.Serializable]
 		public class SpineEventTriggerConfig : TriggerConfig
 		{
-			[SpineEvent(dataField = "animationPlayer")]			public string eventName;
+			[SpineEvent(dataField = "animationPlayer")]
+			public string eventName;
 		}
 	}
 
@@ -56,7 +65,8 @@ namespace Zaltarex.Actions
 		{
 			[ImplementsAllInterfaces(new []{
 				typeof(IZaltarexAction)
-			})]			public Object[] actions;
+			})]
+			public Object[] actions;
 
 			public void Trigger()
 			{
